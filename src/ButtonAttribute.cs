@@ -1,0 +1,7 @@
+using System;
+
+[AttributeUsage(AttributeTargets.Method)]
+public class ButtonAttribute : Attribute
+{
+
+}

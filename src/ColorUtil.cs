@@ -1,0 +1,7 @@
+public static class ColorUtil
+{
+	public static string NGUITaggedEncodedColor( UnityEngine.Color c )
+	{
+		return "[" + NGUIText.EncodeColor( c ) + "]"; 
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; OnGUI is empty.
+/// </summary>
+public class OpenInviteDialog : BaseBehaviour {
+
+    void OnGUI() {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TestDraw : MonoBehaviour 
+{
+    [NGUISprite]
+    public string sprite;
+}
