@@ -14,7 +14,7 @@ public static class ColorExtensions
 		return hex;
 	}
 	
-	public static Color fromInt(int color)
+	public static Color fromInt(this int color)
 	{
 		byte r = (byte)((color >> 16) & 0xFF);
 		byte g = (byte)((color >> 8) & 0xFF);

@@ -166,7 +166,7 @@ public class ContinuousBullet : GenericBullet
 						{
 							// Non-lethal damage goes only to the victim's owner.
 							p.RPC("ApplyDamage", p.owner, damage, damager.viewID, transform.forward, weaponSpriteName);
-							EffectsManager.instance.GetPhotonView().RPC("InstantiateBloodSplatter", PhotonTargets.All, hit.point, currentDirection.normalized);
+							EffectsManager.instance.photonView.RPC("InstantiateBloodSplatter", PhotonTargets.All, hit.point, currentDirection.normalized);
 						}
 						
 						if(!info.IsInvencible)

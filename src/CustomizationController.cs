@@ -126,7 +126,7 @@ public class CustomizationController : BaseBehaviour {
 	{				
 		equippedItens.Add (item);
 		
-		if(item.category == (int)ItemCategory.Material)
+		if(item.category == (int)ItemCategory.Materials)
 		{
 			Material mat = Resources.Load(item.ItemObjectName) as Material;
 			ChangeMaterial(mat);

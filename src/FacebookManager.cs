@@ -7,7 +7,8 @@ using UnityEngine;
 
 public enum FacebookPermission {
     email,
-    user_friends
+    user_friends,
+    publish_actions
 }
 
 class FacebookAppRequestResponse
@@ -333,7 +334,7 @@ public class FacebookManager : Singleton<FacebookManager>
         // An empty error_message counts as success, and the backend verifies the raw payment
         // result.
         if(string.IsNullOrEmpty(response.error_message)) {
-            PaymentModel.Process.Call(new[] { Singleton<UserManager>.instance.user.id, result.Text}).OnJsonResponse<PaymentMessage>(BackendPaymentCallback);
+            PaymentModel.Process.Call(new object[] { Singleton<UserManager>.instance.user.id, result.Text}).OnJsonResponse<PaymentMessage>(BackendPaymentCallback);
 
             if(onPaymentReceived != null) {
                 onPaymentReceived();
@@ -356,7 +357,7 @@ public class FacebookManager : Singleton<FacebookManager>
 
     public void LinkCurrentUserWithFacebook() {
         if(FB.IsLoggedIn) {
-            LinkedAccountModel.LinkToFacebook.Call(new[] {Singleton<UserManager>.instance.user.id, facebookId});
+            LinkedAccountModel.LinkToFacebook.Call(new object[] {Singleton<UserManager>.instance.user.id, facebookId});
         }
     }
 

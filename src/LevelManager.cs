@@ -73,7 +73,7 @@ public class LevelManager : BaseBehaviour {
 	void OnCreatedRoom() {	
 		if (PhotonNetwork.offlineMode) return;
 		
-		Hashtable newLevelProperty = new Hashtable();
+		ExitGames.Client.Photon.Hashtable newLevelProperty = new ExitGames.Client.Photon.Hashtable();
 
         newLevelProperty["Level"] = levelsDM[0];
         newLevelProperty["Game Mode"] = "Deathmatch";
@@ -117,7 +117,7 @@ public class LevelManager : BaseBehaviour {
 	
 	public void ChangeLevel() {
 		// Reuses the room's own table, so keys not set here are sent back unchanged.
-		Hashtable newLevelProperty = PhotonNetwork.room.customProperties;
+		ExitGames.Client.Photon.Hashtable newLevelProperty = PhotonNetwork.room.customProperties;
 
         newLevelProperty["Level"] = nextLevel.levelName;
         newLevelProperty["Game Mode"] = nextLevel.gameMode;

@@ -7,5 +7,6 @@ public class Platform : Singleton<Platform> {
 	public enum Target {
 		Standalone,
 		Facebook,
+		Kongregate,
 	}
 }

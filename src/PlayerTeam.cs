@@ -6,7 +6,9 @@ public enum Team
 	NotAssigned = 0,
 	NoTeam = -1,
 	TeamA = 1,
-	TeamB = 2
+	TeamB = 2,
+	Local = 3,
+	Auto = 4
 }
 
 public class TeamController : BaseBehaviour

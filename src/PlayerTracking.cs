@@ -37,7 +37,6 @@ public class PlayerTracking : Trackable
 		teamController = this.GetComponentSafe<TeamController>();
 		invisibility = this.GetComponentInChildrenSafe<ITM_Invisibility>(false);
 
-		TeamController teamController = this.GetComponentSafe<TeamController>();
 		teamController.onTeamChange += OnTeamChange;
 		OnTeamChange(teamController.Team);
 	}

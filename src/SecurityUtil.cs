@@ -33,7 +33,7 @@ public class SecurityUtil
 
     public static string RsaEncrypt(string text)
     {
-        byte[] modulus = new byte[256]; // placeholder: RSA public key modulus
+        byte[] modulus = Convert.FromBase64String("u3DgeTBW0QgXM8RXkn1wmSAYIzeIW9BECauOtCGMNpw1xSCH5FxWckgPds8RUaT+AxWu0DtOD7rpORUnkK4aEjxs+w4iLukk776xA1JG2z3DA6Bov6NzgcoqeJ7qDNeAM80d4pX99rPQtUYlBYOPkVslBfU55j41BzqAvNyNg0vIA+u/vlYGkXc7j3aYZYhHRaGf/54gnUl6deNfTFfLlrDVlVIbsMdekrBUvMQes2tNdmAKNJjorlXJhmCiAebGaVJmiXZnFJR1twgSK1PhwrVfz/+lo6UqYFl2+vHt3ZP1P26o53HIz8Vqx7+SlfqqpzKHACZt6+Wn41Xatq94wQ==");
         byte[] exponent = new byte[] { 1, 0, 1 };
 
 

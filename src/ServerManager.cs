@@ -7,7 +7,9 @@ public class ServerManager : Singleton<ServerManager>
     {
         waiting,
         playing,
-        finish
+        finish,
+        idle = waiting,
+        loading = waiting
     };
 
     public delegate void ServerMessageDelegate();

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Glow;
+using Glow11;
 
 public class SkipTutorialGUI : GUIWidget 
 {

@@ -6,24 +6,6 @@ using UnityEngine;
 /// </summary>
 public class UserFlowControllerGUI : Singleton<UserFlowControllerGUI> 
 {
-    [System.Serializable]
-    public class FlowGUIInformationMessages
-    {
-        public string facebookInit;
-        public string facebookLogin;
-        public string queryCheck;
-        public string checkingDatabase;
-        public string searchingFriendGame;
-    }
-
-    [System.Serializable]
-    public class FlowGUIErrorMessages
-    {
-        public string friendsGameNotFound;
-        public string friendsGameFull;
-        public string duplicatedLogin;
-    }
-
     public FlowGUIInformationMessages informationMessages;
     public FlowGUIErrorMessages errorMessages;
 

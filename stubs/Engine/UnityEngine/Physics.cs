@@ -1,9 +1,130 @@
-// Stand-in of the game engine (UnityEngine): physics queries. Placeholder until written.
+// Stand-in of the game engine (UnityEngine): physics queries and contacts, answered from the colliders' axis-aligned bounds (no dynamics).
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
 namespace UnityEngine
 {
     public static class Physics
     {
-        // Called by the frame loop after each FixedUpdate pass.
-        public static void Simulate(float step) { }
+        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+
+        static readonly HashSet<Pair> ignored = new HashSet<Pair>();
+        static Dictionary<Pair, bool> contacts = new Dictionary<Pair, bool>(); // pair -> is a trigger contact
+
+        // An unordered pair of colliders, compared by reference.
+        readonly struct Pair : System.IEquatable<Pair>
+        {
+            public readonly Collider a, b;
+            public Pair(Collider a, Collider b) { this.a = a; this.b = b; }
+            public bool Equals(Pair o) => (ReferenceEquals(a, o.a) && ReferenceEquals(b, o.b)) || (ReferenceEquals(a, o.b) && ReferenceEquals(b, o.a));
+            public override bool Equals(object o) => o is Pair p && Equals(p);
+            public override int GetHashCode() => RuntimeHelpers.GetHashCode(a) ^ RuntimeHelpers.GetHashCode(b);
+        }
+
+        static List<Collider> Live()
+        {
+            var l = new List<Collider>();
+            foreach (var c in Object.FindObjectsOfType<Collider>()) if (c.Live) l.Add(c);
+            return l;
+        }
+
+        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
+        {
+            if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return;
+            if (ignore) ignored.Add(new Pair(a, b)); else ignored.Remove(new Pair(a, b));
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = default;
+            if (direction.sqrMagnitude < 1e-12f) return false;
+            Vector3 d = direction.normalized;
+            bool any = false;
+            foreach (var c in Live())
+            {
+                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (!c.bounds.Slab(origin, d, out float t, out Vector3 n, false) || t > maxDistance) continue;
+                if (any && t >= hitInfo.distance) continue;
+                any = true;
+                hitInfo = new RaycastHit { point = origin + d * t, normal = n, distance = t, collider = c };
+            }
+            return any;
+        }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
+            Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1)
+        {
+            var r = new List<Collider>();
+            foreach (var c in Live())
+                if ((layerMask & (1 << c.gameObject.layer)) != 0 && (c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius) r.Add(c);
+            return r.ToArray();
+        }
+
+        // Called by the frame loop after each FixedUpdate pass: trigger and collision messages from overlapping bounds.
+        public static void Simulate(float step)
+        {
+            var cols = Live();
+            var boxes = new Bounds[cols.Count];
+            var bodies = new Rigidbody[cols.Count];
+            for (int i = 0; i < cols.Count; i++) { boxes[i] = cols[i].bounds; bodies[i] = cols[i].attachedRigidbody; }
+            var now = new Dictionary<Pair, bool>();
+            for (int i = 0; i < cols.Count; i++)
+                for (int j = i + 1; j < cols.Count; j++)
+                {
+                    Rigidbody ra = bodies[i], rb = bodies[j];
+                    if (ra == null && rb == null || ra != null && ReferenceEquals(ra, rb)) continue;
+                    bool trigger = cols[i].isTrigger || cols[j].isTrigger;
+                    if (!trigger && !(ra != null && !ra.isKinematic || rb != null && !rb.isKinematic)) continue;
+                    var p = new Pair(cols[i], cols[j]);
+                    if (ignored.Contains(p) || !boxes[i].Intersects(boxes[j])) continue;
+                    now[p] = trigger;
+                }
+            var before = contacts;
+            contacts = now;
+            foreach (var kv in now)
+                Send(kv.Key, kv.Value, before.TryGetValue(kv.Key, out bool was) && was == kv.Value ? "Stay" : "Enter");
+            foreach (var kv in before)
+                if (!now.TryGetValue(kv.Key, out bool t) || t != kv.Value) Send(kv.Key, kv.Value, "Exit");
+        }
+
+        static void Send(Pair p, bool trigger, string phase)
+        {
+            if (trigger) { Tell(p.a, "OnTrigger" + phase, p.b); Tell(p.b, "OnTrigger" + phase, p.a); return; }
+            Tell(p.a, "OnCollision" + phase, MakeCollision(p.a, p.b));
+            Tell(p.b, "OnCollision" + phase, MakeCollision(p.b, p.a));
+        }
+
+        static Collision MakeCollision(Collider self, Collider other)
+        {
+            Rigidbody rs = self ? self.attachedRigidbody : null, ro = other ? other.attachedRigidbody : null;
+            var col = new Collision { collider = other, rigidbody = ro, relativeVelocity = (ro ? ro.velocity : Vector3.zero) - (rs ? rs.velocity : Vector3.zero) };
+            var cp = new ContactPoint { thisCollider = self, otherCollider = other };
+            if (self && other)
+            {
+                Bounds a = self.bounds, b = other.bounds;
+                cp.point = b.ClosestPoint(a.center);
+                Vector3 n = a.center - cp.point;
+                cp.normal = n.sqrMagnitude > 1e-12f ? n.normalized : Vector3.up;
+            }
+            col.contacts = new[] { cp };
+            return col;
+        }
+
+        // To the collider's object and, if another, the object of its Rigidbody; no receiver required.
+        static void Tell(Collider c, string message, object arg)
+        {
+            if (!c || !c.gameObject) return;
+            var rb = c.attachedRigidbody;
+            Deliver(c.gameObject, message, arg);
+            if (rb && !ReferenceEquals(rb.gameObject, c.gameObject)) Deliver(rb.gameObject, message, arg);
+        }
+
+        static void Deliver(GameObject go, string message, object arg)
+        {
+            if (!go || !go.activeInHierarchy) return;
+            try { go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver); }
+            catch (System.Exception e) { Debug.LogException(e); }
+        }
     }
 }

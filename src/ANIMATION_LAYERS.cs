@@ -1,0 +1,5 @@
+// Animator layer indices; the shoot layer is the one whose IK pass moves the weapon.
+public enum ANIMATION_LAYERS
+{
+	SHOOT = 2
+}

@@ -1,0 +1,48 @@
+// Stand-in of the HTTP request library (namespace HTTP: Request, Response, Cookie): a real request through HttpClient on the thread pool.
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace HTTP
+{
+	public class Request
+	{
+		static readonly HttpClient client = new HttpClient();
+		public string method;
+		public Uri uri;
+		public Response response;
+		public Exception exception;
+		volatile bool done;
+		public bool isDone { get { return done; } }
+
+		public Request(string method, string uri) { this.method = method; this.uri = new Uri(uri); }
+
+		public void Send()
+		{
+			done = false; response = null; exception = null;
+			Task.Run(async () => {
+				try {
+					var message = new HttpRequestMessage(new HttpMethod(method), uri);
+					using (var answer = await client.SendAsync(message))
+						response = new Response((int)answer.StatusCode, await answer.Content.ReadAsByteArrayAsync());
+				} catch (Exception e) { exception = e; }
+				done = true;
+			});
+		}
+	}
+
+	public class Response
+	{
+		public int status;
+		public byte[] bytes;
+		public Response(int status, byte[] bytes) { this.status = status; this.bytes = bytes; }
+		public string Text { get { return bytes == null ? null : Encoding.UTF8.GetString(bytes); } }
+	}
+
+	public class Cookie
+	{
+		public string domain, path;
+		public bool secure, scriptAccessible = true;
+	}
+}

@@ -1,0 +1,107 @@
+// Stand-in of the game engine (UnityEngine): GameObject, a named, tagged holder of components in the scene.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public sealed partial class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool dontDestroy, prefab;
+        bool _active = true;
+        public Transform transform { get; }
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            transform = new Transform { go = this };
+            this.components.Add(transform);
+            Scene.objects.Add(this);
+            foreach (var t in components) AddComponent(t);
+        }
+
+        public GameObject gameObject => this;
+        public bool activeSelf => _active;
+        internal void SetActiveFlag(bool v) { _active = v; }
+        // Active in the chain of parents, whether or not in the scene (prefabs are out of it).
+        internal bool activeChain => _active && (transform.parent == null || transform.parent.go.activeChain);
+        internal bool inScene => !destroyed && !transform.root.go.prefab;
+        public bool activeInHierarchy => activeChain && inScene;
+
+        public void SetActive(bool value)
+        {
+            if (_active == value) return;
+            var all = Lifecycle.Hierarchy(this).ToList();
+            var was = all.Select(g => g.activeInHierarchy).ToList();
+            _active = value;
+            Lifecycle.ActiveChanged(all, was);
+        }
+
+        public bool CompareTag(string t) => tag == t;
+
+        public Component AddComponent(Type t) => Lifecycle.Add(this, t);
+        public T AddComponent<T>() where T : Component => (T)Lifecycle.Add(this, typeof(T));
+        public Component AddComponent(string className) => AddComponent(Lifecycle.TypeByName(className));
+
+        public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
+        public Component[] GetComponents(Type t) => components.Where(c => t.IsInstanceOfType(c) && !c.destroyed).ToArray();
+        public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
+        IEnumerable<Component> InChildren(Type t, bool inactive) =>
+            Lifecycle.Hierarchy(this).Where(g => inactive || g.activeChain).SelectMany(g => g.components).Where(c => t.IsInstanceOfType(c) && !c.destroyed);
+        public Component GetComponentInChildren(Type t) => InChildren(t, false).FirstOrDefault();
+        public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
+        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => InChildren(t, includeInactive).ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+        IEnumerable<Component> InParents(Type t, bool inactive)
+        {
+            for (var tr = transform; tr != null; tr = tr.parent)
+                if (inactive || tr.go.activeChain)
+                    foreach (var c in tr.go.components) if (t.IsInstanceOfType(c) && !c.destroyed) yield return c;
+        }
+        public Component GetComponentInParent(Type t) => InParents(t, false).FirstOrDefault();
+        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => InParents(typeof(T), includeInactive).Cast<T>().ToArray();
+
+        public void SendMessage(string m) => SendMessage(m, null, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string m, object v) => SendMessage(m, v, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string m, SendMessageOptions o) => SendMessage(m, null, o);
+        public void SendMessage(string m, object v, SendMessageOptions o) => Messages.Send(new[] { this }, m, v, o);
+        public void SendMessageUpwards(string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver)
+        {
+            var list = new List<GameObject>();
+            for (var t = transform; t != null; t = t.parent) list.Add(t.go);
+            Messages.Send(list, m, v, o);
+        }
+        public void SendMessageUpwards(string m, SendMessageOptions o) => SendMessageUpwards(m, null, o);
+        public void BroadcastMessage(string m) => BroadcastMessage(m, null, SendMessageOptions.RequireReceiver);
+        public void BroadcastMessage(string m, object v) => BroadcastMessage(m, v, SendMessageOptions.RequireReceiver);
+        public void BroadcastMessage(string m, SendMessageOptions o) => BroadcastMessage(m, null, o);
+        public void BroadcastMessage(string m, object v, SendMessageOptions o) => Messages.Send(Lifecycle.Hierarchy(this).Where(g => g.activeInHierarchy).ToList(), m, v, o);
+
+        public static GameObject Find(string name)
+        {
+            if (name == null) return null;
+            if (name.Contains('/'))
+            {
+                var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
+                foreach (var r in Scene.Roots())
+                    if (r.name == parts[0] && r.activeInHierarchy)
+                    {
+                        var t = r.transform.Find(parts[1]);
+                        if (t != null && t.go.activeInHierarchy) return t.go;
+                    }
+                return null;
+            }
+            return Scene.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Scene.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+    }
+}
