@@ -267,7 +267,7 @@ public static class PhotonNetwork
     public static void DestroyPlayerObjects(PhotonPlayer p)
     {
         foreach (var go in instantiated.ToList())
-            if (go == null || go.GetPhotonView().ownerId == p.ID) Destroy(go);
+            if (go == null || go.GetComponentsInChildren<PhotonView>(true)[0].ownerId == p.ID) Destroy(go);
     }
 
     public static void DestroyAll()

@@ -24,7 +24,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
 
         public AnimationState this[string name] => State(name);
         AnimationState State(string name)
@@ -32,7 +31,6 @@ namespace UnityEngine
             if (!states.TryGetValue(name ?? "", out var s)) states[name ?? ""] = s = new AnimationState { name = name };
             return s;
         }
-        public void AddClip(AnimationClip c, string name) => State(name).clip = c;
 
         public bool Play() => clip != null && Play(clip.name);
         public bool Play(string name)
@@ -98,6 +96,6 @@ namespace UnityEngine
         public void SetIKPosition(AvatarIKGoal goal, Vector3 p) { }
         public void SetIKRotation(AvatarIKGoal goal, Quaternion q) { }
         public void SetLookAtPosition(Vector3 p) { }
-        public void SetLookAtWeight(float w) { }
+        public void SetLookAtWeight(float w, float bodyWeight = 0, float headWeight = 1) { }
     }
 }

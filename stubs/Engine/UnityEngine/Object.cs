@@ -15,6 +15,7 @@ namespace UnityEngine
         public string name { get => GetName(); set => SetName(value); }
         internal virtual string GetName() => _name;
         internal virtual void SetName(string v) { _name = v ?? ""; }
+        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => id;
         internal Object CloneShallow() { var c = (Object)MemberwiseClone(); c.id = ++nextId; return c; }
         public override string ToString() => name + " (" + GetType().Name + ")";
@@ -50,4 +51,5 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object => Scene.Find(typeof(T), false).Cast<T>().ToArray();
     }
 
+    [Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
 }

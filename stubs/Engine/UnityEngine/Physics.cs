@@ -97,9 +97,8 @@ namespace UnityEngine
 
         static Collision MakeCollision(Collider self, Collider other)
         {
-            Rigidbody rs = self ? self.attachedRigidbody : null, ro = other ? other.attachedRigidbody : null;
-            var col = new Collision { collider = other, rigidbody = ro, relativeVelocity = (ro ? ro.velocity : Vector3.zero) - (rs ? rs.velocity : Vector3.zero) };
-            var cp = new ContactPoint { thisCollider = self, otherCollider = other };
+            var col = new Collision { collider = other, rigidbody = other ? other.attachedRigidbody : null };
+            var cp = new ContactPoint();
             if (self && other)
             {
                 Bounds a = self.bounds, b = other.bounds;

@@ -8,7 +8,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         Material[] mats;
         public Material sharedMaterial { get => mats != null && mats.Length > 0 ? mats[0] : null; set => mats = new[] { value }; }
-        public Material[] sharedMaterials { get => mats ?? new Material[0]; set => mats = value; }
         // Each renderer's own copies, as the engine makes on first use.
         bool own;
         public Material[] materials
@@ -30,18 +29,15 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[0];
-        public Color startColor = Color.white, endColor = Color.white;
-        public float startWidth = 1, endWidth = 1;
+        Color startColor = Color.white, endColor = Color.white;
+        float startWidth = 1, endWidth = 1;
         public void SetVertexCount(int count) => System.Array.Resize(ref points, count);
         public void SetPosition(int index, Vector3 position) { if (index >= 0 && index < points.Length) points[index] = position; }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
     }
 
-    public class TrailRenderer : Renderer
-    {
-        public float time = 5, startWidth = 1, endWidth = 1;
-    }
+    public class TrailRenderer : Renderer { }
 
     public class Shader : Object
     {
@@ -63,7 +59,6 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => Get("_MainTex_ST_Offset", Vector2.zero); set => props["_MainTex_ST_Offset"] = value; }
-        public Vector2 mainTextureScale { get => Get("_MainTex_ST_Scale", new Vector2(1, 1)); set => props["_MainTex_ST_Scale"] = value; }
         public int renderQueue { get; set; } = 2000;
         public void SetColor(string n, Color c) => props[n] = c;
         public Color GetColor(string n) => Get(n, Color.white);
@@ -72,7 +67,7 @@ namespace UnityEngine
         public void SetTexture(string n, Texture t) => props[n] = t;
         public Texture GetTexture(string n) => Get<Texture>(n, null);
         public void SetTextureScale(string n, Vector2 s) => props[n + "_ST_Scale"] = s;
-        public bool HasProperty(string n) => props.ContainsKey(n);
+        public void SetTextureOffset(string n, Vector2 o) => props[n + "_ST_Offset"] = o;
     }
 
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
@@ -151,9 +146,8 @@ namespace UnityEngine
     // Projections are a plain pinhole (or orthographic) camera looking along its forward axis over the whole screen.
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, orthographicSize = 5, depth;
+        public float fieldOfView = 60, orthographicSize = 5, depth;
         public bool orthographic;
-        public int cullingMask = -1;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public RenderTexture targetTexture { get; set; }
@@ -170,7 +164,9 @@ namespace UnityEngine
 
         public float pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
         public float pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
-        public float aspect => pixelHeight > 0 ? pixelWidth / pixelHeight : 1f;
+        float? _aspect;
+        // The screen's unless set.
+        public float aspect { get => _aspect ?? (pixelHeight > 0 ? pixelWidth / pixelHeight : 1f); set => _aspect = value; }
         float Focal => 1f / (float)System.Math.Tan(fieldOfView * System.Math.PI / 360.0);
 
         public Vector3 WorldToScreenPoint(Vector3 p)
@@ -197,21 +193,17 @@ namespace UnityEngine
 
         public void CopyFrom(Camera other)
         {
-            fieldOfView = other.fieldOfView; nearClipPlane = other.nearClipPlane; farClipPlane = other.farClipPlane;
-            orthographic = other.orthographic; orthographicSize = other.orthographicSize; depth = other.depth;
-            cullingMask = other.cullingMask; backgroundColor = other.backgroundColor; clearFlags = other.clearFlags;
+            fieldOfView = other.fieldOfView; orthographic = other.orthographic; orthographicSize = other.orthographicSize;
+            depth = other.depth; backgroundColor = other.backgroundColor; clearFlags = other.clearFlags;
             targetTexture = other.targetTexture;
             transform.position = other.transform.position; transform.rotation = other.transform.rotation;
         }
         public void RenderWithShader(Shader shader, string replacementTag) { }
         public void Render() { }
+        public void RenderDontRestore() { }
     }
 
-    public class Light : Behaviour
-    {
-        public Color color = Color.white;
-        public float intensity = 1, range = 10;
-    }
+    public class Light : Behaviour { }
 
     public class TextMesh : Component
     {

@@ -88,7 +88,7 @@ namespace UnityEngine
         {
             if (!additive)
                 foreach (var r in Roots().ToList())
-                    if (!r.dontDestroy) DestroyNow(r);
+                    if (!r.dontDestroy && (r.hideFlags & HideFlags.DontSave) == 0) DestroyNow(r);
             try { Lifecycle.Deferred(scenes[name]); }
             catch (Exception e) { Debug.LogException(e); }
             if (op != null) op.isDone = true;

@@ -7,12 +7,6 @@ namespace UnityEngine
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public float xMin => x;
-        public float yMin => y;
-        public float xMax => x + width;
-        public float yMax => y + height;
-        public Vector2 center => new Vector2(x + width / 2, y + height / 2);
-        public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
         public override string ToString() => string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
     }
 
@@ -23,24 +17,11 @@ namespace UnityEngine
         public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
-        public bool Contains(Vector3 p)
-        {
-            Vector3 a = min, b = max;
-            return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-        }
         public bool Intersects(Bounds o)
         {
             Vector3 a = min, b = max, c = o.min, d = o.max;
             return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
         }
-        public void Encapsulate(Vector3 p)
-        {
-            Vector3 a = min, b = max;
-            SetMinMax(new Vector3(System.Math.Min(a.x, p.x), System.Math.Min(a.y, p.y), System.Math.Min(a.z, p.z)),
-                      new Vector3(System.Math.Max(b.x, p.x), System.Math.Max(b.y, p.y), System.Math.Max(b.z, p.z)));
-        }
-        public void Encapsulate(Bounds o) { Encapsulate(o.min); Encapsulate(o.max); }
-        public void SetMinMax(Vector3 a, Vector3 b) { extents = (b - a) * 0.5f; center = a + extents; }
         public Vector3 ClosestPoint(Vector3 p)
         {
             Vector3 a = min, b = max;
@@ -115,19 +96,11 @@ namespace UnityEngine
             }
         }
         public static string LayerToName(int layer) { lock (names) return layer >= 0 && layer < names.Count ? names[layer] : ""; }
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 
     public static class Random
     {
         static System.Random rng = new System.Random();
-        public static int seed { set => rng = new System.Random(value); }
-        public static float value => (float)rng.NextDouble();
         // float: both ends included; int: max excluded (min when max <= min).
         public static float Range(float min, float max) => min + (max - min) * (float)(rng.Next(0, 16777217) / 16777216.0);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
@@ -141,10 +114,6 @@ namespace UnityEngine
                     if (v.sqrMagnitude <= 1f) return v;
                 }
             }
-        }
-        public static Vector3 onUnitSphere
-        {
-            get { while (true) { var v = insideUnitSphere; if (v.sqrMagnitude > 1e-6f) return v.normalized; } }
         }
         public static Vector2 insideUnitCircle
         {
