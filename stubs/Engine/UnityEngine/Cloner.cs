@@ -90,7 +90,8 @@ namespace UnityEngine
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out var n) ? n : o;
             var t = v.GetType();
-            if (t.IsValueType || v is string || v is Delegate || v is Type) return v;
+            if (v is Delegate d) return Rebind(d, map);
+            if (t.IsValueType || v is string || v is Type) return v;
             if (map.TryGetValue(v, out var done)) return done;
             if (depth > 16) return v;
             if (v is Array a)
@@ -117,6 +118,15 @@ namespace UnityEngine
                 return nv;
             }
             return v;
+        }
+
+        // A delegate bound to an object of the hierarchy is bound to its copy.
+        static Delegate Rebind(Delegate d, Dictionary<object, object> map)
+        {
+            Delegate r = null;
+            foreach (var p in d.GetInvocationList())
+                r = Delegate.Combine(r, p.Target != null && map.TryGetValue(p.Target, out var n) ? Delegate.CreateDelegate(p.GetType(), n, p.Method) : p);
+            return r;
         }
     }
 }

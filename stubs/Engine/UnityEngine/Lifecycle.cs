@@ -68,7 +68,7 @@ namespace UnityEngine
             if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract) { Debug.LogError("AddComponent: not a component type: " + t); return null; }
             if (t == typeof(Transform)) return go.transform;
             foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                foreach (var need in r.types)
                     if (need != null && go.GetComponent(need) == null) Add(go, need);
             var c = (Component)Activator.CreateInstance(t, true);
             c.go = go;

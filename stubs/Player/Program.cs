@@ -1,0 +1,95 @@
+// Stand-in of the engine's player: starts the web service and the game, runs the frame loop and the input commands read from stdin.
+using System;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Program
+	{
+		static string unknownLevel;
+
+		public static void Main()
+		{
+			using var web = WebService.WebServiceHost.Start(0);
+			Console.WriteLine("Player: the web service stand-in is at " + web.Url);
+			PlayerSetup.Start(web.Url);
+			Application.LoadLevel("Bootstrap");
+			string line = Console.In.ReadLine();
+			if (line == null) Frames(Mathf.CeilToInt(10f / EngineHost.FrameTime));
+			for (; line != null && line.Trim() != "quit"; line = Console.In.ReadLine())
+			{
+				try { Command(line.Trim()); }
+				catch (Exception e) when (e is ArgumentException || e is FormatException) { Console.WriteLine(line + ": " + e.Message); }
+			}
+			Show();
+		}
+
+		static void Command(string line)
+		{
+			var word = line.Split(' ')[0];
+			var rest = line.Substring(word.Length).Trim();
+			switch (word)
+			{
+				case "": break;
+				case "frames": Frames(int.Parse(rest)); break;
+				case "click": Find(rest)?.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); break;
+				case "type":
+					// The path may hold spaces: the longest start of the rest that names an object is the path.
+					var parts = rest.Split(' ');
+					for (int n = parts.Length; n > 0; n--)
+					{
+						var go = GameObject.Find(string.Join(" ", parts.Take(n)));
+						if (go == null || go.GetComponent<UIInput>() == null) continue;
+						go.GetComponent<UIInput>().value = string.Join(" ", parts.Skip(n));
+						return;
+					}
+					Console.WriteLine("no input at " + rest);
+					break;
+				case "key":
+					var key = Enum.Parse<KeyCode>(rest, true);
+					Input.SetKey(key, true);
+					Frames(1);
+					Input.SetKey(key, false);
+					break;
+				case "button": Input.SetButton(rest.Split(' ')[0], rest.EndsWith(" down")); break;
+				case "join": PhotonNetwork.AddRemotePlayer(rest); break;
+				case "show": Show(); break;
+				default: Console.WriteLine("unknown command: " + line); break;
+			}
+		}
+
+		// Frames on the fixed step, a few milliseconds apart so that outside work (HTTP) finishes in a few frames.
+		static void Frames(int n)
+		{
+			for (int i = 0; i < n; i++)
+			{
+				EngineHost.Frame();
+				Thread.Sleep(4);
+				var loader = LevelLoader.instance;
+				if (loader != null && loader.isLoadingLevel && loader.levelCurrentlyLoading != unknownLevel && !Application.CanStreamedLevelBeLoaded(loader.levelCurrentlyLoading))
+					Debug.LogWarning("Level '" + (unknownLevel = loader.levelCurrentlyLoading) + "' is asked for, but it is not in the scene registry");
+			}
+		}
+
+		static GameObject Find(string path)
+		{
+			var go = GameObject.Find(path);
+			if (go == null) Console.WriteLine("no active object at " + path);
+			return go;
+		}
+
+		// The active windows, and the text of every active label, with their paths.
+		static void Show()
+		{
+			Console.WriteLine("--- show (" + Application.loadedLevelName + ", " + Time.time.ToString("0.00") + " s)");
+			foreach (var w in UnityEngine.Object.FindObjectsOfType<Window>())
+				Console.WriteLine("window " + Path(w.transform) + " (" + w.GetType().Name + ")");
+			foreach (var l in UnityEngine.Object.FindObjectsOfType<UILabel>())
+				Console.WriteLine("label " + Path(l.transform) + ": " + l.text);
+		}
+
+		static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+	}
+}
