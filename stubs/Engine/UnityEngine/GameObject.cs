@@ -45,28 +45,21 @@ namespace UnityEngine
 
         public Component AddComponent(Type t) => Lifecycle.Add(this, t);
         public T AddComponent<T>() where T : Component => (T)Lifecycle.Add(this, typeof(T));
-        public Component AddComponent(string className) => AddComponent(Lifecycle.TypeByName(className));
 
         public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
-        public Component[] GetComponents(Type t) => components.Where(c => t.IsInstanceOfType(c) && !c.destroyed).ToArray();
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
-        IEnumerable<Component> InChildren(Type t, bool inactive) =>
-            Lifecycle.Hierarchy(this).Where(g => inactive || g.activeChain).SelectMany(g => g.components).Where(c => t.IsInstanceOfType(c) && !c.destroyed);
-        public Component GetComponentInChildren(Type t) => InChildren(t, false).FirstOrDefault();
-        public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => InChildren(t, includeInactive).ToArray();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        IEnumerable<Component> InParents(Type t, bool inactive)
+        IEnumerable<T> InChildren<T>(bool inactive) =>
+            Lifecycle.Hierarchy(this).Where(g => inactive || g.activeChain).SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>();
+        public T GetComponentInChildren<T>() => InChildren<T>(false).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => InChildren<T>(includeInactive).ToArray();
+        public T GetComponentInParent<T>()
         {
             for (var tr = transform; tr != null; tr = tr.parent)
-                if (inactive || tr.go.activeChain)
-                    foreach (var c in tr.go.components) if (t.IsInstanceOfType(c) && !c.destroyed) yield return c;
+                if (tr.go.activeChain)
+                    foreach (var c in tr.go.components) if (c is T t && !c.destroyed) return t;
+            return default;
         }
-        public Component GetComponentInParent(Type t) => InParents(t, false).FirstOrDefault();
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => InParents(typeof(T), includeInactive).Cast<T>().ToArray();
 
         public void SendMessage(string m) => SendMessage(m, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string m, object v) => SendMessage(m, v, SendMessageOptions.RequireReceiver);

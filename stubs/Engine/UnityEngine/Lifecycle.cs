@@ -60,9 +60,6 @@ namespace UnityEngine
                 foreach (var g in Hierarchy(c.go)) yield return g;
         }
 
-        internal static Type TypeByName(string name) =>
-            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name) ?? a.GetType("UnityEngine." + name)).FirstOrDefault(t => t != null);
-
         internal static Component Add(GameObject go, Type t)
         {
             if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract) { Debug.LogError("AddComponent: not a component type: " + t); return null; }

@@ -34,7 +34,6 @@ namespace UnityEngine
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (obj) Scene.ScheduleDestroy(obj, t); }
         public static void DestroyImmediate(Object obj) { if (obj) Scene.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
         public static void DontDestroyOnLoad(Object obj)
         {
             var go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -47,7 +46,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object[] FindObjectsOfType(Type type) => Scene.Find(type, false).ToArray();
+        public static Object[] FindObjectsOfType(Type type) => Scene.FindArray(type, false);
         public static T[] FindObjectsOfType<T>() where T : Object => Scene.Find(typeof(T), false).Cast<T>().ToArray();
     }
 

@@ -1,7 +1,6 @@
 // Stand-in of the game engine (UnityEngine): Resources, answering from the assets the host registers by path.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -18,9 +17,6 @@ namespace UnityEngine
         internal static void Clear() => assets.Clear();
 
         public static Object Load(string path) => assets.TryGetValue(path, out var a) && a ? a : null;
-        public static Object Load(string path, Type type) { var a = Load(path); return a != null && type.IsInstanceOfType(a) ? a : null; }
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object[] FindObjectsOfTypeAll(Type type) => Scene.Find(type, true).ToArray();
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Scene.Find(typeof(T), true).Cast<T>().ToArray();
+        public static Object[] FindObjectsOfTypeAll(Type type) => Scene.FindArray(type, true);
     }
 }

@@ -12,12 +12,20 @@ namespace UnityEngine
         internal static readonly List<string> order = new List<string>();
         internal static readonly List<(string name, bool additive, AsyncOperation op)> loads = new List<(string, bool, AsyncOperation)>();
         static readonly List<(Object obj, float at)> destroys = new List<(Object, float)>();
-        internal static bool inFrame;
+        internal static bool inFrame, building;
 
         internal static IEnumerable<GameObject> Live() => objects.Where(g => g.inScene).ToArray();
         internal static IEnumerable<GameObject> Roots() => Live().Where(g => g.transform.parent == null);
         internal static IEnumerable<MonoBehaviour> Behaviours() => Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
 
+        // An array of the type asked for (so that `as T[]` works on it, as callers expect).
+        internal static Object[] FindArray(Type type, bool all)
+        {
+            var found = Find(type, all).ToArray();
+            var a = (Object[])Array.CreateInstance(type, found.Length);
+            found.CopyTo(a, 0);
+            return a;
+        }
         internal static IEnumerable<Object> Find(Type type, bool all)
         {
             foreach (var g in all ? objects.ToArray() : Live())
@@ -74,7 +82,7 @@ namespace UnityEngine
                 Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the scene registry.");
                 return op;
             }
-            if (inFrame) loads.Add((name, additive, op));
+            if (inFrame || building) loads.Add((name, additive, op));
             else Build(name, additive, op);
             return op;
         }
@@ -89,8 +97,10 @@ namespace UnityEngine
             if (!additive)
                 foreach (var r in Roots().ToList())
                     if (!r.dontDestroy && (r.hideFlags & HideFlags.DontSave) == 0) DestroyNow(r);
+            building = true;
             try { Lifecycle.Deferred(scenes[name]); }
             catch (Exception e) { Debug.LogException(e); }
+            finally { building = false; }
             if (op != null) op.isDone = true;
             if (additive) return;
             Application.loadedLevelName = name;
