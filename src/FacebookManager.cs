@@ -226,7 +226,7 @@ public class FacebookManager : Singleton<FacebookManager>
         // Two requests are in flight; OnInfoReceived fires onLoginComplete when both have
         // answered.
         loginInfosRequired = 2;
-        FB.API("/me?fields=name,user,email,currency", Facebook.HttpMethod.GET, UpdateFacebookInformations);
+        FB.API("/me?fields=name,username,email,currency", Facebook.HttpMethod.GET, UpdateFacebookInformations);
         FB.API("/fql?q=" + WWW.EscapeURL("SELECT uid,name FROM user WHERE uid IN (SELECT uid2 FROM friend WHERE uid1 = me()) AND is_app_user = 1"), Facebook.HttpMethod.GET, GetUserFriends);
     }
 

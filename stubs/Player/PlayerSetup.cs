@@ -17,6 +17,10 @@ namespace Player
 			EngineHost.RegisterScene("Bootstrap", BootstrapScene.Build);
 			EngineHost.RegisterScene("UserCheckpoint", UserCheckpointScene.Build);
 			EngineHost.RegisterScene("LoadingScene", LoadingScene.Build);
+			EngineHost.RegisterScene("Tutorial", TutorialScene.Build);
+			EngineHost.RegisterScene("Lobby", LobbyScene.Build);
+			EngineHost.RegisterScene("LoadingScreen", LoadingScreenScene.Build);
+			foreach (var map in MatchScene.Maps) EngineHost.RegisterScene(map.ToUpperInvariant(), MatchScene.Build);
 		}
 	}
 }

@@ -62,6 +62,8 @@ namespace WebService
 		public List<User> Users = new List<User>();
 		public List<FriendRequest> Requests = new List<FriendRequest>();
 		public List<Notification> Notifications = new List<Notification>();
+		/// <summary>The ids of the users sent a verification email.</summary>
+		public List<int> VerificationEmails = new List<int>();
 		public List<string[]> Feedback = new List<string[]>(), SuspiciousPlayers = new List<string[]>(), Invites = new List<string[]>();
 		public List<Item> Items;
 		public List<CoinPack> CoinPacks;
@@ -190,7 +192,7 @@ namespace WebService
 					return true;
 				},
 				["ChangePasswordToken/RequestChangePasswordToken"] = f => Users.Any(u => u.has_account && Same(u.email, S(f, "email").Trim())),
-				["EmailVerificationToken/SendEmailVerification"] = f => UserById(N(f, "user_id")) != null,
+				["EmailVerificationToken/SendEmailVerification"] = f => { VerificationEmails.Add(UserById(N(f, "user_id")).id); return true; },
 				// The site lock's server: the page must always be redirected.
 				["Application/CheckPiracy"] = f => new { shouldRedirect = true, url = "http://www.game-site.example/" },
 				["Application/SubmitFeedback"] = f => { Feedback.Add(new[] { S(f, "user_id"), S(f, "subject"), S(f, "message") }); return true; },

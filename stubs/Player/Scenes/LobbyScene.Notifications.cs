@@ -1,0 +1,35 @@
+// Stands in for the authored scene "Lobby": its notification inbox, a popup opened by its menu tab, with the widget prefab
+// that it adds for each of the user's notifications.
+using UnityEngine;
+using static Player.SceneKit;
+
+namespace Player.Scenes
+{
+	public static partial class LobbyScene
+	{
+		static LobbyNotificationWindow notifications;
+
+		static void Notifications()
+		{
+			notifications = Window<LobbyNotificationWindow>(popups, "Notifications");
+			notifications.notificationGrid = Add<UIGrid>(notifications.gameObject, "Grid");
+			notifications.noNotificationMessage = Label(notifications.notificationGrid.gameObject, "None").gameObject;
+			notifications.notificationWidgetPrefab = NotificationWidgetPrefab();
+			Tab("Notifications", notifications, PopupTabs);
+		}
+
+		static GameObject NotificationWidgetPrefab()
+		{
+			var go = new GameObject("Notification");
+			var widget = go.AddComponent<NotificationWidget>();
+			widget.titleLabel = Label(go, "Content/Title");
+			widget.textLabel = Label(go, "Content/Text");
+			widget.image = Add<UISprite>(go, "Content/Image");
+			widget.actionButton = Button(go, "Content/Action", "");
+			widget.actionButtonLabel = widget.actionButton.GetComponentInChildren<UILabel>();
+			widget.dismissButtons = new[] { Button(go, "Content/Dismiss", ""), Button(go, "Close") };
+			widget.centerContent = new CenterContent { topContainer = Add<EnvelopContent>(go, "Top"), content = Child(go, "Content").transform };
+			return EngineHost.Prefab(go);
+		}
+	}
+}

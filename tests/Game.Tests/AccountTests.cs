@@ -1,0 +1,186 @@
+using Player.Scenes;
+using UnityEngine;
+using WebService;
+using Xunit;
+
+// Jobs 3-7 and 19: the account windows, the email verification notice and the lobby's profile, on the web service stand-in.
+public class AccountTests : GameTest
+{
+	const string At = "AccountScreen/";
+
+	static string Text(string path) => GameObject.Find(path)?.GetComponent<UILabel>().text;
+	static void Click(string path) => GameObject.Find(path).SendMessage("OnClick");
+	static void Type(string path, string text) => GameObject.Find(path).GetComponent<UIInput>().value = text;
+	static bool Opened<T>() where T : Window => Object.FindObjectOfType<T>() is T w && !w.IsClosed;
+	static bool InLobby(string name) => Application.loadedLevelName == "Lobby" && Text("Lobby/Home/Profile/Name") == name;
+
+	WebServiceState.User User(string name, string email = null, bool onThisDevice = false)
+	{
+		var u = Web.State.AddUser(name, onThisDevice ? SystemInfo.deviceUniqueIdentifier : null, email, email == null ? null : "secret1");
+		u.tutorial_status = "Completed";
+		return u;
+	}
+
+	// The account windows as the tutorial's first screen carries them (its WindowManager opens the landing window), after the
+	// start's managers have loaded the texts and looked the device up (their flow held back), beside the tutorial's TutorialManager.
+	void AccountScreen(Platform.Target platform = Platform.Target.Standalone)
+	{
+		EngineHost.Build(() =>
+		{
+			UserCheckpointScene.Build();
+			GameObject.Find("UserFlow").SetActive(false);
+			Platform.instance.target = platform;
+			var tutorial = new GameObject("Tutorial");
+			tutorial.SetActive(false);
+			TutorialManager.instance = tutorial.AddComponent<TutorialManager>();
+		});
+		bool looked = false, localized = false;
+		UserManager.instance.onUserUpdate += () => looked = true;
+		LocalizationController.instance.onLoadedLocalization += () => localized = true;
+		UserManager.instance.CheckReturningUser();
+		Assert.True(RunUntil(() => looked && localized));
+		EngineHost.Build(() => LobbyScene.AccountWindows(new GameObject("AccountScreen")));
+	}
+
+	void StartInLobby(string name)
+	{
+		Application.LoadLevel("Bootstrap");
+		Assert.True(RunUntil(() => InLobby(name)));
+	}
+
+	[Fact]
+	public void LoginRefusesABadEmailGivesTheServicesAnswerAndEntersTheLobby()
+	{
+		User("Ace", "ace@example.test");
+		AccountScreen();
+		Assert.True(RunUntil(() => Opened<LandingWindow>()));
+		Click(At + "Landing/Login");
+		Assert.True(RunUntil(() => Opened<LoginWindow>()));
+
+		Type(At + "Login/Email", "ace@example");
+		Type(At + "Login/Password", "secret1");
+		Click(At + "Login/Login");
+		Assert.True(RunUntil(() => Text(At + "Login/ErrorBox/Message") == "Invalid email."));
+		Assert.False(PlayerPrefs.HasKey("UserEmail"));
+
+		Type(At + "Login/Email", "ace@example.test");
+		Type(At + "Login/Password", "wrong1");
+		Click(At + "Login/Login");
+		Assert.True(RunUntil(() => Text(At + "Login/ErrorBox/Message") == "Wrong email or password."));
+
+		Type(At + "Login/Password", "secret1");
+		Click(At + "Login/Login");
+		Assert.True(RunUntil(() => InLobby("Ace")));
+		Assert.Equal("ace@example.test", PlayerPrefs.GetString("UserEmail"));
+	}
+
+	[Fact]
+	public void GuestSavesTheAccountAfterTheEmailTypoHint()
+	{
+		var guest = User("Rookie", onThisDevice: true);
+		User("Taken", "taken@example.test");
+		AccountScreen();
+		// The landing window sends a guest to the account update.
+		Assert.True(RunUntil(() => Opened<AccountUpdateWindow>() && Text(At + "AccountUpdate/Title") == "Rookie, save your account"));
+
+		Type(At + "AccountUpdate/Email", "rookie@gmial.com");
+		Assert.True(RunUntil(() => Text(At + "AccountUpdate/EmailTypo/Label").Contains("rookie@gmail.com")));
+		Click(At + "AccountUpdate/EmailTypo");
+		Assert.Equal("rookie@gmail.com", GameObject.Find(At + "AccountUpdate/Email").GetComponent<UIInput>().value);
+
+		Type(At + "AccountUpdate/Password", "secret1");
+		Type(At + "AccountUpdate/ConfirmPassword", "secret2");
+		Click(At + "AccountUpdate/Update");
+		Assert.Equal("Passwords don't match.", Text(At + "AccountUpdate/ErrorBox/Message"));
+
+		Type(At + "AccountUpdate/ConfirmPassword", "secret1");
+		Type(At + "AccountUpdate/Email", "taken@example.test");
+		Click(At + "AccountUpdate/Update");
+		Assert.True(RunUntil(() => Text(At + "AccountUpdate/ErrorBox/Message") == "Email already in use."));
+		Assert.True(guest.is_guest);
+
+		Type(At + "AccountUpdate/Email", "rookie@gmail.com");
+		Click(At + "AccountUpdate/Update");
+		Assert.True(RunUntil(() => InLobby("Rookie")));
+		Assert.True(guest.has_account && !guest.is_guest);
+		Assert.Equal("rookie@gmail.com", guest.email);
+	}
+
+	[Fact]
+	public void ForgotPasswordAnswersWhetherTheEmailHasAnAccount()
+	{
+		User("Ace", "ace@example.test");
+		AccountScreen();
+		Assert.True(RunUntil(() => Opened<LandingWindow>()));
+		Click(At + "Landing/Login");
+		Assert.True(RunUntil(() => Opened<LoginWindow>()));
+		Click(At + "Login/ForgotPassword");
+		Assert.True(RunUntil(() => Opened<ForgotPasswordWindow>()));
+
+		Type(At + "ForgotPassword/Email", "nobody@example.test");
+		Click(At + "ForgotPassword/OK");
+		Assert.True(RunUntil(() => Text(At + "ForgotPassword/ErrorBox/Message") == "No user with this email."));
+		Type(At + "ForgotPassword/Email", "ace@example.test");
+		Click(At + "ForgotPassword/OK");
+		Assert.True(RunUntil(() => Text(At + "ForgotPassword/ErrorBox/Message") == "Check your email."));
+
+		Click(At + "ForgotPassword/Back");
+		Assert.True(RunUntil(() => Opened<LoginWindow>()));
+	}
+
+	[Fact]
+	public void FacebookConnectionOffersToRetryWhenTheSignInFails()
+	{
+		AccountScreen(Platform.Target.Facebook);
+		// Nobody is logged in on the sign-in stand-in: the landing window opens the Facebook connection, whose login fails.
+		Assert.True(RunUntil(() => Opened<FBConnectionWindow>()));
+		var fb = Object.FindObjectOfType<FBConnectionWindow>();
+		Assert.True(RunUntil(() => fb.connectWidget.alpha == 1f && fb.loadingWidget.alpha == 0f));
+		Assert.Null(UserManager.instance.user);
+		Assert.DoesNotContain(Web.State.Users, u => u.linked_account.facebook != "");
+	}
+
+	[Fact]
+	public void EmailVerificationNoticeSendsTheEmailAgain()
+	{
+		var ace = User("Ace", "ace@example.test", onThisDevice: true);
+		Web.State.Notify(ace.id, "VERIFY_EMAIL", null);
+		StartInLobby("Ace");
+
+		// The unverified account's notice opens the inbox, where the notification offers to send the email again.
+		Click("Lobby/Home/VerifyEmail");
+		Assert.True(RunUntil(() => Opened<LobbyNotificationWindow>() && Text("Lobby/Popups/Notifications/Grid/Notification(Clone)/Content/Title") == "Verify your email"));
+		const string notice = "Lobby/Popups/Notifications/Grid/Notification(Clone)/";
+		Assert.Equal("Verify your email to earn bits.", Text(notice + "Content/Text"));
+		Assert.Null(GameObject.Find(notice + "Content/Dismiss"));
+
+		Assert.Equal("Send again", Text(notice + "Content/Action/Label"));
+		Click(notice + "Content/Action");
+		Assert.True(RunUntil(() => Web.State.VerificationEmails.Contains(ace.id)));
+	}
+
+	[Fact]
+	public void ProfileShowsNameLevelAndXPAndTheObjectsOfTheAccountKind()
+	{
+		var ace = User("Ace", "ace@example.test", onThisDevice: true);
+		ace.xp = 2500;
+		StartInLobby("Ace");
+
+		Assert.Equal("Lvl 03", Text("Lobby/Home/Profile/Level"));
+		Assert.Equal(0.5f, GameObject.Find("Lobby/Home/Profile/XP").GetComponent<UIProgressBar>().value, 3);
+		Assert.NotNull(GameObject.Find("Lobby/Home/VerifyEmail"));
+		Assert.Null(GameObject.Find("Lobby/Home/SaveAccount"));
+
+		// The user's next look-up (verified, more XP) updates the widget and hides the notice.
+		ace.verified_email = true;
+		ace.xp = 3200;
+		UserManager.instance.UpdateUserInfo();
+		Assert.True(RunUntil(() => Text("Lobby/Home/Profile/Level") == "Lvl 04"));
+		Assert.Equal(0.2f, GameObject.Find("Lobby/Home/Profile/XP").GetComponent<UIProgressBar>().value, 3);
+		Assert.Null(GameObject.Find("Lobby/Home/VerifyEmail"));
+
+		ace.is_guest = true;
+		UserManager.instance.UpdateUserInfo();
+		Assert.True(RunUntil(() => GameObject.Find("Lobby/Home/SaveAccount") != null));
+	}
+}
