@@ -15,7 +15,7 @@ public class ItemTextureLoader : Singleton<ItemTextureLoader> {
 
 	Queue<ImageRequest> queue = new Queue<ImageRequest>();
 	List<ImageRequest> completeRequests = new List<ImageRequest>();
-	static string baseItemImageUrl = "https://items.example/game-items";
+	public static string baseItemImageUrl = "https://items.example/game-items";
 
 	public void RequestItemImage(string itemName, ImageRequestCallback callback) {
 		string url = string.Format("{0}/{1}.png", baseItemImageUrl, itemName);

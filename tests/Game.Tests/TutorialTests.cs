@@ -1,0 +1,125 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 2 and 40: the guest account by nickname, and the tutorial played to its goal or skipped, from the start.
+public class TutorialTests : GameTest
+{
+	static void Click(string path) => GameObject.Find(path).SendMessage("OnClick");
+
+	// A new device starts the game and reaches the nickname window of the tutorial scene.
+	static CreateGuestAccountWindow NicknameWindow()
+	{
+		Application.LoadLevel("Bootstrap");
+		Assert.True(RunUntil(() => Object.FindObjectOfType<LandingWindow>() is LandingWindow w && !w.IsClosed));
+		Click("TutorialGUI/Landing/Play");
+		var window = Object.FindObjectOfType<CreateGuestAccountWindow>();
+		Assert.True(RunUntil(() => !window.IsClosed && window.manager.currentWindow == window));
+		return window;
+	}
+
+	static string Submit(CreateGuestAccountWindow window, string nickname)
+	{
+		window.nicknameInput.value = nickname;
+		Click("TutorialGUI/CreateGuestAccount/Register");
+		return window.errorBox.messageLabel.text;
+	}
+
+	[Fact]
+	public void NicknameCreatesTheGuestAndBeginsTheTutorial()
+	{
+		var window = NicknameWindow();
+
+		Assert.Equal("Verifying...", Submit(window, "Ace_Pilot"));
+		Assert.True(RunUntil(() => TutorialManager.instance.tutorialStarted));
+
+		var user = Web.State.Users.Single();
+		Assert.Equal(("Ace_Pilot", SystemInfo.deviceUniqueIdentifier, true), (user.name, user.device, user.is_guest));
+		Assert.Equal(user.id, UserManager.instance.user.id);
+		// The robot wakes up and the player takes over: the level's HUD shows and the windows go.
+		Assert.True(RunUntil(() => GameObject.Find("LevelGUI/HUD/Skip") != null && GameObject.Find("TutorialGUI") == null));
+	}
+
+	[Fact]
+	public void NicknamesThatBreakTheRuleAreRefused()
+	{
+		var window = NicknameWindow();
+
+		Assert.Equal("Nickname too short.", Submit(window, "Al"));
+		Assert.Equal("The nickname can't start with a number.", Submit(window, "7up"));
+		Assert.Equal("Invalid nickname.", Submit(window, "Ace!"));
+		Web.State.AddUser("Taken", "another device");
+		Submit(window, "taken");
+		Assert.True(RunUntil(() => window.errorBox.messageLabel.text == "Nickname taken."));
+		Assert.Single(Web.State.Users);
+		Assert.False(TutorialManager.instance.tutorialStarted);
+	}
+
+	// The new guest's tutorial, from its nickname until the player has the controls.
+	static GameObject PlayAsGuest(string nickname)
+	{
+		Submit(NicknameWindow(), nickname);
+		Assert.True(RunUntil(() => GameObject.Find("TutorialGUI") == null && GameCamera.instance.enabled, 20));
+		return ServerManager.instance.Player;
+	}
+
+	static void Press(KeyCode key)
+	{
+		Input.SetKey(key, true);
+		EngineHost.Frame();
+		Input.SetKey(key, false);
+	}
+
+	[Fact]
+	public void TheGoalConcludesTheTutorialWithItsRewardAndTheLobbyFollows()
+	{
+		var player = PlayAsGuest("Ace_Pilot");
+		// A bullet's hit takes the bot down: its name tag goes and the kill feed names the player.
+		GameObject.Find("Bot").GetPhotonView().RPC("ApplyDamage", PhotonTargets.All, 100);
+		Assert.True(RunUntil(() => GameObject.Find("Bot") == null && Object.FindObjectsOfType<TutorialBotNameEntry>().Length == 1));
+		Assert.Equal("Ace_Pilot", Object.FindObjectOfType<KillzoneEntry>().playerOneName.text);
+
+		player.transform.position = GameObject.Find("Goal").transform.position;
+
+		var reward = Object.FindObjectOfType<TutorialReward>();
+		Assert.True(RunUntil(() => reward.itemRewardScreen.text.text == "You won Antenna Hat!"));
+		Assert.True(TutorialManager.instance.concludedTutorial);
+		var user = Web.State.Users[0];
+		Assert.Equal("Completed", user.tutorial_status);
+		Assert.Equal(new[] { "antenna_hat" }, user.items.Select(id => Web.State.Items.First(i => i.id == id).name));
+
+		// Clicks go from the congratulations to the reward, then on: the guest is asked to save the account.
+		Assert.True(RunUntil(() => reward.clickToContinue.enabled));
+		Press(KeyCode.Mouse0);
+		Assert.True(RunUntil(() => reward.clickToContinue.enabled));
+		Press(KeyCode.Mouse0);
+		var update = Object.FindObjectOfType<AccountUpdateWindow>();
+		Assert.True(RunUntil(() => update != null && update.manager.currentWindow == update && !update.IsClosed));
+		Assert.Equal("Ace_Pilot, save your account", update.titleLabel.text);
+
+		update.emailInput.value = "ace@example.test";
+		update.passwordInput.value = update.confirmPasswordInput.value = "secret1";
+		Click("TutorialGUI/AccountUpdate/Create");
+		Assert.True(RunUntil(() => LevelLoader.instance.levelCurrentlyLoading == "Lobby" || Application.loadedLevelName == "Lobby"));
+		Assert.False(user.is_guest);
+		// The XP is raised to the tutorial's maximum (a SetXP of the old XP, sent at the end of the game, may land last
+		// at first; leaving the room sends it again).
+		Assert.True(RunUntil(() => user.xp == 1000));
+	}
+
+	[Fact]
+	public void SkippingTheTutorialGoesToTheLobby()
+	{
+		// A full account that has not been through the tutorial comes to it with the controls at once.
+		var user = Web.State.AddUser("Known", SystemInfo.deviceUniqueIdentifier, "known@example.test", "secret");
+		Application.LoadLevel("Bootstrap");
+		Assert.True(RunUntil(() => Object.FindObjectOfType<ServerManager>()?.Player != null && GameObject.Find("LevelGUI/HUD/Skip") != null));
+
+		Click("LevelGUI/HUD/Skip/Button");
+		Assert.True(RunUntil(() => GameObject.Find("LevelGUI/HUD/Exit/Panel") != null));
+		Click("LevelGUI/HUD/Exit/Panel/Yes");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Lobby"));
+		Assert.True(RunUntil(() => user.tutorial_status == "Skipped"));
+		Assert.Empty(user.items);
+	}
+}
