@@ -10,6 +10,12 @@ public class CollectionController : Singleton<CollectionController>
     }
     
 
+    // The store's owned-item check reads these items: they load with the lobby.
+    void Start()
+    {
+        LoadUserItems();
+    }
+
     // Users items.
     public void LoadUserItems()
     {

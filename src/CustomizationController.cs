@@ -130,6 +130,9 @@ public class CustomizationController : BaseBehaviour {
 		{
 			Material mat = Resources.Load(item.ItemObjectName) as Material;
 			ChangeMaterial(mat);
+			customizationsToLoad--;
+			if(customizationsToLoad == 0 && onFinishedLoadingCustomizations != null)
+				onFinishedLoadingCustomizations();
 			return;
 		}
 		

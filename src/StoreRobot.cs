@@ -282,7 +282,7 @@ public class StoreRobot : Singleton<StoreRobot>
 		switch(item.ItemCategory)
 		{
 			case ItemCategory.Materials:
-				ResetMaterial();
+				EquipMaterial(Resources.Load("Materials/Robot_01_Default") as Material);
 				break;
 			case ItemCategory.Hat:
 				if(hatItemCustomization != null)

@@ -21,6 +21,8 @@ public abstract class GameTest : IDisposable
 	{
 		EngineHost.Reset();
 		PhotonNetwork.Reset();
+		// The selected language is static, as in the library: each test starts in the first one.
+		Localization.language = "ENGLISH";
 		Web = WebServiceHost.Start(0);
 		Player.PlayerSetup.Start(Web.Url);
 		Debug.handler = (type, text) => { lock (Log) Log.Add((Time.time, type == LogType.Log ? text : type + ": " + text)); };
@@ -28,6 +30,9 @@ public abstract class GameTest : IDisposable
 
 	/// <summary>Runs frames until done; false when it isn't done after that many real seconds.</summary>
 	protected static bool RunUntil(Func<bool> done, float realSeconds = 10) => EngineHost.RunUntil(done, realSeconds);
+
+	/// <summary>A click on the active object at the path (NGUI's "OnClick" message).</summary>
+	protected static void Click(string path) => GameObject.Find(path).SendMessage("OnClick");
 
 	/// <summary>The log lines that start with the prefix, with it cut off.</summary>
 	protected List<(float time, string text)> Logged(string prefix)

@@ -33,6 +33,8 @@ namespace Player.Scenes
 			Alerts();
 			Notifications();
 			Profile();
+			Social();
+			Store();
 		}
 
 		static void Alerts()
