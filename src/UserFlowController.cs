@@ -104,6 +104,7 @@ public class UserFlowController : Singleton<UserFlowController> {
     IEnumerator ConnectAndTryJoin(string id) {
         PhotonController.instance.Connect(true);
         CurrentState = State.SearchingForFriendGame;
+        SendMessage("OnJoinFriendBegin", gameInviteWaitTime);
 
         while (!PhotonNetwork.connected) { yield return null; }  //< Connect to photon room
 
@@ -119,13 +120,14 @@ public class UserFlowController : Singleton<UserFlowController> {
 
         float time = 0.0f;   //  Try to find room with friend for {gameInviteWaitTime}
         do {
-            RoomInfo ri = null;
+            RoomInfo ri = PhotonController.instance.FindPlayerRoomInfo(id);
 
             if (ri != null) {      //  Room found?
                 if (ri.playerCount < ri.maxPlayers) {   //  Room with space left?
 
                     if(!PhotonController.instance.CheckIfCanConnect()) {  //  Dupicated Login
                         CurrentState = State.DuplicatedLogin;
+                        SendMessage("OnJoinFriendDuplicated");
                         PhotonController.instance.Disconnect();
                         yield break;
                     }
@@ -137,6 +139,7 @@ public class UserFlowController : Singleton<UserFlowController> {
                 }
                 else {
                     CurrentState = State.FriendGameFull; //  Friend game is full, show error
+                    SendMessage("OnJoinFriendRoomFull");
                     GA.API.Design.NewEvent("Metrics:Referral:GameLink:Fail:RoomFull");
                     PhotonController.instance.Disconnect();
 					yield break;
@@ -148,6 +151,7 @@ public class UserFlowController : Singleton<UserFlowController> {
         while (time < gameInviteWaitTime);
         GA.API.Design.NewEvent("Metrics:Referral:GameLink:Fail:FriendNotInGame");
         CurrentState = State.FriendGameNotFound; //  Couldn't find friend room
+        SendMessage("OnJoinFriendNotFound");
         PhotonController.instance.Disconnect();
     }
 

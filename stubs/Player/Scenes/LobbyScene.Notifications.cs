@@ -1,5 +1,5 @@
-// Stands in for the authored scene "Lobby": its notification inbox, a popup opened by its menu tab, with the widget prefab
-// that it adds for each of the user's notifications.
+// Stands in for the authored scene "Lobby": its notification inbox, a popup opened by its menu tab (which warns of
+// notifications), with the widget prefab that it adds for each of the user's notifications.
 using UnityEngine;
 using static Player.SceneKit;
 
@@ -15,7 +15,25 @@ namespace Player.Scenes
 			notifications.notificationGrid = Add<UIGrid>(notifications.gameObject, "Grid");
 			notifications.noNotificationMessage = Label(notifications.notificationGrid.gameObject, "None").gameObject;
 			notifications.notificationWidgetPrefab = NotificationWidgetPrefab();
-			Tab("Notifications", notifications, PopupTabs);
+			Warning(Tab("Notifications", notifications, PopupTabs).gameObject);
+		}
+
+		// The tab's warning: another sprite and colour, and particles, while the inbox has notifications.
+		static void Warning(GameObject tab)
+		{
+			var sprite = tab.AddComponent<UISprite>();
+			sprite.spriteName = "Notifications";
+			tab.AddComponent<UIButton>();
+			var style = tab.AddComponent<SetWidgetColorBasedOnButtonState>();
+			style.target = sprite;
+			style.normalStyle = new NGUIWidgetStyle { color = Color.white };
+			style.hoverStyle = style.pressedStyle = style.normalStyle;
+			style.disabledStyle = new NGUIWidgetStyle { color = Color.gray };
+			var warning = tab.AddComponent<NotificationWarning>();
+			warning.particle = Add<ParticleSystem>(tab, "Particles");
+			warning.hasNotificationSpriteName = "NotificationsWarning";
+			warning.hasNotificationSpriteColor = Color.yellow;
+			warning.warningSprite = style;
 		}
 
 		static GameObject NotificationWidgetPrefab()
