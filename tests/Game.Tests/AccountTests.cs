@@ -1,4 +1,3 @@
-using Player.Scenes;
 using UnityEngine;
 using WebService;
 using Xunit;
@@ -6,10 +5,9 @@ using Xunit;
 // Jobs 3-7 and 19: the account windows, the email verification notice and the lobby's profile, on the web service stand-in.
 public class AccountTests : GameTest
 {
-	const string At = "AccountScreen/";
+	const string At = "TutorialGUI/";
 
 	static string Text(string path) => GameObject.Find(path)?.GetComponent<UILabel>().text;
-	static void Click(string path) => GameObject.Find(path).SendMessage("OnClick");
 	static void Type(string path, string text) => GameObject.Find(path).GetComponent<UIInput>().value = text;
 	static bool Opened<T>() where T : Window => Object.FindObjectOfType<T>() is T w && !w.IsClosed;
 	static bool InLobby(string name) => Application.loadedLevelName == "Lobby" && Text("Lobby/Home/Profile/Name") == name;
@@ -21,25 +19,14 @@ public class AccountTests : GameTest
 		return u;
 	}
 
-	// The account windows as the tutorial's first screen carries them (its WindowManager opens the landing window), after the
-	// start's managers have loaded the texts and looked the device up (their flow held back), beside the tutorial's TutorialManager.
-	void AccountScreen(Platform.Target platform = Platform.Target.Standalone)
+	// The start on this device, until the Tutorial scene's account screen shows window T (the landing window sends guests to the
+	// account update, and opens the Facebook connection on Facebook while nobody is logged in there).
+	static void StartUntilOpen<T>(Platform.Target platform = Platform.Target.Standalone) where T : Window
 	{
-		EngineHost.Build(() =>
-		{
-			UserCheckpointScene.Build();
-			GameObject.Find("UserFlow").SetActive(false);
-			Platform.instance.target = platform;
-			var tutorial = new GameObject("Tutorial");
-			tutorial.SetActive(false);
-			TutorialManager.instance = tutorial.AddComponent<TutorialManager>();
-		});
-		bool looked = false, localized = false;
-		UserManager.instance.onUserUpdate += () => looked = true;
-		LocalizationController.instance.onLoadedLocalization += () => localized = true;
-		UserManager.instance.CheckReturningUser();
-		Assert.True(RunUntil(() => looked && localized));
-		EngineHost.Build(() => LobbyScene.AccountWindows(new GameObject("AccountScreen")));
+		Application.LoadLevel("Bootstrap");
+		Assert.True(RunUntil(() => Object.FindObjectOfType<Platform>() != null));
+		Platform.instance.target = platform;
+		Assert.True(RunUntil(() => Opened<T>()));
 	}
 
 	void StartInLobby(string name)
@@ -52,8 +39,7 @@ public class AccountTests : GameTest
 	public void LoginRefusesABadEmailGivesTheServicesAnswerAndEntersTheLobby()
 	{
 		User("Ace", "ace@example.test");
-		AccountScreen();
-		Assert.True(RunUntil(() => Opened<LandingWindow>()));
+		StartUntilOpen<LandingWindow>();
 		Click(At + "Landing/Login");
 		Assert.True(RunUntil(() => Opened<LoginWindow>()));
 
@@ -79,9 +65,8 @@ public class AccountTests : GameTest
 	{
 		var guest = User("Rookie", onThisDevice: true);
 		User("Taken", "taken@example.test");
-		AccountScreen();
-		// The landing window sends a guest to the account update.
-		Assert.True(RunUntil(() => Opened<AccountUpdateWindow>() && Text(At + "AccountUpdate/Title") == "Rookie, save your account"));
+		StartUntilOpen<AccountUpdateWindow>();
+		Assert.Equal("Rookie, save your account", Text(At + "AccountUpdate/Title"));
 
 		Type(At + "AccountUpdate/Email", "rookie@gmial.com");
 		Assert.True(RunUntil(() => Text(At + "AccountUpdate/EmailTypo/Label").Contains("rookie@gmail.com")));
@@ -110,8 +95,7 @@ public class AccountTests : GameTest
 	public void ForgotPasswordAnswersWhetherTheEmailHasAnAccount()
 	{
 		User("Ace", "ace@example.test");
-		AccountScreen();
-		Assert.True(RunUntil(() => Opened<LandingWindow>()));
+		StartUntilOpen<LandingWindow>();
 		Click(At + "Landing/Login");
 		Assert.True(RunUntil(() => Opened<LoginWindow>()));
 		Click(At + "Login/ForgotPassword");
@@ -131,13 +115,12 @@ public class AccountTests : GameTest
 	[Fact]
 	public void FacebookConnectionOffersToRetryWhenTheSignInFails()
 	{
-		AccountScreen(Platform.Target.Facebook);
 		// Nobody is logged in on the sign-in stand-in: the landing window opens the Facebook connection, whose login fails.
-		Assert.True(RunUntil(() => Opened<FBConnectionWindow>()));
+		StartUntilOpen<FBConnectionWindow>(Platform.Target.Facebook);
 		var fb = Object.FindObjectOfType<FBConnectionWindow>();
 		Assert.True(RunUntil(() => fb.connectWidget.alpha == 1f && fb.loadingWidget.alpha == 0f));
 		Assert.Null(UserManager.instance.user);
-		Assert.DoesNotContain(Web.State.Users, u => u.linked_account.facebook != "");
+		Assert.Empty(Web.State.Users);
 	}
 
 	[Fact]

@@ -5,8 +5,6 @@ using Xunit;
 // Jobs 2 and 40: the guest account by nickname, and the tutorial played to its goal or skipped, from the start.
 public class TutorialTests : GameTest
 {
-	static void Click(string path) => GameObject.Find(path).SendMessage("OnClick");
-
 	// A new device starts the game and reaches the nickname window of the tutorial scene.
 	static CreateGuestAccountWindow NicknameWindow()
 	{
@@ -99,7 +97,7 @@ public class TutorialTests : GameTest
 
 		update.emailInput.value = "ace@example.test";
 		update.passwordInput.value = update.confirmPasswordInput.value = "secret1";
-		Click("TutorialGUI/AccountUpdate/Create");
+		Click("TutorialGUI/AccountUpdate/Update");
 		Assert.True(RunUntil(() => LevelLoader.instance.levelCurrentlyLoading == "Lobby" || Application.loadedLevelName == "Lobby"));
 		Assert.False(user.is_guest);
 		// The XP is raised to the tutorial's maximum (a SetXP of the old XP, sent at the end of the game, may land last

@@ -43,7 +43,13 @@ public static class FB
 		if (onInitComplete != null) onInitComplete();
 	}
 
-	public static void Login(string scope = "", Facebook.FacebookDelegate callback = null) { Answer(callback, Cancelled); }
+	// The sign-in dialog answers in a later frame (after the scripts that start beside the caller), as the service's dialog does.
+	public static void Login(string scope = "", Facebook.FacebookDelegate callback = null)
+	{
+		var dialog = new GameObject("FBLoginDialog").AddComponent<FBLoginDialog>();
+		UnityEngine.Object.DontDestroyOnLoad(dialog.gameObject);
+		dialog.answer = () => Answer(callback, Cancelled);
+	}
 
 	public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback = null, WWWForm formData = null)
 	{
@@ -73,6 +79,13 @@ public static class FB
 			Answer(callback, new FBResult("{\"error_code\":\"unpaid\",\"error_message\":\"not paid (payment service stand-in)\"}", "not paid"));
 		}
 	}
+}
+
+// The sign-in dialog of FB.Login: gives its answer in its first Update and goes.
+public class FBLoginDialog : MonoBehaviour
+{
+	internal Action answer;
+	void Update() { Destroy(gameObject); answer(); }
 }
 
 // The SDK's canvas screen layout helpers: handing on to Screen.

@@ -1,6 +1,8 @@
-// Stands in for the authored scene "Tutorial": the account windows over the sleeping robot, the tutorial level (spawn
-// point, goal, bots, camera positions), its HUD (skip, exit dialog, reward popup) and the avatar prefab it spawns.
+// Stands in for the authored scene "Tutorial": the account windows over the sleeping robot (landing, guest nickname, login,
+// account update with the email typo hint, forgot password, Facebook connection), the tutorial level (spawn point, goal,
+// bots, camera positions), its HUD (skip, exit dialog, reward popup) and the avatar prefab it spawns.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using static Player.SceneKit;
 
@@ -84,9 +86,9 @@ namespace Player.Scenes
 			popup.itemTexture = Add<UITexture>(popup.gameObject, "Item");
 			popup.text = Label(popup.gameObject, "Text");
 
-			// The account windows, with the camera's place over the robot and before the account form.
+			// The account screen: the account windows over the robot, with the camera's place there and before the account form.
 			var gui = Root("TutorialGUI", typeof(UIRoot), typeof(Animator));
-			var windows = gui.AddComponent<WindowManager>();
+			AccountWindows(gui);
 			var screen = gui.AddComponent<TutorialInitialScreenController>();
 			screen.tutInstantiate = instantiate;
 			screen.tutorialCamera = At(Root("TutorialCameraPosition"), 0, 3, -20).transform;
@@ -94,43 +96,86 @@ namespace Player.Scenes
 			screen.guiAnimator = gui.GetComponent<Animator>();
 			screen.tutorialRobotAnimator = creature.GetComponent<Animator>();
 			screen.levelBase = level;
+		}
 
-			var landing = Window<LandingWindow>(gui, "Landing");
+		/// <summary>
+		/// The account windows on `screen`, with their WindowManager on it (the landing window first, opened at Start): where the
+		/// start brings new users and guests (TutorialInitialScreenController opens AccountUpdateWindow through this manager), and
+		/// where a login or an account update leaves the tutorial for the lobby.
+		/// </summary>
+		static void AccountWindows(GameObject screen)
+		{
+			var manager = screen.AddComponent<WindowManager>();
+			manager.windows = new List<Window>();
+			var landing = Window<LandingWindow>(manager, "Landing");
 			Button(landing.gameObject, "Play", "PLAY", landing.OnPlay);
 			Button(landing.gameObject, "Login", "LOGIN", landing.OnLogin);
 
-			var create = Window<CreateGuestAccountWindow>(gui, "CreateGuestAccount");
-			create.nicknameInput = TextInput(create.gameObject, "Nickname");
-			EventDelegate.Add(create.nicknameInput.onSubmit, create.OnNicknameSubmit);
-			create.registerButton = Button(create.gameObject, "Register", "OK", create.CreateGuestAccount);
-			Button(create.gameObject, "Login", "LOGIN", create.GoToLogin);
-			create.errorBox = Error(create.gameObject);
+			var guest = Window<CreateGuestAccountWindow>(manager, "CreateGuestAccount");
+			guest.nicknameInput = TextInput(guest.gameObject, "Nickname");
+			EventDelegate.Add(guest.nicknameInput.onSubmit, guest.OnNicknameSubmit);
+			guest.registerButton = Button(guest.gameObject, "Register", "OK", guest.CreateGuestAccount);
+			guest.errorBox = Messages(guest.gameObject);
+			Button(guest.gameObject, "Login", "LOGIN", guest.GoToLogin);
 
-			var login = Window<LoginWindow>(gui, "Login");
-			Credentials(login, "Login", login.Login);
-			Button(login.gameObject, "Forgot", "FORGOT PASSWORD", login.ForgotPassword);
+			var login = Credentials(Window<LoginWindow>(manager, "Login"));
+			EventDelegate.Add(login.passwordInput.onSubmit, login.Login);
+			Button(login.gameObject, "Login", "LOGIN", login.Login);
+			Button(login.gameObject, "ForgotPassword", "FORGOT PASSWORD", login.ForgotPassword);
 			Button(login.gameObject, "CreateAccount", "PLAY AS GUEST", login.CreateAcc);
 
-			var forgot = Window<ForgotPasswordWindow>(gui, "ForgotPassword");
-			forgot.emailInput = TextInput(forgot.gameObject, "Email");
-			forgot.errorBox = Error(forgot.gameObject);
-			Button(forgot.gameObject, "OK", "OK", forgot.OnOK);
-			Button(forgot.gameObject, "Back", "BACK", forgot.OnBack);
-
-			var update = Window<AccountUpdateWindow>(gui, "AccountUpdate");
-			Credentials(update, "Create", update.UpdateAccount);
+			var update = Credentials(Window<AccountUpdateWindow>(manager, "AccountUpdate"));
 			update.titleLabel = Label(update.gameObject, "Title");
 			update.confirmPasswordInput = TextInput(update.gameObject, "ConfirmPassword");
 			EventDelegate.Add(update.emailInput.onChange, update.OnEmailChange);
-			update.backButton = Widget(update.gameObject, "Back");
-			Button(update.gameObject, "Login", "LOGIN", update.GoToLogin);
+			EventDelegate.Add(update.confirmPasswordInput.onSubmit, update.UpdateAccount);
+			update.backButton = Button(update.gameObject, "Back", "BACK", update.GoToLogin).gameObject.AddComponent<UIWidget>();
 			update.emailWarning = Add<GUIStatePopup>(update.gameObject, "EmailWarning");
 			update.emailTypoCheck = Add<EmailTypoPopup>(update.gameObject, "EmailTypo");
 			update.emailTypoCheck.animator = update.emailTypoCheck.gameObject.AddComponent<Animator>();
 			update.emailTypoCheck.label = Label(update.emailTypoCheck.gameObject, "Label");
-			Button(update.emailTypoCheck.gameObject, "Fix", "", update.FixEmail);
+			update.emailTypoCheck.textColor = Color.white;
+			update.emailTypoCheck.emailColor = Color.yellow;
+			Button(update.gameObject, "EmailTypo", null, update.FixEmail);
+			Button(update.gameObject, "Update", "SAVE", update.UpdateAccount);
 
-			windows.windows = new System.Collections.Generic.List<Window> { landing, create, login, forgot, update };
+			var forgot = Window<ForgotPasswordWindow>(manager, "ForgotPassword");
+			forgot.emailInput = TextInput(forgot.gameObject, "Email");
+			forgot.errorBox = Messages(forgot.gameObject);
+			Button(forgot.gameObject, "OK", "OK", forgot.OnOK);
+			Button(forgot.gameObject, "Back", "BACK", forgot.OnBack);
+
+			var fb = Window<FBConnectionWindow>(manager, "FacebookConnection");
+			fb.loadingWidget = Widget(fb.gameObject, "Loading");
+			fb.connectWidget = Widget(fb.gameObject, "Connect");
+			Button(fb.gameObject, "Connect/Login", "CONNECT", fb.Login);
+			Button(fb.gameObject, "Connect/Skip", "SKIP", fb.SkipApp);
+			landing.fbWindow = fb;
+		}
+
+		/// <summary>An account window at the manager's child `name`, put in its list, with the widget it fades.</summary>
+		static T Window<T>(WindowManager manager, string name) where T : NGUIWindow
+		{
+			var w = Add<T>(manager.gameObject, name);
+			w.widget = w.gameObject.AddComponent<UIWidget>();
+			manager.windows.Add(w);
+			return w;
+		}
+
+		static T Credentials<T>(T window) where T : CredentialsWindow
+		{
+			window.emailInput = TextInput(window.gameObject, "Email");
+			window.passwordInput = TextInput(window.gameObject, "Password");
+			window.errorBox = Messages(window.gameObject);
+			return window;
+		}
+
+		/// <summary>The message box of an account window: its background and, on it, the message.</summary>
+		static ErrorBox Messages(GameObject window)
+		{
+			var background = Add<UISprite>(window, "ErrorBox");
+			return new ErrorBox { background = background, messageLabel = Label(background.gameObject, "Message"),
+				messageColor = Color.white, errorColor = Color.red };
 		}
 
 		static GameObject At(GameObject go, float x, float y, float z)
@@ -150,24 +195,6 @@ namespace Player.Scenes
 			var w = Add<T>(parent, path);
 			w.widgetPlatforms = new WidgetPlatforms();
 			return w;
-		}
-
-		static T Window<T>(GameObject parent, string path) where T : NGUIWindow
-		{
-			var w = Add<T>(parent, path);
-			w.widget = w.gameObject.AddComponent<UIWidget>();
-			return w;
-		}
-
-		static ErrorBox Error(GameObject window) =>
-			new ErrorBox { background = Add<UISprite>(window, "Error"), messageLabel = Label(window, "Error/Message") };
-
-		static void Credentials(CredentialsWindow w, string button, EventDelegate.Callback submit)
-		{
-			w.emailInput = TextInput(w.gameObject, "Email");
-			w.passwordInput = TextInput(w.gameObject, "Password");
-			w.createButton = Button(w.gameObject, button, button.ToUpperInvariant(), submit);
-			w.errorBox = Error(w.gameObject);
 		}
 
 		static GameObject Prefab(string name, params Type[] components) => EngineHost.Prefab(Root(name, components));
