@@ -10,7 +10,6 @@ using Xunit;
 public class LobbyTests : GameTest
 {
 	static string Text(string path) => GameObject.Find(path)?.GetComponent<UILabel>().text;
-	static void Click(string path) => GameObject.Find(path).SendMessage("OnClick");
 	static void Click(Component c, string child) => c.transform.Find(child).gameObject.SendMessage("OnClick");
 	static void Type(string path, string text) => GameObject.Find(path).GetComponent<UIInput>().value = text;
 	static bool Opened<T>() where T : Window => Object.FindObjectOfType<T>() is T w && !w.IsClosed;

@@ -7,7 +7,6 @@ using Xunit;
 public class StoreTests : GameTest
 {
 	static string Text(string path) => GameObject.Find(path)?.GetComponent<UILabel>().text;
-	static void Click(string path) => GameObject.Find(path).SendMessage("OnClick");
 	static bool Opened<T>() where T : Window => Object.FindObjectOfType<T>() is T w && !w.IsClosed;
 	static string Alert => Opened<LobbyAlertWindow>() ? Text("Lobby/Popups/Alert/Text") : null;
 	static T Widget<T>(string item) where T : ItemWidget => Object.FindObjectsOfType<T>().FirstOrDefault(w => w.GetType() == typeof(T) && w.item.name == item);
