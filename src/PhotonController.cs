@@ -84,6 +84,7 @@ public class PhotonController : BaseBehaviour
             PhotonNetwork.playerName = Singleton<UserManager>.instance.user.id.ToString();
             var hash = new ExitGames.Client.Photon.Hashtable();
             hash["nickname"] = Singleton<UserManager>.instance.user.name;
+            hash["color"] = Singleton<UserManager>.instance.user.customization.color;
             PhotonNetwork.player.SetCustomProperties(hash);
 
             //if we are in a game, update data server side

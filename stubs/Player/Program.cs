@@ -60,13 +60,18 @@ namespace Player
 			}
 		}
 
-		// Frames on the fixed step, a few milliseconds apart so that outside work (HTTP) finishes in a few frames.
+		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		static double due;
+
+		// Frames on the fixed step, paced to the wall clock as the engine's player runs them (the game compares the two).
 		static void Frames(int n)
 		{
+			due = Math.Max(due, clock.Elapsed.TotalSeconds);
 			for (int i = 0; i < n; i++)
 			{
 				EngineHost.Frame();
-				Thread.Sleep(4);
+				due += EngineHost.FrameTime;
+				if (due > clock.Elapsed.TotalSeconds) Thread.Sleep(TimeSpan.FromSeconds(due - clock.Elapsed.TotalSeconds));
 				var loader = LevelLoader.instance;
 				if (loader != null && loader.isLoadingLevel && loader.levelCurrentlyLoading != unknownLevel && !Application.CanStreamedLevelBeLoaded(loader.levelCurrentlyLoading))
 					Debug.LogWarning("Level '" + (unknownLevel = loader.levelCurrentlyLoading) + "' is asked for, but it is not in the scene registry");
@@ -84,7 +89,7 @@ namespace Player
 		static void Show()
 		{
 			Console.WriteLine("--- show (" + Application.loadedLevelName + ", " + Time.time.ToString("0.00") + " s)");
-			foreach (var w in UnityEngine.Object.FindObjectsOfType<Window>())
+			foreach (var w in UnityEngine.Object.FindObjectsOfType<Window>().Where(w => !w.IsClosed))
 				Console.WriteLine("window " + Path(w.transform) + " (" + w.GetType().Name + ")");
 			foreach (var l in UnityEngine.Object.FindObjectsOfType<UILabel>())
 				Console.WriteLine("label " + Path(l.transform) + ": " + l.text);

@@ -224,35 +224,43 @@ public static class PhotonNetwork
         Application.LoadLevel(levelName);
     }
 
-    public static int AllocateViewID()
+    public static int AllocateViewID() { return AllocateViewID(player.ID); }
+    static int AllocateViewID(int ownerId)
     {
         for (int i = 0; i < 999; i++)
         {
-            int id = player.ID * 1000 + 1 + lastViewSub++ % 999;
+            int id = ownerId * 1000 + 1 + lastViewSub++ % 999;
             if (allocated.Add(id) && !PhotonView.views.ContainsKey(id)) return id;
         }
-        throw new Exception("AllocateViewID() failed: all view IDs of player " + player.ID + " are in use.");
+        throw new Exception("AllocateViewID() failed: all view IDs of player " + ownerId + " are in use.");
     }
 
     public static void UnAllocateViewID(int viewID) { allocated.Remove(viewID); }
 
-    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data = null)
+    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data = null) { return InstantiateFor(player, prefabName, position, rotation, data); }
+
+    /// <summary>For tests and the Player: what a client's own Instantiate makes appear in this one, owned by that (remote) player.</summary>
+    public static GameObject InstantiateFor(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data = null)
     {
         if (room == null) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". The client should be in a room."); return null; }
         var prefab = Resources.Load(prefabName) as GameObject;
         if (prefab == null || prefab.GetComponentsInChildren<PhotonView>(true).Length == 0) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". It is not registered or has no PhotonView."); return null; }
-        var go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
-        var vs = go.GetComponentsInChildren<PhotonView>(true);
-        foreach (var v in vs)
+        // owner and view IDs are set on the prefab's views while cloning, so that the clone's Awake already sees them
+        var pvs = prefab.GetComponentsInChildren<PhotonView>(true);
+        foreach (var v in pvs)
         {
-            v.ownerId = player.ID;
-            v.viewID = AllocateViewID();
-            v.instantiationId = vs[0].viewID;
+            v.ownerId = owner.ID;
+            v.viewID = AllocateViewID(owner.ID);
+            v.instantiationId = pvs[0].viewID;
             v.instantiationData = data;
         }
+        var go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
+        foreach (var v in pvs) { v.viewID = v.ownerId = v.instantiationId = 0; v.instantiationData = null; }
+        var vs = go.GetComponentsInChildren<PhotonView>(true);
+        foreach (var v in vs) v.viewID = v.viewID;
         instantiated.Add(go);
         EnsureDriver();
-        go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(player, time, vs[0]), SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(owner, time, vs[0]), SendMessageOptions.DontRequireReceiver);
         return go;
     }
 

@@ -8,7 +8,7 @@ namespace UnityEngine
     public sealed partial class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool dontDestroy, prefab;
+        internal bool dontDestroy, prefab, destroying;
         bool _active = true;
         public Transform transform { get; }
         public string tag { get; set; } = "Untagged";
@@ -29,7 +29,8 @@ namespace UnityEngine
         internal void SetActiveFlag(bool v) { _active = v; }
         // Active in the chain of parents, whether or not in the scene (prefabs are out of it).
         internal bool activeChain => _active && (transform.parent == null || transform.parent.go.activeChain);
-        internal bool inScene => !destroyed && !transform.root.go.prefab;
+        // An object being destroyed is out of it already while its scripts get OnDisable and OnDestroy.
+        internal bool inScene => !destroyed && !destroying && !transform.root.go.prefab;
         public bool activeInHierarchy => activeChain && inScene;
 
         public void SetActive(bool value)

@@ -52,6 +52,7 @@ namespace UnityEngine
             {
                 var all = Lifecycle.Hierarchy(g).ToList();
                 var mbs = all.SelectMany(x => x.components.OfType<MonoBehaviour>()).ToList();
+                foreach (var x in all) x.destroying = true;
                 foreach (var mb in mbs) Lifecycle.Deactivate(mb, true);
                 foreach (var mb in mbs) if (mb.awoken && !mb.destroyed) Lifecycle.Message(mb, "OnDestroy");
                 foreach (var mb in mbs) { Coroutines.Stop(mb, c => true); Invokes.Cancel(mb, null); }

@@ -16,7 +16,7 @@ namespace Player.Scenes
 
 		public static void Build()
 		{
-			root = Root("Lobby", typeof(UIRoot), typeof(LobbyController));
+			root = Root("Lobby", typeof(UIRoot), typeof(LobbyController), typeof(AutoKickWarning));
 			windows = Add<WindowManager>(root, "Windows");
 			windows.windows = new List<Window>();
 			windows.startOpen = false;

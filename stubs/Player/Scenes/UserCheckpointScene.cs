@@ -13,7 +13,12 @@ namespace Player.Scenes
 			// PhotonController, GameVersion and TutorialFlow keep this object across level loads.
 			var managers = Root("Managers", typeof(Backend), typeof(LocalizationController), typeof(UserManager),
 				typeof(FacebookManager), typeof(GA_GameSwitcher), typeof(PhotonController), typeof(LevelLoader),
-				typeof(LevelManager), typeof(TutorialFlow), typeof(ProjectTiltPiracyProtection));
+				typeof(TutorialFlow), typeof(ProjectTiltPiracyProtection));
+			// LevelManager's own object, found by name (JitteredMovementKick), with its view for the level change RPCs.
+			var levels = Add<LevelManager>(managers, "LevelManager");
+			levels.levelsDM = new List<string>(MatchScene.Maps);
+			levels.levelsTDM = new List<string>(MatchScene.Maps);
+			levels.gameObject.AddComponent<PhotonView>().viewID = 999;
 			managers.AddComponent<Platform>().target = Platform.Target.Standalone;
 			managers.GetComponent<Backend>().Set("urls", new List<string> { PlayerSetup.WebServiceUrl });
 			managers.AddComponent<GameVersion>().version = "1.0";
@@ -21,6 +26,7 @@ namespace Player.Scenes
 
 			// The flow controller starts before its GUI, whose loading screen must exist before the first message it shows.
 			var flow = Root("UserFlow", typeof(UserFlowController));
+			LobbyScene.JoinFriendPanels(flow);
 			var gui = flow.AddComponent<UserFlowControllerGUI>();
 			gui.informationMessages = new FlowGUIInformationMessages
 			{

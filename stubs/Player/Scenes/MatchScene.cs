@@ -1,0 +1,136 @@
+// Stands in for the authored map scenes (one layout, registered under each map name of LevelManager's lists): the game
+// mode logic, the match managers, the spawn points, the camera, the level with its platforms and the in-game GUI.
+using System.Linq;
+using UnityEngine;
+using static Player.SceneKit;
+
+namespace Player.Scenes
+{
+	public static partial class MatchScene
+	{
+		/// <summary>The maps of LevelManager's deathmatch and team deathmatch lists; LoadingScreen loads them upper-cased.</summary>
+		public static readonly string[] Maps = { "Hangar", "Foundry" };
+
+		static int sceneViews;
+
+		/// <summary>A scene PhotonView (owned by the room, so the master client's) on the object.</summary>
+		public static PhotonView View(GameObject go, Component observed = null)
+		{
+			var view = go.GetComponent<PhotonView>() ?? go.AddComponent<PhotonView>();
+			view.viewID = ++sceneViews;
+			view.observed = observed;
+			return view;
+		}
+
+		public static void Build()
+		{
+			sceneViews = 0;
+			// The mode ServerManager picks by the room's "Game Mode" is activated by it.
+			var modes = Root("Game Mode Logic");
+			modes.tag = "Game Mode Logic";
+			View(Child(modes, "Deathmatch", typeof(Deathmatch)));
+			View(Child(modes, "TeamDeathmatch", typeof(TeamDeathmatch)));
+			foreach (Transform mode in modes.transform) mode.gameObject.SetActive(false);
+
+			var match = Root("Match", typeof(ServerManager), typeof(GraphicalOptions), typeof(PlayerInput), typeof(RecentlyMetController),
+				typeof(SpeedhackKick));
+			View(match, match.GetComponent<ServerManager>());
+			var autoKick = match.AddComponent<AutoKickController>();
+			autoKick.autoKickPingLimit = 400;
+			autoKick.autoKickTimer = 10f;
+			autoKick.autoKickWarningMessages = new[] { "Your connection is too slow.", "You will be disconnected if it does not get better." };
+			View(Root("VoteMap", typeof(VoteMap)));
+			View(Root("Chat", typeof(ChatController)));
+			View(Root("Notifications", typeof(InGameNotification)));
+
+			var camera = Root("GameCamera", typeof(Camera), typeof(AudioListener), typeof(GameCamera), typeof(Glow11.Glow11), typeof(Bloom));
+			camera.tag = "MainCamera";
+			camera.transform.position = new Vector3(0, 10, -70);
+			var deathCamera = Root("DeathCameraPosition");
+			deathCamera.tag = "DeathCameraPosition";
+			deathCamera.transform.position = new Vector3(0, 20, -120);
+
+			var avatar = Resources.Load(AvatarPrefab.Name) as GameObject ?? AvatarPrefab.Build();
+			var spawn = Root("Spawn", typeof(InstantiatePlayer));
+			spawn.tag = "Spawn";
+			spawn.GetComponent<InstantiatePlayer>().PlayerAvatar = avatar.transform;
+			View(spawn);
+			for (int i = 0; i < 6; i++) Child(spawn, "Point" + i).transform.position = new Vector3(-50 + 20 * i, 1.5f, 0);
+			Root("RemoteClients", typeof(RemoteClients));
+
+			Level();
+			MatchGUI.Build();
+		}
+
+		// The ground and platforms: environment colliders under "LevelBase", triggers for the jump and boost platforms and
+		// the teleport pair, and a tunnel behind the play plane.
+		static void Level()
+		{
+			var level = Root("LevelBase");
+			Box(level, "Ground", new Vector3(0, -5, 0), new Vector3(200, 10, 20)).layer = LayerMask.NameToLayer("Environment");
+			Box(level, "Wall", new Vector3(-100, 20, 0), new Vector3(4, 40, 20)).layer = LayerMask.NameToLayer("Environment");
+			Box(level, "JumpPlatform", new Vector3(-40, 0.5f, 0), new Vector3(4, 1, 4), true).AddComponent<JumpPlatform>().jumpSpeed = 60;
+			var boost = Box(level, "BoostPlatform", new Vector3(40, 0.5f, 0), new Vector3(4, 1, 4), true).AddComponent<BoostPlatform>();
+			boost.transform.rotation = Quaternion.Euler(0, 0, -45);
+			boost.acceleration = 200;
+			boost.maxJumpSpeed = 60;
+			var a = Box(level, "TeleportA", new Vector3(-80, 2, 0), new Vector3(3, 4, 4), true).AddComponent<Teleport>();
+			var b = Box(level, "TeleportB", new Vector3(80, 30, 0), new Vector3(3, 4, 4), true).AddComponent<Teleport>();
+			foreach (var t in new[] { a, b })
+			{
+				View(t.gameObject, t);
+				t.entryPoint = true;
+				t.timeToTeleport = 0.5f;
+				t.cooldownTime = 3f;
+				t.teleportSpot = new[] { t == a ? b : a };
+				var view = t.gameObject.AddComponent<TeleportView>();
+				view.entryTeleportActiveParticle = view.exitTeleportActiveParticle = Add<ParticleSystem>(t.gameObject, "Active");
+				view.teleportEffect = Add<ParticleSystem>(t.gameObject, "Leave");
+				view.arriveEffect = Add<ParticleSystem>(t.gameObject, "Arrive");
+			}
+			var tunnel = Box(level, "Tunnel", new Vector3(65, 2, -8), new Vector3(20, 10, 2));
+			tunnel.layer = LayerMask.NameToLayer("Tunnel");
+			tunnel.AddComponent<MeshRenderer>();
+		}
+
+		static GameObject Box(GameObject parent, string name, Vector3 position, Vector3 size, bool trigger = false)
+		{
+			var go = Child(parent, name);
+			go.transform.position = position;
+			var box = go.AddComponent<BoxCollider>();
+			box.size = size;
+			box.isTrigger = trigger;
+			return go;
+		}
+	}
+
+	/// <summary>
+	/// Stands in for the other clients in the room: what their own game sends to this one when they are in the match. Each
+	/// one's avatar appears (its InstantiatePlayer's PhotonNetwork.Instantiate, owned by that player) at a spawn point, with
+	/// the user its PlayerInfo sends (SetUser), the team its game mode gave it, and the player properties its
+	/// PhotonController sets on connecting.
+	/// </summary>
+	public class RemoteClients : MonoBehaviour
+	{
+		void Start()
+		{
+			foreach (var p in PhotonNetwork.otherPlayers) Spawn(p);
+		}
+
+		void OnPhotonPlayerConnected(PhotonPlayer p) => Spawn(p);
+
+		void Spawn(PhotonPlayer p)
+		{
+			if (ServerManager.instance.CurrentGameState == ServerManager.GameState.finish) return;
+			if (p.customProperties["color"] == null)
+				p.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "nickname", p.customProperties["nickname"] ?? p.name }, { "color", 0 } });
+			var points = GameObject.FindWithTag("Spawn").GetComponentsInChildren<Transform>().Skip(1).ToArray();
+			var avatar = PhotonNetwork.InstantiateFor(p, AvatarPrefab.Name, points[Random.Range(0, points.Length)].position, Quaternion.identity);
+			int id;
+			var user = new UserModel { id = int.TryParse(p.name, out id) ? id : 0, name = (string)p.customProperties["nickname"] };
+			avatar.GetPhotonView().RPC("SetUser", PhotonTargets.AllBuffered, JsonFx.Json.JsonWriter.Serialize(user));
+			avatar.GetComponent<PlayerInfo>().playerName = user.name;
+			avatar.GetComponent<TeamController>().Team = ServerManager.instance.gameMode.RequestTeam();
+		}
+	}
+}
