@@ -97,8 +97,8 @@ namespace Player.Scenes
 			news.baseUrl = PlayerSetup.WebServiceUrl + "news";
 			news.newsTexture = Add<UITexture>(news.gameObject, "Image");
 			news.changeTime = 8f;
-			news.newsAnimator = news.gameObject.AddComponent<Animator>();
-			news.gameObject.AddComponent<NewsAnimator>();
+			// The news' authored animator: shown ("On"); "DoFade" hides it ("Off") and "Appear" shows it again.
+			news.newsAnimator = TriggerAnimated(news.gameObject, "On", new[] { "DoFade", "Appear" }, new[] { "Off", "On" });
 		}
 
 		// The user's game link, shortened by the web service's link shortener; copied, or shared on Facebook.
@@ -158,24 +158,4 @@ namespace Player.Scenes
 		}
 	}
 
-	/// <summary>
-	/// Stands in for the news' authored animator controller: starts in the shown state "On"; the "DoFade" trigger moves it
-	/// to "Off" and the "Appear" trigger back to "On", in the next frame.
-	/// </summary>
-	public class NewsAnimator : MonoBehaviour
-	{
-		Animator animator;
-
-		void Awake()
-		{
-			animator = GetComponent<Animator>();
-			animator.Play("On", 0);
-		}
-
-		void Update()
-		{
-			foreach (var (trigger, state) in new[] { ("DoFade", "Off"), ("Appear", "On") })
-				if (animator.GetBool(trigger)) { animator.ResetTrigger(trigger); animator.Play(state, 0); }
-		}
-	}
 }

@@ -32,8 +32,9 @@ namespace Player.Scenes
 			Tab("Collection", collection, MainTabs);
 
 			// Shown beside the hovered item widget (NGUI's "OnTooltip"), outside the window managers.
-			var tooltip = Child(root, "Tooltip", typeof(Animator), typeof(WindowAnimator)).AddComponent<ItemTooltip>();
-			tooltip.animator = tooltip.GetComponent<Animator>();
+			var tooltipAnimator = WindowAnimated(Child(root, "Tooltip"));
+			var tooltip = tooltipAnimator.gameObject.AddComponent<ItemTooltip>();
+			tooltip.animator = tooltipAnimator;
 			tooltip.itemTitleLabel = Label(tooltip.gameObject, "Title");
 			tooltip.itemCategoryLabel = Label(tooltip.gameObject, "Category");
 			tooltip.itemDescriptionLabel = Label(tooltip.gameObject, "Description");

@@ -51,13 +51,17 @@ namespace Player.Scenes
 		static T Window<T>(WindowManager manager, string name) where T : Window
 		{
 			var go = Child(manager.gameObject, name);
-			if (typeof(NGUIAnimatedWindow).IsAssignableFrom(typeof(T))) { go.AddComponent<Animator>(); go.AddComponent<WindowAnimator>(); }
+			if (typeof(NGUIAnimatedWindow).IsAssignableFrom(typeof(T))) WindowAnimated(go);
 			var w = go.AddComponent<T>();
 			if (w is NGUIWindow nw) nw.widget = go.AddComponent<UIWidget>();
 			if (w is NGUIAnimatedWindow aw) aw.animator = go.GetComponent<Animator>();
 			manager.windows.Add(w);
 			return w;
 		}
+
+		// An authored window animator: starts "Closed"; the "Close" and "Open" triggers move it to "Closed" and "Opened".
+		static Animator WindowAnimated(GameObject go) =>
+			TriggerAnimated(go, "Closed", new[] { "Close", "Open" }, new[] { "Closed", "Opened" });
 
 		/// <summary>A menu tab at Menu/name: a toggle in the group whose MenuTab opens the window when the tab is selected.</summary>
 		static MenuTab Tab(string name, Window window, int group)
@@ -69,28 +73,4 @@ namespace Player.Scenes
 		}
 	}
 
-	/// <summary>
-	/// Stands in for an authored window animator controller (the engine's Animator has no state machine): starts in the
-	/// "Closed" state, and the "Close" and "Open" triggers move it to "Closed" and "Opened" in the next frame.
-	/// </summary>
-	public class WindowAnimator : MonoBehaviour
-	{
-		Animator animator;
-
-		void Awake()
-		{
-			animator = GetComponent<Animator>();
-			animator.Play("Closed", 0);
-		}
-
-		void Update()
-		{
-			foreach (var (trigger, state) in new[] { ("Close", "Closed"), ("Open", "Opened") })
-			{
-				if (!animator.GetBool(trigger)) continue;
-				animator.ResetTrigger(trigger);
-				animator.Play(state, 0);
-			}
-		}
-	}
 }

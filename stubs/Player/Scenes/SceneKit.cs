@@ -80,6 +80,17 @@ namespace Player
 			foreach (var c in components) go.AddComponent(c);
 			return go;
 		}
+
+		/// <summary>An Animator on the object, driven by a TriggerAnimator (see below).</summary>
+		public static Animator TriggerAnimated(GameObject go, string start, string[] triggers, string[] states)
+		{
+			var animator = go.AddComponent<Animator>();
+			var controller = go.AddComponent<TriggerAnimator>();
+			controller.start = start;
+			controller.triggers = triggers;
+			controller.states = states;
+			return animator;
+		}
 	}
 
 	/// <summary>
@@ -103,6 +114,29 @@ namespace Player
 			if (Time.time < end) return;
 			GetComponent<Animator>().Play(then, 0);
 			enabled = false;
+		}
+	}
+
+	/// <summary>
+	/// Stands in for an authored animator controller driven by triggers (the engine's Animator has no state machine): starts
+	/// in the state "start", and each trigger in "triggers" moves it to the state at the same place in "states", in the next frame.
+	/// </summary>
+	public class TriggerAnimator : MonoBehaviour
+	{
+		public string start;
+		public string[] triggers, states;
+		Animator animator;
+
+		void Awake()
+		{
+			animator = GetComponent<Animator>();
+			animator.Play(start, 0);
+		}
+
+		void Update()
+		{
+			for (int i = 0; i < triggers.Length; i++)
+				if (animator.GetBool(triggers[i])) { animator.ResetTrigger(triggers[i]); animator.Play(states[i], 0); }
 		}
 	}
 }
