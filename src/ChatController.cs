@@ -97,8 +97,8 @@ public class ChatController : BaseBehaviour {
 		var messagesToSave = new List<string>();
 
 		foreach(var message in chatMessages) {
-			// Server notices are left out of the saved history.
-			if(message.sender != "SERVER" && message.sender != "ROOM") {
+			// Server and room notices are left out of the saved history.
+			if(message.sender != "SERVER" && message.sender != "ROOM ENTER" && message.sender != "ROOM LEFT") {
 				messagesToSave.Add(message.ToString());
 			}
 		}

@@ -34,9 +34,9 @@ public class ITM_UberWeapon : ITM_PassiveItem {
 	void Update() {
 		if( weaponChoserObject ) {
 			if ( activated ) {
-				weaponChoserObject.BroadcastMessage("SetAmmoModifier", 0, SendMessageOptions.DontRequireReceiver);
+				weaponChoserObject.BroadcastMessage("SetAmmoModifier", 0f, SendMessageOptions.DontRequireReceiver);
 			} else {
-				weaponChoserObject.BroadcastMessage("SetAmmoModifier", 1, SendMessageOptions.DontRequireReceiver);
+				weaponChoserObject.BroadcastMessage("SetAmmoModifier", 1f, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}

@@ -116,7 +116,7 @@ public class PlayerActions : BaseBehaviour {
         
         if (gameObject.GetPhotonView().isMine) {
 
-            MetricsHeatMap(playerInfo.transform.position, bulletOwner.transform.position);
+            MetricsHeatMap(bulletOwner.transform.position, playerInfo.transform.position);
             
 			if (bulletOwner != gameObject.GetPhotonView()) {
 				
@@ -201,6 +201,12 @@ public class PlayerActions : BaseBehaviour {
         MissionManager.instance.PlayerKillEvent((GenericWeapon.WeaponType)weaponUsed);
 
         IncrementKills();
+    }
+
+    [RPC]
+    void ShootSomebody() {
+
+        CrosshairGUI.instance.currentCrosshair.HitFeedback();
     }
 
     [RPC]

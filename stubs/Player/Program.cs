@@ -54,7 +54,7 @@ namespace Player
 					Input.SetKey(key, false);
 					break;
 				case "button": Input.SetButton(rest.Split(' ')[0], rest.EndsWith(" down")); break;
-				case "join": PhotonNetwork.AddRemotePlayer(rest); break;
+				case "join": PhotonNetwork.AddRemotePlayer(rest, new ExitGames.Client.Photon.Hashtable { { "nickname", rest } }); break;
 				case "show": Show(); break;
 				default: Console.WriteLine("unknown command: " + line); break;
 			}

@@ -4,54 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // Jobs 21-23, 26, 27, 33, 35, 37 and 38: the match, entered from the lobby by Quickplay.
-public class MatchTests : GameTest
+public class MatchTests : MatchTest
 {
-	const string Gui = "LevelGUI/Widgets/";
-	static GameObject Me => ServerManager.instance.Player;
-	static string Text(string path) => GameObject.Find(path)?.GetComponent<UILabel>().text;
-	static bool InMap(string map) => Application.loadedLevelName == map && Object.FindObjectOfType<ServerManager>() != null && Me != null;
-	static PlayerInfo Avatar(string name) => ServerManager.instance.PlayersInfo.First(p => p.playerName == name);
-	static Team TeamOf(string name) => Avatar(name).GetComponent<TeamController>().Team;
-
-	// From the start to the lobby (a known device), then its Quickplay button, until the local avatar has
-	// spawned in the map. The game clock runs faster than the wall clock here, which SpeedhackKick would punish: it is
-	// taken out of the match unless kept.
-	void Quickplay(bool speedhackKick = false, int color = 0)
-	{
-		var ace = Web.State.AddUser("Ace", SystemInfo.deviceUniqueIdentifier, "ace@example.test", "secret1");
-		ace.tutorial_status = "Completed";
-		ace.customization.color = color;
-		Application.LoadLevel("Bootstrap");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "Lobby" && PhotonNetwork.connected));
-		Click("Lobby/Home/Play");
-		Assert.True(RunUntil(() => InMap("HANGAR"), 20));
-		EngineHost.RunFrames(1);
-		if (!speedhackKick) Object.Destroy(Object.FindObjectOfType<SpeedhackKick>());
-	}
-
-	// The map vote's result as the master's ServerManager applies it: the next level loads.
-	void NextLevel(string map, string mode)
-	{
-		LevelManager.instance.nextLevel = new Level(map, mode);
-		LevelManager.instance.NextLevel();
-		Assert.True(RunUntil(() => Application.loadedLevelName == "LoadingScreen"));
-		Assert.True(RunUntil(() => InMap(map.ToUpperInvariant()), 20));
-		Object.Destroy(Object.FindObjectOfType<SpeedhackKick>());
-	}
-
-	void Join(params string[] names)
-	{
-		foreach (var name in names) PhotonNetwork.AddRemotePlayer(name);
-		Assert.True(RunUntil(() => ServerManager.instance.Players.Length == names.Length + 1));
-		EngineHost.RunFrames(2);
-	}
-
-	void EndRound()
-	{
-		ServerManager.instance.gameMode.timer = 0.5f;
-		Assert.True(RunUntil(() => ServerManager.instance.CurrentGameState == ServerManager.GameState.finish));
-	}
-
 	[Fact]
 	public void QuickplayLoadsTheRoomsLevelThroughTheLoadingScreen()
 	{

@@ -76,6 +76,10 @@ public class UIInput : MonoBehaviour
 	/// <summary>What pressing Enter does: runs onSubmit with UIInput.current set.</summary>
 	public void Submit() { Run(onSubmit); }
 
+	// A click selects the input; Enter submits the selected one.
+	void OnClick() { isSelected = true; }
+	void Update() { if (isSelected && Input.GetKeyDown(KeyCode.Return)) Submit(); }
+
 	void Run(List<EventDelegate> list)
 	{
 		var before = current;

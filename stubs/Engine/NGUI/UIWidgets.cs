@@ -83,7 +83,9 @@ public class UITextList : MonoBehaviour
 {
 	public readonly List<string> lines = new List<string>();
 	public float scrollValue;
-	public void Add(string text) { lines.Add(text); }
+	/// <summary>The label that shows the lines, one a line.</summary>
+	public UILabel textLabel;
+	public void Add(string text) { lines.Add(text); if (textLabel != null) textLabel.text = string.Join("\n", lines); }
 	public void Clear() { lines.Clear(); }
 }
 

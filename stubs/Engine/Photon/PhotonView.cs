@@ -18,14 +18,14 @@ public class PhotonView : Photon.MonoBehaviour
 {
     internal static readonly Dictionary<int, PhotonView> views = new Dictionary<int, PhotonView>();
     int id;
-    public int ownerId, instantiationId, prefix;
+    public int ownerId, instantiationId, prefix; // an allocated view ID (owner's ID * 1000 + n) sets its owner
     public object[] instantiationData;
     public Component observed;
 
     public int viewID
     {
         get { return id; }
-        set { Unregister(); id = value; if (value != 0) views[value] = this; }
+        set { Unregister(); id = value; if (value != 0) views[value] = this; if (value >= 1000) ownerId = value / 1000; }
     }
     public bool isSceneView { get { return ownerId == 0; } }
     public PhotonPlayer owner { get { return PhotonPlayer.Find(ownerId); } }
@@ -46,6 +46,8 @@ public class PhotonView : Photon.MonoBehaviour
         if (id != 0 && views.TryGetValue(id, out v) && ReferenceEquals(v, this)) views.Remove(id);
     }
 
+    // A view that wakes with an ID (the clone of a prefab being instantiated) is the one found by it, also by its scripts' Awake.
+    void Awake() { if (id != 0) views[id] = this; }
     void OnDestroy() { Unregister(); }
 }
 

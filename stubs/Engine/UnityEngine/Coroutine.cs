@@ -135,7 +135,7 @@ namespace UnityEngine
             foreach (var e in all.ToArray())
             {
                 if (e.owner.destroyed) { all.Remove(e); continue; }
-                if (e.at > Time.time + 1e-4f || !e.owner.gameObject.activeInHierarchy || !all.Contains(e)) continue;
+                if (e.at > Time.time + 1e-4f || !all.Contains(e)) continue; // inactive objects' invokes run too (their coroutines stop)
                 if (e.repeat > 0) e.at += e.repeat; else all.Remove(e);
                 var m = Lifecycle.FindMethod(e.owner.GetType(), e.method, 0);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");

@@ -62,9 +62,12 @@ namespace UnityEngine
             finally { Scene.inFrame = false; }
         }
 
+        // The project's script execution order: in a frame, scripts of a type with a higher number start after the others (0 when not set).
+        public static readonly System.Collections.Generic.Dictionary<Type, int> ScriptOrder = new System.Collections.Generic.Dictionary<Type, int>();
+
         static void Starts()
         {
-            foreach (var mb in Scene.Behaviours())
+            foreach (var mb in Scene.Behaviours().OrderBy(mb => ScriptOrder.TryGetValue(mb.GetType(), out var o) ? o : 0))
                 if (!mb.started && mb.bornFrame < Time.frameCount && mb.awoken && mb.isActiveAndEnabled && !mb.destroyed)
                 {
                     mb.started = true;

@@ -9,6 +9,7 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 
         static readonly HashSet<Pair> ignored = new HashSet<Pair>();
+        static readonly HashSet<int> ignoredLayers = new HashSet<int>(); // the project's layer collision matrix: pairs that never touch
         static Dictionary<Pair, bool> contacts = new Dictionary<Pair, bool>(); // pair -> is a trigger contact
 
         // An unordered pair of colliders, compared by reference.
@@ -32,6 +33,13 @@ namespace UnityEngine
         {
             if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return;
             if (ignore) ignored.Add(new Pair(a, b)); else ignored.Remove(new Pair(a, b));
+        }
+
+        // Set by the host as the project's settings (layers whose colliders never touch); queries are not affected.
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            int k = System.Math.Min(layer1, layer2) * 32 + System.Math.Max(layer1, layer2);
+            if (ignore) ignoredLayers.Add(k); else ignoredLayers.Remove(k);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
@@ -77,7 +85,8 @@ namespace UnityEngine
                     bool trigger = cols[i].isTrigger || cols[j].isTrigger;
                     if (!trigger && !(ra != null && !ra.isKinematic || rb != null && !rb.isKinematic)) continue;
                     var p = new Pair(cols[i], cols[j]);
-                    if (ignored.Contains(p) || !boxes[i].Intersects(boxes[j])) continue;
+                    int la = cols[i].gameObject.layer, lb = cols[j].gameObject.layer;
+                    if (ignored.Contains(p) || ignoredLayers.Contains(System.Math.Min(la, lb) * 32 + System.Math.Max(la, lb)) || !boxes[i].Intersects(boxes[j])) continue;
                     now[p] = trigger;
                 }
             var before = contacts;

@@ -77,6 +77,8 @@ namespace Player.Scenes
 			// The default robot material and jetpack that CustomizationController puts on.
 			if (!Resources.Load("Materials/Robot_01_Default")) Resources.Register("Materials/Robot_01_Default", new Material((Shader)null) { name = "Robot_01_Default" });
 			if (!Resources.Load("Jetpack/jetpackDefault")) Resources.Register("Jetpack/jetpackDefault", new GameObject("jetpackDefault"));
+			Announce(avatar);
+			Combat(avatar);
 			Resources.Register(Name, avatar);
 			return avatar;
 		}

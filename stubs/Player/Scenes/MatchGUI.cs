@@ -18,6 +18,8 @@ namespace Player.Scenes
 			bridge.widgetPrefabs = new GUIWidget[] { Respawn(), Scoreboard(), Vote(), NextLevel(), Timer(), Waiting(), Menu() };
 			bridge.tdmWidgetPrefabs = new GUIWidget[] { ChangeTeam(), ChangeTeamButton(), TeamScore() };
 			foreach (var w in bridge.widgetPrefabs.Concat(bridge.tdmWidgetPrefabs)) EngineHost.Prefab(w.gameObject);
+			Announce(bridge);
+			Combat(bridge);
 			return bridge;
 		}
 

@@ -57,8 +57,10 @@ namespace Player.Scenes
 			View(spawn);
 			for (int i = 0; i < 6; i++) Child(spawn, "Point" + i).transform.position = new Vector3(-50 + 20 * i, 1.5f, 0);
 			Root("RemoteClients", typeof(RemoteClients));
+			Announce();
 
 			Level();
+			Combat();
 			MatchGUI.Build();
 		}
 

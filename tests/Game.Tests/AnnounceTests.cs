@@ -1,0 +1,159 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 30, 31, 32, 34 and 39: announcements, XP, daily missions, chat and share, in a match entered by Quickplay.
+public class AnnounceTests : MatchTest
+{
+	// A kill as the victim's client reports it: its death to all, and (this client's own code does it when the victim is the
+	// local player) the kill to the master and the credit to the killer's owner; then the victim's revival after respawning
+	// and the end of its streak (which its sync brings).
+	static void Kill(string victim, GameObject killer, GenericWeapon.WeaponType weapon = GenericWeapon.WeaponType.basic)
+	{
+		var dead = victim == "Ace" ? Me.GetComponent<PlayerInfo>() : Avatar(victim);
+		int killerId = killer.GetPhotonView().viewID;
+		dead.photonView.RPC("SetDead", PhotonTargets.All, true, killerId, weapon.ToString(), 0);
+		if (!dead.photonView.isMine)
+		{
+			ServerManager.instance.RegisterKill(killerId, dead.photonView.viewID);
+			killer.GetPhotonView().RPC("OnKill", killer.GetPhotonView().owner, (int)weapon);
+			dead.currentKillStreak = 0;
+		}
+		dead.transform.Find("RespawnController").gameObject.GetPhotonView().RPC("Revive", PhotonTargets.AllBuffered);
+	}
+
+	[Fact]
+	public void RivalsStreaksMultiKillsShutDownsAndDominationAreAnnounced()
+	{
+		Quickplay();
+		Join("Bob");
+		var announced = new List<string>();
+		Announcer.instance.onNewAnnouncement += e => announced.Add(e.text);
+		for (int i = 0; i < 3; i++) Kill("Ace", Avatar("Bob").gameObject);
+		EngineHost.RunSeconds(0.5f);
+		Avatar("Bob").currentKillStreak = 3;
+		for (int i = 0; i < 3; i++) Kill("Bob", Me);
+		EngineHost.RunFrames(1);
+		// Bob's client, where Ace has become his rival, tells this one.
+		Avatar("Bob").photonView.RPC("SetDominating", PhotonNetwork.player, true);
+		Assert.True(RunUntil(() => announced.Count == 7));
+		Assert.Equal(new[] { "[ff0000]Bob[ffffff] is now your rival!", "Ace SHUT DOWN Bob", "Ace GOT A DOUBLE KILL", "Ace IS ON A KILLING SPREE",
+			"Ace GOT A TRIPLE KILL", "You killed your rival [ff0000]Bob[ffffff]!", "You are dominating [ff0000]Bob[ffffff]!" }, announced);
+		Assert.Equal("You are dominating [ff0000]Bob[ffffff]!", Text(Gui + "AnnouncerGUI(Clone)/Label"));
+	}
+
+	[Fact]
+	public void KillsGiveXPWithAToastWhichIsSavedAndShownAfterTheGame()
+	{
+		var ace = Quickplay(seed: u => u.xp = 990);
+		Join("Bob");
+		Kill("Bob", Me);
+		Assert.True(RunUntil(() => Text(Gui + "ToastGUI(Clone)/XPToast(Clone)/Label") == "+ 10 XP!"));
+		Assert.Equal(1000, UserManager.instance.user.xp);
+		Assert.True(RunUntil(() => ace.xp == 1000, 20));
+
+		EndRound();
+		Assert.True(RunUntil(() => Text(Gui + "PostGameXPBar(Clone)/Level") == "Lvl 2"));
+		Assert.Contains(GA.Events, e => e.Name == "Metrics:Retention:UserLeveledUp:Level_2");
+		Assert.InRange(ace.xp, 1000.5f, 1010);
+	}
+
+	[Fact]
+	public void TheDailyMissionCountsKillsOfItsWeaponAndIsSavedAndShown()
+	{
+		var ace = Quickplay(seed: u => u.daily = new WebService.WebServiceState.Progress { user_id = u.id, mission = Web.State.Missions[0], progress_quantity = 8 });
+		const string Hud = Gui + "MissionHUD(Clone)/";
+		Assert.True(RunUntil(() => Text(Hud + "Description") == "Destroy 10 robots with the basic gun"));
+		Assert.Equal(("8", "/10", "50"), (Text(Hud + "Progress"), Text(Hud + "Target"), Text(Hud + "Reward")));
+		Assert.Null(GameObject.Find(Hud + "Completed"));
+		Join("Bob");
+		Kill("Bob", Me, GenericWeapon.WeaponType.rocket);
+		Kill("Bob", Me);
+		Assert.True(RunUntil(() => ace.daily.progress_quantity == 9));
+		Assert.Equal("9", Text(Hud + "Progress"));
+		int coins = ace.p_currency;
+		Kill("Bob", Me);
+		Assert.True(RunUntil(() => ace.daily.completed));
+		Assert.Equal(coins + 50, ace.p_currency);
+		Assert.NotNull(GameObject.Find(Hud + "Completed"));
+		Assert.Null(GameObject.Find(Hud + "Progress"));
+
+		EndRound();
+		const string Entry = Gui + "PostGameMissionFeedbackGUI(Clone)/Grid/PostGameMissionEntry(Clone)/";
+		Assert.True(RunUntil(() => Text(Entry + "Description") == "Destroy 10 robots with the basic gun"));
+		Assert.NotNull(GameObject.Find(Entry + "Completed"));
+		Assert.Null(GameObject.Find(Entry + "Progress"));
+	}
+
+	[Fact]
+	public void ChatMessagesShowInTeamColoursWithTypingFeedbackAndAreKeptForLateJoiners()
+	{
+		Quickplay();
+		NextLevel("Foundry", "Team Deathmatch");
+		Join("Bob");
+		var lines = GameObject.Find(Gui + "InGameChat(Clone)/Text").GetComponent<UITextList>().lines;
+		Assert.Equal("[00FF00]Bob has joined the room![FFFFFF]", lines.Last());
+
+		Click(Gui + "InGameChat(Clone)/Input");
+		EngineHost.RunFrames(1);
+		Assert.True(Me.GetComponent<PlayerInfo>().isTyping);
+		GameObject.Find(Gui + "InGameChat(Clone)/Input").GetComponent<UIInput>().value = "hi [ff0000]all";
+		Input.SetKey(KeyCode.Return, true);
+		EngineHost.RunFrames(1);
+		Input.SetKey(KeyCode.Return, false);
+		EngineHost.RunFrames(1);
+		Assert.False(Me.GetComponent<PlayerInfo>().isTyping);
+		Assert.Equal("[00FF00][-][0000FF]Ace[-]: hi all[FFFFFF]", lines.Last());
+		// Bob's client: he types (his sync tells), then sends.
+		Avatar("Bob").isTyping = true;
+		EngineHost.RunFrames(1);
+		Assert.Single(GameObject.Find(Gui + "TypingFeedbackGUI(Clone)").GetComponentsInChildren<TypingFeedbackEntry>().Where(e => e.container.gameObject.activeSelf));
+		GameObject.Find("Chat").GetPhotonView().RPC("SendChatMessage", PhotonTargets.All, "gg", "Bob@TeamB");
+		Assert.Equal("[00FF00][-][FF0000]Bob[-]: gg[FFFFFF]", lines.Last());
+
+		Assert.Equal(new[] { "Ace@TeamA$hi all", "Bob@TeamB$gg" }, PhotonNetwork.room.customProperties["ChatText"] as string[]);
+		NextLevel("Hangar", "Deathmatch");
+		Assert.Equal(new[] { "[00FF00][-][0000FF]Ace[-]: hi all[FFFFFF]", "[00FF00][-][FF0000]Bob[-]: gg[FFFFFF]" },
+			GameObject.Find(Gui + "InGameChat(Clone)/Text").GetComponent<UITextList>().lines);
+	}
+
+	[Fact]
+	public void AWinAndADeathScreenshotAreSharedOnTheSocialService()
+	{
+		Quickplay();
+		Join("Bob");
+		var notes = new List<string>();
+		InGameNotification.instance.onFiredNotification += n => notes.Add(n.message);
+		Avatar("Bob").transform.position = new Vector3(81, 29, 0);
+		Kill("Ace", Avatar("Bob").gameObject);
+		Assert.Equal(new Vector3(80, 30, 0), GA.Events.Last(e => e.Name == "HeatMap:Kill").Value);
+		const string Shot = Gui + "ShareScreenShotGUI(Clone)/";
+		Assert.True(RunUntil(() => GameObject.Find(Shot + "Container/Share") != null));
+		Assert.Same(GameCamera.instance.DeathScreenshot, GameObject.Find(Shot + "Container/Screenshot").GetComponent<UITexture>().mainTexture);
+		// Sharing asks the sign-in service for the publishing permission, which it refuses: the confirmation stays closed.
+		Click(Shot + "Container/Share");
+		Assert.NotNull(GameObject.Find("FBLoginDialog"));
+		EngineHost.RunFrames(3);
+		Assert.Null(GameObject.Find("FBLoginDialog"));
+		Assert.Null(GameObject.Find(Shot + "Confirm"));
+
+		Kill("Bob", Me);
+		Kill("Bob", Me);
+		EndRound();
+		const string Win = Gui + "ShareWinGUI(Clone)/Container/";
+		Assert.True(RunUntil(() => Text(Win + "Result") == "YOU WIN!"));
+		Click(Win + "Share");
+		Assert.True(RunUntil(() => notes.Contains("Share failed!")));
+		FB.NextResult = new FBResult("{}");
+		Click(Win + "Share");
+		Assert.True(RunUntil(() => notes.Contains("Share successful")));
+		Assert.Equal(2, GA.Events.Count(e => e.Name == "Metrics:Referral:WinnerShare:Try"));
+
+		// The screenshot key posts the screen as a photo.
+		FB.NextResult = new FBResult("{}");
+		Input.SetKey(KeyCode.S, true);
+		EngineHost.RunFrames(2);
+		Assert.Null(FB.NextResult);
+	}
+}
