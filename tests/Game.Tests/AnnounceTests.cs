@@ -56,6 +56,8 @@ public class AnnounceTests : MatchTest
 		EndRound();
 		Assert.True(RunUntil(() => Text(Gui + "PostGameXPBar(Clone)/Level") == "Lvl 2"));
 		Assert.Contains(GA.Events, e => e.Name == "Metrics:Retention:UserLeveledUp:Level_2");
+		// The XP of the time played, sent at the end of the game.
+		Assert.True(RunUntil(() => ace.xp > 1000));
 		Assert.InRange(ace.xp, 1000.5f, 1010);
 	}
 

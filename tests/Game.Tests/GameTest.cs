@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using WebService;
 
@@ -17,10 +18,21 @@ public abstract class GameTest : IDisposable
 	protected readonly List<(float time, string text)> Log = new List<(float, string)>();
 	readonly Action<LogType, string> console = Debug.handler;
 
+	// The game's static fields that outlive a test's objects, as a fresh process has them: no instance of its scripts, its
+	// flags and settings as before the first test.
+	static readonly (FieldInfo field, object value)[] Fresh = typeof(Backend).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly && (f.FieldType.IsValueType || f.FieldType == typeof(string) || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)))
+		.Select(f => (f, typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) ? null : f.GetValue(null))).ToArray();
+
 	protected GameTest()
 	{
 		EngineHost.Reset();
 		PhotonNetwork.Reset();
+		foreach (var (field, value) in Fresh) field.SetValue(null, value);
+		// The stand-ins' records and answers that tests read or set.
+		GA.Events.Clear();
+		FB.NextResult = null;
 		// The selected language is static, as in the library: each test starts in the first one.
 		Localization.language = "ENGLISH";
 		Web = WebServiceHost.Start(0);

@@ -282,7 +282,8 @@ public class LobbyTests : GameTest
 		if (panel == null)
 		{
 			Assert.True(RunUntil(() => LoadsGame("BobsGame")));
-			Assert.Contains(Web.State.Invites, i => i.SequenceEqual(new[] { bob.id.ToString(), me.id.ToString() }));
+			// The invite's tracking is sent as the game is joined: its request may still be on its way.
+			Assert.True(RunUntil(() => Web.State.Invites.Any(i => i.SequenceEqual(new[] { bob.id.ToString(), me.id.ToString() }))));
 			return;
 		}
 		Assert.True(RunUntil(() => GameObject.Find("UserFlow/JoinFriend/" + panel) != null));

@@ -45,6 +45,10 @@ public class StartTests : GameTest
 	public void CheckPiracysAnswerAndTheMissingPongRedirect()
 	{
 		Application.LoadLevel("Bootstrap");
+		// The game clock is kept behind the wall clock until the service's answer is in (frames run faster than real time,
+		// and the first request of a process may take a while), then runs on.
+		var wall = System.Diagnostics.Stopwatch.StartNew();
+		Assert.True(RunUntil(() => { while (Time.time > wall.Elapsed.TotalSeconds) System.Threading.Thread.Sleep(1); return Logged("Application.OpenURL ").Count > 0; }));
 		Assert.True(RunUntil(() => Time.time > 5.5f));
 
 		var opened = Logged("Application.OpenURL ");

@@ -82,7 +82,8 @@ public class StoreTests : GameTest
 	{
 		var ace = Ace(100, "cone_hat");
 		Enter();
-		Assert.True(RunUntil(() => Shown<ItemWidget>().Length == 14));
+		// The owned check reads the user's items, which load with the lobby beside the store's.
+		Assert.True(RunUntil(() => Shown<ItemWidget>().Length == 14 && CollectionController.instance.HasItem(Widget<ItemWidget>("cone_hat").item)));
 		Buy("cone_hat");
 		Assert.True(RunUntil(() => Alert == "You already have this item."));
 		Buy("fin_jetpack");

@@ -100,8 +100,7 @@ public class TutorialTests : GameTest
 		Click("TutorialGUI/AccountUpdate/Update");
 		Assert.True(RunUntil(() => LevelLoader.instance.levelCurrentlyLoading == "Lobby" || Application.loadedLevelName == "Lobby"));
 		Assert.False(user.is_guest);
-		// The XP is raised to the tutorial's maximum (a SetXP of the old XP, sent at the end of the game, may land last
-		// at first; leaving the room sends it again).
+		// The XP is raised to the tutorial's maximum (sent after the SetXP of the old XP that the end of the game sends).
 		Assert.True(RunUntil(() => user.xp == 1000));
 	}
 

@@ -100,7 +100,7 @@ namespace UnityEngine
         public static void SendToAll(string message, params object[] args) =>
             Messages.Send(Scene.Live().ToList(), message, args ?? new object[] { null }, false);
 
-        // Destroys every object and clears PlayerPrefs, Input, Resources, time and scene state; registered scenes stay (for tests).
+        // Destroys every object and clears PlayerPrefs, Input, Resources, time and scene state, and seeds Random; registered scenes stay (for tests).
         public static void Reset()
         {
             Scene.Reset();
@@ -108,6 +108,7 @@ namespace UnityEngine
             Input.Reset();
             Resources.Clear();
             Time.Reset();
+            Random.Reset();
         }
     }
 }

@@ -101,6 +101,8 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
+        // For EngineHost.Reset: the same numbers in every test.
+        internal static void Reset() => rng = new System.Random(0);
         // float: both ends included; int: max excluded (min when max <= min).
         public static float Range(float min, float max) => min + (max - min) * (float)(rng.Next(0, 16777217) / 16777216.0);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);

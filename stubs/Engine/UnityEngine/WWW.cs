@@ -11,8 +11,10 @@ namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+        // One connection a host: requests to it go out, and are answered, in the order the game makes them.
+        static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { MaxConnectionsPerServer = 1 }) { Timeout = TimeSpan.FromSeconds(60) };
         readonly Task task;
+        readonly int frame = Time.frameCount;
         byte[] _bytes = new byte[0];
         string _error;
         Dictionary<string, string> _headers = new Dictionary<string, string>();
@@ -26,7 +28,7 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            task = Task.Run(() => Fetch(postData, headers));
+            task = Fetch(postData, headers); // started here (not on the thread pool), so that the order holds; the rest runs there
         }
 
         async Task Fetch(byte[] postData, Dictionary<string, string> headers)
@@ -45,13 +47,13 @@ namespace UnityEngine
                     foreach (var h in headers)
                         if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value) && req.Content != null)
                         { req.Content.Headers.Remove(h.Key); req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value); }
-                using (var resp = await client.SendAsync(req))
+                using (var resp = await client.SendAsync(req).ConfigureAwait(false))
                 {
                     var hs = new Dictionary<string, string>();
                     hs["STATUS"] = "HTTP/" + resp.Version + " " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
                     foreach (var h in resp.Headers) hs[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
                     foreach (var h in resp.Content.Headers) hs[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    _bytes = await resp.Content.ReadAsByteArrayAsync();
+                    _bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                     _headers = hs;
                     if (!resp.IsSuccessStatusCode) _error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
                 }
@@ -60,7 +62,8 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting => !isDone;
-        public bool isDone => task.IsCompleted;
+        // Never in the frame that made it (the game attaches its handlers after sending).
+        public bool isDone => task.IsCompleted && Time.frameCount > frame;
         public float progress => isDone ? 1f : 0f;
 
         // Read before the answer is in, these wait for it.
