@@ -82,8 +82,8 @@ public class StoreTests : GameTest
 	{
 		var ace = Ace(100, "cone_hat");
 		Enter();
-		// The owned check reads the user's items, which load with the lobby beside the store's.
-		Assert.True(RunUntil(() => Shown<ItemWidget>().Length == 14 && CollectionController.instance.HasItem(Widget<ItemWidget>("cone_hat").item)));
+		// The owned check reads the user's items (the collection's), which load with the lobby after the store's.
+		Assert.True(RunUntil(() => Shown<ItemWidget>().Length == 14 && Shown<CollectionItemWidget>().Contains("cone_hat")));
 		Buy("cone_hat");
 		Assert.True(RunUntil(() => Alert == "You already have this item."));
 		Buy("fin_jetpack");

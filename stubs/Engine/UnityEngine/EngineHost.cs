@@ -100,12 +100,13 @@ namespace UnityEngine
         public static void SendToAll(string message, params object[] args) =>
             Messages.Send(Scene.Live().ToList(), message, args ?? new object[] { null }, false);
 
-        // Destroys every object and clears PlayerPrefs, Input, Resources, time and scene state, and seeds Random; registered scenes stay (for tests).
+        // Destroys every object and clears PlayerPrefs, Input, Resources, time, screen and scene state, and seeds Random; registered scenes stay (for tests).
         public static void Reset()
         {
             Scene.Reset();
             PlayerPrefs.DeleteAll();
             Input.Reset();
+            Screen.Reset();
             Resources.Clear();
             Time.Reset();
             Random.Reset();

@@ -10,6 +10,7 @@ namespace UnityEngine
         public static bool lockCursor { get; set; }
         public static Resolution currentResolution => new Resolution { width = width, height = height };
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        internal static void Reset() { SetResolution(1280, 720, false); showCursor = true; lockCursor = false; }
     }
 
     public struct Resolution
