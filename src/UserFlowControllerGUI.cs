@@ -6,8 +6,26 @@ using UnityEngine;
 /// </summary>
 public class UserFlowControllerGUI : Singleton<UserFlowControllerGUI> 
 {
-    public FlowGUIInformationMessages informationMessages;
-    public FlowGUIErrorMessages errorMessages;
+    [System.Serializable]
+    public class FlowGUIInformationMessages
+    {
+        public string facebookInit;
+        public string facebookLogin;
+        public string queryCheck;
+        public string checkingDatabase;
+        public string searchingFriendGame;
+    }
+
+    [System.Serializable]
+    public class FlowGUIErrorMessages
+    {
+        public string friendsGameNotFound;
+        public string friendsGameFull;
+        public string duplicatedLogin;
+    }
+
+    public global::FlowGUIInformationMessages informationMessages;
+    public global::FlowGUIErrorMessages errorMessages;
 
 	// Use this for initialization
 	void Start () {

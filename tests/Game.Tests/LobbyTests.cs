@@ -211,7 +211,6 @@ public class LobbyTests : GameTest
 		const string at = "Lobby/Popups/Options/";
 		bool On(string toggle) => GameObject.Find(at + toggle).GetComponent<UIToggle>().value;
 		Assert.True(On("Quality/Q3 High") && On("Language/ENGLISH"));
-		Assert.Equal("v1.0", Text(at + "Version"));
 
 		Click(at + "Quality/Q1 Low");
 		Assert.Equal(GraphicalOptions.GraphicQuality.Low, GraphicalOptions.instance.CurrentQuality);

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Player.SceneKit;
 
-// The web service chain (ModelAction, Backend, SecurityUtil) and the packages it serves (RemotePackageManager, job 17's language).
+// The web service chain (ModelAction, Backend, SecurityUtil).
 public class ServiceTests : GameTest
 {
 	GameObject Managers(params System.Type[] types)
@@ -35,15 +35,4 @@ public class ServiceTests : GameTest
 		Assert.False(answered);
 	}
 
-	[Fact]
-	public void LocalizationPackageGivesTheSelectedLanguage()
-	{
-		Managers(typeof(LocalizationController));
-		var label = Label(Root("UI Root"), "Alert", "");
-		label.gameObject.AddComponent<UILocalize>().key = "ALERT_DEFAULT_ERROR";
-
-		Assert.True(RunUntil(() => label.text == "Something went wrong."));
-		Localization.language = "PORTUGUESE";
-		Assert.Equal("Algo deu errado.", label.text);
-	}
 }

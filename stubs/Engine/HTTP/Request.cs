@@ -12,7 +12,6 @@ namespace HTTP
 		public string method;
 		public Uri uri;
 		public Response response;
-		public Exception exception;
 		volatile bool done;
 		public bool isDone { get { return done; } }
 
@@ -20,13 +19,13 @@ namespace HTTP
 
 		public void Send()
 		{
-			done = false; response = null; exception = null;
+			done = false; response = null;
 			Task.Run(async () => {
 				try {
 					var message = new HttpRequestMessage(new HttpMethod(method), uri);
 					using (var answer = await client.SendAsync(message))
-						response = new Response((int)answer.StatusCode, await answer.Content.ReadAsByteArrayAsync());
-				} catch (Exception e) { exception = e; }
+						response = new Response(await answer.Content.ReadAsByteArrayAsync());
+				} catch (Exception) { }
 				done = true;
 			});
 		}
@@ -34,9 +33,8 @@ namespace HTTP
 
 	public class Response
 	{
-		public int status;
 		public byte[] bytes;
-		public Response(int status, byte[] bytes) { this.status = status; this.bytes = bytes; }
+		public Response(byte[] bytes) { this.bytes = bytes; }
 		public string Text { get { return bytes == null ? null : Encoding.UTF8.GetString(bytes); } }
 	}
 

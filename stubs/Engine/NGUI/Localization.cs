@@ -1,4 +1,4 @@
-// Small working replacement of the NGUI widget library: Localization (CSV text: a key column, then one column a language) and UILocalize.
+// Small working replacement of the NGUI widget library: Localization (CSV text: a key column, then one column a language).
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -9,8 +9,6 @@ public static class Localization
 	static readonly Dictionary<string, string[]> mDictionary = new Dictionary<string, string[]>();
 	static string mLanguage;
 	static int mColumn = -1;
-
-	public static string[] knownLanguages => mLanguages;
 
 	/// <summary>The selected language; setting a known one (or any, before loading) sends "OnLocalize" to every active object.</summary>
 	public static string language
@@ -61,8 +59,6 @@ public static class Localization
 		return key;
 	}
 
-	public static bool Exists(string key) => key != null && mDictionary.ContainsKey(key);
-
 	/// <summary>Rows of fields: commas split, quoted fields keep commas, line breaks and doubled quotes; "\n" in a field is a line break.</summary>
 	static List<List<string>> ReadCSV(string text)
 	{
@@ -91,16 +87,5 @@ public static class Localization
 		}
 		if (any || field.Length > 0) { row.Add(field.ToString().Replace("\\n", "\n")); rows.Add(row); }
 		return rows;
-	}
-}
-
-public class UILocalize : MonoBehaviour
-{
-	public string key;
-	protected void Start() { OnLocalize(); }
-	protected void OnLocalize()
-	{
-		var label = GetComponent<UILabel>();
-		if (label != null && !string.IsNullOrEmpty(key)) label.text = Localization.Get(key);
 	}
 }

@@ -25,8 +25,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public float tweenFactor { get => mFactor; set => mFactor = Mathf.Clamp01(value); }
-
 	/// <summary>One frame: after the delay, moves the factor by deltaTime/duration; a Once tween that reaches its end applies the end value, disables itself and runs onFinished.</summary>
 	protected void Update()
 	{

@@ -9,7 +9,6 @@ public class UIWidget : MonoBehaviour
 	public int width = 100, height = 100, depth;
 	public float alpha { get => color.a; set => color.a = value; }
 	public void SetDirty() { }
-	public void MarkAsChanged() { }
 	public virtual void MakePixelPerfect() { }
 }
 

@@ -70,7 +70,6 @@ public class PhotonStream
     int read;
     public PhotonStream(bool write, object[] incoming) { isWriting = write; if (incoming != null) data.AddRange(incoming); }
     public bool isWriting { get; private set; }
-    public bool isReading { get { return !isWriting; } }
     public void SendNext(object obj) { data.Add(obj); }
     public object ReceiveNext() { return read < data.Count ? data[read++] : null; }
     public void Serialize<T>(ref T value) { if (isWriting) data.Add(value); else value = (T)ReceiveNext(); }

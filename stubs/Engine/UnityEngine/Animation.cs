@@ -75,14 +75,11 @@ namespace UnityEngine
         public float GetFloat(string n) => Get<float>(n);
         public void SetBool(string n, bool v) => parameters[n] = v;
         public bool GetBool(string n) => Get<bool>(n);
-        public void SetInteger(string n, int v) => parameters[n] = v;
-        public int GetInteger(string n) => Get<int>(n);
         // A trigger stays set until reset (there is no state machine to consume it).
         public void SetTrigger(string n) => parameters[n] = true;
         public void ResetTrigger(string n) => parameters.Remove(n);
 
         public void SetLayerWeight(int layer, float w) => layerWeights[layer] = w;
-        public float GetLayerWeight(int layer) => layerWeights.TryGetValue(layer, out var w) ? w : layer == 0 ? 1 : 0;
 
         // The state named by Play (no state otherwise).
         public void Play(string stateName, int layer = -1) => stateByLayer[layer < 0 ? 0 : layer] = stateName;

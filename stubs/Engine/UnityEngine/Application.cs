@@ -5,15 +5,10 @@ namespace UnityEngine
     {
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; } = -1;
-        public static bool isLoadingLevel => Scene.loads.Count > 0;
         public static bool isWebPlayer => false;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string absoluteURL => "";
         public static string srcValue => "";
-        public static bool runInBackground { get; set; } = true;
-        public static int targetFrameRate { get; set; } = -1;
 
         public static void LoadLevel(string name) => Scene.Load(name, false, null);
         public static void LoadLevel(int index) => Scene.Load(Scene.NameOf(index), false, null);
@@ -32,8 +27,5 @@ namespace UnityEngine
             Debug.Log("Application.ExternalCall " + functionName + "(" + string.Join(", ", args) + ")");
         public static void ExternalEval(string script) => Debug.Log("Application.ExternalEval " + script);
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
-        public static void Quit() => Debug.Log("Application.Quit");
     }
-
-    public enum RuntimePlatform { LinuxPlayer = 13 }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         readonly int frame = Time.frameCount;
         byte[] _bytes = new byte[0];
         string _error;
-        Dictionary<string, string> _headers = new Dictionary<string, string>();
         Texture2D _texture;
 
         public string url { get; }
@@ -49,12 +48,7 @@ namespace UnityEngine
                         { req.Content.Headers.Remove(h.Key); req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value); }
                 using (var resp = await client.SendAsync(req).ConfigureAwait(false))
                 {
-                    var hs = new Dictionary<string, string>();
-                    hs["STATUS"] = "HTTP/" + resp.Version + " " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
-                    foreach (var h in resp.Headers) hs[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    foreach (var h in resp.Content.Headers) hs[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
                     _bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    _headers = hs;
                     if (!resp.IsSuccessStatusCode) _error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
                 }
             }
@@ -69,7 +63,6 @@ namespace UnityEngine
         // Read before the answer is in, these wait for it.
         public byte[] bytes { get { task.Wait(); return _bytes; } }
         public string error { get { task.Wait(); return _error; } }
-        public Dictionary<string, string> responseHeaders { get { task.Wait(); return _headers; } }
         public string text
         {
             get
