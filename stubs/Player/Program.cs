@@ -12,9 +12,10 @@ namespace Player
 
 		public static void Main()
 		{
-			using var web = WebService.WebServiceHost.Start(0);
-			Console.WriteLine("Player: the web service stand-in is at " + web.Url);
-			PlayerSetup.Start(web.Url);
+			var url = PlayerSetup.ReadSettings();
+			using var web = url == null ? WebService.WebServiceHost.Start(0) : null;
+			Console.WriteLine("Player: the web service stand-in is at " + (url ??= web.Url) + (web == null ? " (already running)" : ""));
+			PlayerSetup.Start(url);
 			Application.LoadLevel("Bootstrap");
 			string line = Console.In.ReadLine();
 			if (line == null) Frames(Mathf.CeilToInt(10f / EngineHost.FrameTime));
@@ -54,7 +55,11 @@ namespace Player
 					Input.SetKey(key, false);
 					break;
 				case "button": Input.SetButton(rest.Split(' ')[0], rest.EndsWith(" down")); break;
-				case "join": PhotonNetwork.AddRemotePlayer(rest, new ExitGames.Client.Photon.Hashtable { { "nickname", rest } }); break;
+				case "join": // join <nickname> [<user id>]: a user id is the Photon name, as PhotonController gives each client
+					var id = rest.Split(' ').Last();
+					var nick = rest != id && int.TryParse(id, out _) ? rest.Substring(0, rest.Length - id.Length).Trim() : rest;
+					PhotonNetwork.AddRemotePlayer(nick == rest ? rest : id, new ExitGames.Client.Photon.Hashtable { { "nickname", nick } });
+					break;
 				case "show": Show(); break;
 				default: Console.WriteLine("unknown command: " + line); break;
 			}

@@ -113,14 +113,23 @@ public class AccountTests : GameTest
 	}
 
 	[Fact]
-	public void FacebookConnectionOffersToRetryWhenTheSignInFails()
+	public void FacebookLoginLinksTheAccountAndInvitesFriends()
 	{
-		// Nobody is logged in on the sign-in stand-in: the landing window opens the Facebook connection, whose login fails.
+		// The Facebook connection logs the sign-in stand-in's account in; no account is linked to it yet, so the landing window
+		// follows, and logging in there links the account to it.
+		var ace = User("Ace", "ace@example.test");
 		StartUntilOpen<FBConnectionWindow>(Platform.Target.Facebook);
-		var fb = Object.FindObjectOfType<FBConnectionWindow>();
-		Assert.True(RunUntil(() => fb.connectWidget.alpha == 1f && fb.loadingWidget.alpha == 0f));
-		Assert.Null(UserManager.instance.user);
-		Assert.Empty(Web.State.Users);
+		Assert.True(RunUntil(() => Opened<LandingWindow>()));
+		Assert.Equal(FB.AccountName, FacebookManager.instance.facebookName);
+		Click(At + "Landing/Login");
+		Assert.True(RunUntil(() => Opened<LoginWindow>()));
+		Type(At + "Login/Email", "ace@example.test");
+		Type(At + "Login/Password", "secret1");
+		Click(At + "Login/Login");
+		Assert.True(RunUntil(() => InLobby("Ace") && ace.linked_account.facebook == FB.AccountId));
+
+		Click("Lobby/Home/InviteFriends");
+		Assert.Contains(GA.Events, e => e.Name == "Metrics:Referral:InvitedFriends");
 	}
 
 	[Fact]

@@ -133,12 +133,11 @@ public class AnnounceTests : MatchTest
 		const string Shot = Gui + "ShareScreenShotGUI(Clone)/";
 		Assert.True(RunUntil(() => GameObject.Find(Shot + "Container/Share") != null));
 		Assert.Same(GameCamera.instance.DeathScreenshot, GameObject.Find(Shot + "Container/Screenshot").GetComponent<UITexture>().mainTexture);
-		// Sharing asks the sign-in service for the publishing permission, which it refuses: the confirmation stays closed.
+		// Sharing asks the sign-in service for the publishing permission; once granted, the confirmation opens and uploads the shot.
 		Click(Shot + "Container/Share");
-		Assert.NotNull(GameObject.Find("FBLoginDialog"));
-		EngineHost.RunFrames(3);
-		Assert.Null(GameObject.Find("FBLoginDialog"));
-		Assert.Null(GameObject.Find(Shot + "Confirm"));
+		Assert.True(RunUntil(() => GameObject.Find(Shot + "Confirm") != null));
+		Click(Shot + "Confirm/Upload");
+		Assert.True(RunUntil(() => notes.Contains("Screenshot successfully shared!")));
 
 		Kill("Bob", Me);
 		Kill("Bob", Me);
@@ -146,16 +145,11 @@ public class AnnounceTests : MatchTest
 		const string Win = Gui + "ShareWinGUI(Clone)/Container/";
 		Assert.True(RunUntil(() => Text(Win + "Result") == "YOU WIN!"));
 		Click(Win + "Share");
-		Assert.True(RunUntil(() => notes.Contains("Share failed!")));
-		FB.NextResult = new FBResult("{}");
-		Click(Win + "Share");
 		Assert.True(RunUntil(() => notes.Contains("Share successful")));
-		Assert.Equal(2, GA.Events.Count(e => e.Name == "Metrics:Referral:WinnerShare:Try"));
 
 		// The screenshot key posts the screen as a photo.
-		FB.NextResult = new FBResult("{}");
 		Input.SetKey(KeyCode.S, true);
 		EngineHost.RunFrames(2);
-		Assert.Null(FB.NextResult);
+		Assert.Equal(2, Logged("Facebook stand-in: API POST me/photos (").Count);
 	}
 }

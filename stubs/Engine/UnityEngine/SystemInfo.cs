@@ -1,4 +1,4 @@
-// Stand-in of the game engine (UnityEngine): SystemInfo, a device id stable per machine and plain capabilities.
+// Stand-in of the game engine (UnityEngine): SystemInfo, a device id stable per machine (or the Player's setting) and plain capabilities.
 using System;
 using System.IO;
 using System.Security.Cryptography;
@@ -9,7 +9,7 @@ namespace UnityEngine
     public static class SystemInfo
     {
         static string id;
-        public static string deviceUniqueIdentifier => id ??= MakeId();
+        public static string deviceUniqueIdentifier { get => id ??= MakeId(); set => id = value; }
         static string MakeId()
         {
             string seed = null;

@@ -19,7 +19,7 @@ namespace Player.Scenes
 			levels.levelsDM = new List<string>(MatchScene.Maps);
 			levels.levelsTDM = new List<string>(MatchScene.Maps);
 			levels.gameObject.AddComponent<PhotonView>().viewID = 999;
-			managers.AddComponent<Platform>().target = Platform.Target.Standalone;
+			managers.AddComponent<Platform>().target = PlayerSetup.Target;
 			managers.GetComponent<Backend>().Set("urls", new List<string> { PlayerSetup.WebServiceUrl });
 			managers.AddComponent<GameVersion>().version = "1.0";
 			managers.AddComponent<UserLocator>().sourceJS = new TextAsset("function SendUserLocation(data) { }");
