@@ -272,9 +272,9 @@ public class LobbyTests : GameTest
 		if (alreadyPlaying) OthersGame("Elsewhere", 10, me.id);
 		Application.LoadLevel("Bootstrap");
 		Assert.True(RunUntil(() => Object.FindObjectOfType<UserManager>() != null));
-		// The device's account is found; the platform is Facebook from then on (its sign-in stand-in logs nobody in).
+		// The device's account is found; the platform is Facebook from then on, and the page's deep link leads to the friend.
 		UserManager.instance.onUserUpdate += () => Platform.instance.target = Platform.Target.Facebook;
-		FB.NextResult = new FBResult("https://apps.facebook.com/project-tilt/?JoinFriend=" + bob.id);
+		FB.NextResult = new FBResult(FacebookManager.instance.AppUrl + "?JoinFriend=" + bob.id);
 
 		// The search goes on for a while when the friend is in no game (it ends at once otherwise).
 		if (panel == "NotFound") Assert.True(RunUntil(() => GameObject.Find("UserFlow/JoinFriend/Searching") != null));
