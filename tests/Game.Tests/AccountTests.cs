@@ -2,14 +2,12 @@ using UnityEngine;
 using WebService;
 using Xunit;
 
-// Jobs 3-7 and 19: the account windows, the email verification notice and the lobby's profile, on the web service stand-in.
+// The account windows (login, a guest's full account, forgot password, Facebook), the email verification notice and the
+// lobby's profile, on the web service stand-in.
 public class AccountTests : GameTest
 {
 	const string At = "TutorialGUI/";
 
-	static string Text(string path) => GameObject.Find(path)?.GetComponent<UILabel>().text;
-	static void Type(string path, string text) => GameObject.Find(path).GetComponent<UIInput>().value = text;
-	static bool Opened<T>() where T : Window => Object.FindObjectOfType<T>() is T w && !w.IsClosed;
 	static bool InLobby(string name) => Application.loadedLevelName == "Lobby" && Text("Lobby/Home/Profile/Name") == name;
 
 	WebServiceState.User User(string name, string email = null, bool onThisDevice = false)

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 30, 31, 32, 34 and 39: announcements, XP, daily missions, chat and share, in a match entered by Quickplay.
-public class AnnounceTests : MatchTest
+// Announcements, XP, daily missions, chat and share, in a match entered by Quickplay.
+public class AnnounceTests : GameTest
 {
 	// A kill as the victim's client reports it: its death to all, and (this client's own code does it when the victim is the
 	// local player) the kill to the master and the credit to the killer's owner; then the victim's revival after respawning
@@ -100,7 +100,7 @@ public class AnnounceTests : MatchTest
 		Click(Gui + "InGameChat(Clone)/Input");
 		EngineHost.RunFrames(1);
 		Assert.True(Me.GetComponent<PlayerInfo>().isTyping);
-		GameObject.Find(Gui + "InGameChat(Clone)/Input").GetComponent<UIInput>().value = "hi [ff0000]all";
+		Type(Gui + "InGameChat(Clone)/Input", "hi [ff0000]all");
 		Input.SetKey(KeyCode.Return, true);
 		EngineHost.RunFrames(1);
 		Input.SetKey(KeyCode.Return, false);

@@ -9,7 +9,7 @@ using Xunit;
 // players as targets. Nothing moves a bullet here (no dynamics): a bullet is hit where it appears, 1.5 ahead of the muzzle's
 // owner, so a target stands there; raycast weapons (beam, sniper) reach their target by their own raycasts. What another
 // player's client sends to this one (his hits on this player, his item use, his health) is sent as that client would.
-public class CombatTests : MatchTest
+public class CombatTests : GameTest
 {
 	static PlayerInfo Mine => Me.GetComponent<PlayerInfo>();
 	static WeaponChooser Chooser => Me.GetComponentInChildren<WeaponChooser>();

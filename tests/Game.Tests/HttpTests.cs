@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-// Job 41: HTTP.DiskCache.Fetch sends a request and reports it done.
+// The HTTP library call: HTTP.DiskCache.Fetch sends a request and reports it done.
 public class HttpTests
 {
 	[Fact]

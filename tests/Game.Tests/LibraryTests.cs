@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-// Job 42: the library calls in Singleton.cs.
+// The library calls in Singleton.cs: string distance and the XML reader.
 public class LibraryTests
 {
 	[Theory]

@@ -6,14 +6,10 @@ using UnityEngine;
 using WebService;
 using Xunit;
 
-// Jobs 9, 14-18 and 20: matchmaking, friends, notifications, feedback, options, news and game links, from the start on the stand-ins.
+// Matchmaking, friends, notifications, feedback, options, news and game links, from the start on the stand-ins.
 public class LobbyTests : GameTest
 {
-	static string Text(string path) => GameObject.Find(path)?.GetComponent<UILabel>().text;
 	static void Click(Component c, string child) => c.transform.Find(child).gameObject.SendMessage("OnClick");
-	static void Type(string path, string text) => GameObject.Find(path).GetComponent<UIInput>().value = text;
-	static bool Opened<T>() where T : Window => Object.FindObjectOfType<T>() is T w && !w.IsClosed;
-	static string Alert() => Opened<LobbyAlertWindow>() ? Text("Lobby/Popups/Alert/Text") : null;
 	static T Shown<T>(System.Func<T, bool> which) where T : Component => Object.FindObjectsOfType<T>().FirstOrDefault(which);
 
 	WebServiceState.User User(string name, bool onThisDevice = false)

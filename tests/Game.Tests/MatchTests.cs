@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Jobs 21-23, 26, 27, 33, 35, 37 and 38: the match, entered from the lobby by Quickplay.
-public class MatchTests : MatchTest
+public class MatchTests : GameTest
 {
 	[Fact]
 	public void QuickplayLoadsTheRoomsLevelThroughTheLoadingScreen()

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 and 8: the start, from the Player's Bootstrap scene.
+// The boot and the site lock: the start, from the Player's Bootstrap scene.
 public class StartTests : GameTest
 {
 	readonly List<UserFlowController.State> states = new List<UserFlowController.State>();

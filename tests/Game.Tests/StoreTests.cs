@@ -3,12 +3,9 @@ using UnityEngine;
 using WebService;
 using Xunit;
 
-// Jobs 10-13: the lobby's store, collection, buy-bits and redeem-code windows, on the web service stand-in.
+// The lobby's store, collection, buy-bits and redeem-code windows, on the web service stand-in.
 public class StoreTests : GameTest
 {
-	static string Text(string path) => GameObject.Find(path)?.GetComponent<UILabel>().text;
-	static bool Opened<T>() where T : Window => Object.FindObjectOfType<T>() is T w && !w.IsClosed;
-	static string Alert => Opened<LobbyAlertWindow>() ? Text("Lobby/Popups/Alert/Text") : null;
 	static T Widget<T>(string item) where T : ItemWidget => Object.FindObjectsOfType<T>().FirstOrDefault(w => w.GetType() == typeof(T) && w.item.name == item);
 	static string[] Shown<T>() where T : ItemWidget => Object.FindObjectsOfType<T>().Where(w => w.GetType() == typeof(T) && w.gameObject.activeSelf).Select(w => w.item.name).OrderBy(n => n).ToArray();
 	static StoreRobot Robot => Object.FindObjectOfType<StoreRobot>();
@@ -74,7 +71,7 @@ public class StoreTests : GameTest
 		Click("Lobby/Popups/BuyItemSuccess/Equip");
 		Assert.True(RunUntil(() => ace.customization.hat == 3 && !Opened<LobbyBuyItemSuccessWindow>()));
 		Assert.Equal("Store/Hat/cone_hat", Worn(Robot.hatItemSlot));
-		Assert.Null(Alert);
+		Assert.Null(Alert());
 	}
 
 	[Fact]
@@ -85,9 +82,9 @@ public class StoreTests : GameTest
 		// The owned check reads the user's items (the collection's), which load with the lobby after the store's.
 		Assert.True(RunUntil(() => Shown<ItemWidget>().Length == 14 && Shown<CollectionItemWidget>().Contains("cone_hat")));
 		Buy("cone_hat");
-		Assert.True(RunUntil(() => Alert == "You already have this item."));
+		Assert.True(RunUntil(() => Alert() == "You already have this item."));
 		Buy("fin_jetpack");
-		Assert.True(RunUntil(() => Alert == "Not enough bits."));
+		Assert.True(RunUntil(() => Alert() == "Not enough bits."));
 		Assert.False(Opened<LobbyBuyItemConfirmationWindow>());
 
 		// The bits are spent elsewhere while the confirmation is open: the service refuses the buy.
@@ -95,7 +92,7 @@ public class StoreTests : GameTest
 		Assert.True(RunUntil(() => Opened<LobbyBuyItemConfirmationWindow>()));
 		ace.p_currency = 50;
 		Click("Lobby/Popups/BuyItem/Buy");
-		Assert.True(RunUntil(() => Alert == "Something went wrong." && Text("Lobby/Home/Bits") == "50"));
+		Assert.True(RunUntil(() => Alert() == "Something went wrong." && Text("Lobby/Home/Bits") == "50"));
 		Assert.Equal(new[] { 3 }, ace.items);
 	}
 
@@ -161,9 +158,9 @@ public class StoreTests : GameTest
 		var ace = Ace(200);
 		Enter();
 		Redeem("NOT-A-CODE");
-		Assert.True(RunUntil(() => Alert == "Invalid code."));
+		Assert.True(RunUntil(() => Alert() == "Invalid code."));
 		Redeem("CONE-0001");
-		Assert.True(RunUntil(() => Alert == "Code redeemed!"));
+		Assert.True(RunUntil(() => Alert() == "Code redeemed!"));
 		Assert.Equal(new[] { 3 }, ace.items);
 		Click("Lobby/Menu/Collection");
 		Assert.True(RunUntil(() => Shown<CollectionItemWidget>().SequenceEqual(new[] { "cone_hat" })));
@@ -173,7 +170,7 @@ public class StoreTests : GameTest
 	{
 		Click("Lobby/Windows/Store/Redeem");
 		Assert.True(RunUntil(() => Opened<LobbyRedeemCodeWindow>()));
-		GameObject.Find("Lobby/Popups/RedeemCode/Code/Input").GetComponent<UIInput>().value = code;
+		Type("Lobby/Popups/RedeemCode/Code/Input", code);
 		Click("Lobby/Popups/RedeemCode/Code/Redeem");
 	}
 }
