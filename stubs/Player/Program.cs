@@ -21,7 +21,7 @@ namespace Player
 			for (; line != null && line.Trim() != "quit"; line = Console.In.ReadLine())
 			{
 				try { Command(line.Trim()); }
-				catch (Exception e) when (e is ArgumentException || e is FormatException) { Console.WriteLine(line + ": " + e.Message); }
+				catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { Console.WriteLine(line + ": " + e.Message); }
 			}
 			Show();
 		}
@@ -30,6 +30,7 @@ namespace Player
 		{
 			var word = line.Split(' ')[0];
 			var rest = line.Substring(word.Length).Trim();
+			var args = rest.Split(' ');
 			switch (word)
 			{
 				case "": break;
@@ -48,17 +49,23 @@ namespace Player
 					Console.WriteLine("no input at " + rest);
 					break;
 				case "key":
-					var key = Enum.Parse<KeyCode>(rest, true);
+					var key = Enum.Parse<KeyCode>(args[0], true);
+					if (args.Length > 1) { Input.SetKey(key, args[1] == "down"); break; }
 					Input.SetKey(key, true);
 					Frames(1);
 					Input.SetKey(key, false);
 					break;
+				case "axis": Input.SetAxis(args[0], F(args[1])); break;
+				case "mouse": Input.mousePosition = new Vector3(F(args[0]), F(args[1]), 0); break;
+				case "ping": PhotonNetwork.ping = int.Parse(rest); break;
 				case "button": Input.SetButton(rest.Split(' ')[0], rest.EndsWith(" down")); break;
 				case "join": PhotonNetwork.AddRemotePlayer(rest, new ExitGames.Client.Photon.Hashtable { { "nickname", rest } }); break;
 				case "show": Show(); break;
 				default: Console.WriteLine("unknown command: " + line); break;
 			}
 		}
+
+		static float F(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 
 		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 		static double due;

@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 // Jobs 24, 25, 28, 29 and 36: weapons, damage and kills, power-ups, health pickups and the HUD, in a match with remote
-// players as targets. Nothing moves a bullet here (no dynamics): a bullet is hit where it appears, 1.5 ahead of the muzzle's
-// owner, so a target stands there; raycast weapons (beam, sniper) reach their target by their own raycasts. What another
+// players as targets. A bullet appears 1.5 ahead of the muzzle's owner and flies; a target standing close ahead is hit at
+// once; raycast weapons (beam, sniper) reach their target by their own raycasts. What another
 // player's client sends to this one (his hits on this player, his item use, his health) is sent as that client would.
 public class CombatTests : MatchTest
 {
@@ -263,8 +263,8 @@ public class CombatTests : MatchTest
 			("Double Damage", null, () => basic.Damage == 20, () => basic.Damage == 10),
 			("Electrify", () => { bob.rigidbody.position = at + Vector3.right * 20; dealt = Mine.CurrentDamageDealt; },
 				() => RunUntil(() => Mine.CurrentDamageDealt == dealt + 50) && Numbers("DamageTexts").Contains("50"), null),
-			// The trap is left where the player stands (up in the air here, off the way of the next ones).
-			("Fake Gun", () => Me.rigidbody.position = at + Vector3.up * 8, () => GameObject.Find("FakeWeaponDropPickup(Clone)").GetComponentsInChildren<MeshRenderer>().Length == 1, null),
+			// The trap is left where the player stands (away from here, off the way of the next ones).
+			("Fake Gun", () => Me.rigidbody.position = at + Vector3.left * 30, () => GameObject.Find("FakeWeaponDropPickup(Clone)").GetComponentsInChildren<MeshRenderer>().Length == 1, null),
 			("Ice Prison", null, () => Me.rigidbody.isKinematic && !ice.enabled, () => !Me.rigidbody.isKinematic && ice.enabled),
 			("Invisibility", null, () => robot.materials[0].name == "InvisibleOutlined", () => robot.materials[0].name != "InvisibleOutlined"),
 			("Overclock", null, () => Math.Abs(Me.rigidbody.mass - 1 / 3f) < 1e-3, () => Me.rigidbody.mass == 1),

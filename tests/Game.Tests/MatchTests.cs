@@ -66,6 +66,7 @@ public class MatchTests : MatchTest
 		var move = Me.GetComponent<RigidbodyMovement>();
 		var jetpack = Me.GetComponent<Jetpack>();
 		Assert.True(move.isGrounded);
+		var start = Me.transform.position;
 
 		Input.SetAxis("Horizontal", 1);
 		EngineHost.RunFrames(10);
@@ -73,15 +74,15 @@ public class MatchTests : MatchTest
 		Input.SetAxis("Horizontal", 0);
 		EngineHost.RunFrames(3);
 		Assert.InRange(body.velocity.x, -0.1f, 0.1f);
+		Assert.True(Me.transform.position.x > start.x + 1);
 
+		// The jump takes it up; gravity pulls, and Jump pressed again in the air fires the jetpack.
 		Input.SetButton("Jump", true);
-		EngineHost.RunFrames(3);
-		Assert.Equal(Me.GetComponent<Jump>().jumpSpeed, body.velocity.y);
-		// Up in the air (where the jump takes it): gravity pulls, and Jump pressed again fires the jetpack.
-		Me.transform.position += Vector3.up * 20;
+		EngineHost.RunFrames(10);
 		Input.SetButton("Jump", false);
-		EngineHost.RunFrames(3);
+		EngineHost.RunFrames(10);
 		Assert.False(move.isGrounded);
+		Assert.True(Me.transform.position.y > start.y + 3);
 		float falling = body.velocity.y;
 		Input.SetButton("Jump", true);
 		EngineHost.RunFrames(10);
@@ -98,9 +99,12 @@ public class MatchTests : MatchTest
 	{
 		Quickplay();
 		var body = Me.rigidbody;
-		body.position = GameObject.Find("LevelBase/JumpPlatform").transform.position + Vector3.up;
-		EngineHost.RunFrames(2);
-		Assert.Equal(60f, body.velocity.y, 1);
+		// Walked onto, the jump platform throws the robot high up.
+		body.position = GameObject.Find("LevelBase/JumpPlatform").transform.position + new Vector3(-6, 1, 0);
+		Input.SetAxis("Horizontal", 1);
+		Assert.True(RunUntil(() => body.velocity.y > 50));
+		Assert.True(RunUntil(() => Me.transform.position.y > 40));
+		Input.SetAxis("Horizontal", 0);
 
 		body.velocity = Vector3.zero;
 		body.position = GameObject.Find("LevelBase/BoostPlatform").transform.position + Vector3.up;
@@ -108,9 +112,14 @@ public class MatchTests : MatchTest
 		Assert.False(Me.GetComponent<RigidbodyMovement>().canWalk);
 		Assert.True(body.velocity.x > 0 && body.velocity.y > 0);
 
-		body.position = GameObject.Find("LevelBase/TeleportA").transform.position;
+		// Walked into and stood in for a while, the teleport takes the robot to the other one.
+		body.velocity = Vector3.zero;
+		body.position = GameObject.Find("LevelBase/TeleportA").transform.position + new Vector3(8, -1, 0);
+		Input.SetAxis("Horizontal", -1);
+		Assert.True(RunUntil(() => Me.transform.position.x < -79));
+		Input.SetAxis("Horizontal", 0);
 		Assert.True(RunUntil(() => Me.transform.position.x > 70));
-		Assert.Equal(GameObject.Find("LevelBase/TeleportB").transform.position + Vector3.down * 2, Me.transform.position);
+		Assert.True(Vector3.Distance(GameObject.Find("LevelBase/TeleportB").transform.position + Vector3.down * 2, Me.transform.position) < 1);
 		Assert.False(GameObject.Find("LevelBase/TeleportA").GetComponent<Teleport>().IsActive);
 
 		body.position = new Vector3(65, 1.5f, 0);

@@ -83,7 +83,9 @@ public static class PhotonNetwork
     public static bool isNonMasterClientInRoom { get { return room != null && !isMasterClient; } }
     public static PhotonPlayer[] playerList { get { return room == null ? new[] { player } : room.players.ToArray(); } }
     public static PhotonPlayer[] otherPlayers { get { return room == null ? new PhotonPlayer[0] : room.players.Where(p => !p.isLocal).ToArray(); } }
-    public static int GetPing() { return 0; }
+    /// <summary>The ping this client answers: a setting (the Player's `ping` command), 0 unless set.</summary>
+    public static int ping;
+    public static int GetPing() { return ping; }
     public static void FetchServerTimestamp() { }
 
     public static bool ConnectToBestCloudServer(string gameVersion) { return ConnectUsingSettings(gameVersion); }
@@ -412,6 +414,6 @@ public static class PhotonNetwork
         room = null; Friends = null;
         player = new PhotonPlayer(-1, true, "");
         networkingPeer = new NetworkingPeer();
-        sendRateOnSerialize = 10; lastViewSub = 0; nextSerialize = 0;
+        sendRateOnSerialize = 10; lastViewSub = 0; nextSerialize = 0; ping = 0;
     }
 }

@@ -1,5 +1,7 @@
-// Stand-in of the game engine (UnityEngine): physics queries and contacts, answered from the colliders' axis-aligned bounds (no dynamics).
+// Stand-in of the game engine (UnityEngine): physics from the colliders' axis-aligned bounds: bodies move by their velocity and stop
+// against solid colliders (no rotation, friction or bounce); queries and contacts.
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -69,13 +71,21 @@ namespace UnityEngine
             return r.ToArray();
         }
 
-        // Called by the frame loop after each FixedUpdate pass: trigger and collision messages from overlapping bounds.
+        static bool Ignored(Pair p)
+        {
+            int la = p.a.gameObject.layer, lb = p.b.gameObject.layer;
+            return ignored.Contains(p) || ignoredLayers.Contains(System.Math.Min(la, lb) * 32 + System.Math.Max(la, lb));
+        }
+
+        // Called by the frame loop after each FixedUpdate pass: bodies move, then trigger and collision messages from overlapping bounds.
         public static void Simulate(float step)
         {
             var cols = Live();
-            var boxes = new Bounds[cols.Count];
             var bodies = new Rigidbody[cols.Count];
-            for (int i = 0; i < cols.Count; i++) { boxes[i] = cols[i].bounds; bodies[i] = cols[i].attachedRigidbody; }
+            for (int i = 0; i < cols.Count; i++) bodies[i] = cols[i].attachedRigidbody;
+            Move(cols, bodies, step);
+            var boxes = new Bounds[cols.Count];
+            for (int i = 0; i < cols.Count; i++) boxes[i] = cols[i].bounds;
             var now = new Dictionary<Pair, bool>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
@@ -85,20 +95,52 @@ namespace UnityEngine
                     bool trigger = cols[i].isTrigger || cols[j].isTrigger;
                     if (!trigger && !(ra != null && !ra.isKinematic || rb != null && !rb.isKinematic)) continue;
                     var p = new Pair(cols[i], cols[j]);
-                    int la = cols[i].gameObject.layer, lb = cols[j].gameObject.layer;
-                    if (ignored.Contains(p) || ignoredLayers.Contains(System.Math.Min(la, lb) * 32 + System.Math.Max(la, lb)) || !boxes[i].Intersects(boxes[j])) continue;
+                    if (Ignored(p) || !boxes[i].Intersects(boxes[j])) continue;
                     now[p] = trigger;
                 }
             var before = contacts;
             contacts = now;
-            foreach (var kv in now)
+            // Trigger messages first (a trigger around a body is entered before the body is reached).
+            foreach (var kv in now.OrderBy(kv => !kv.Value))
                 Send(kv.Key, kv.Value, before.TryGetValue(kv.Key, out bool was) && was == kv.Value ? "Stay" : "Enter");
             foreach (var kv in before)
                 if (!now.TryGetValue(kv.Key, out bool t) || t != kv.Value) Send(kv.Key, kv.Value, "Exit");
         }
 
+        // Every non-kinematic body gains gravity (when it uses it) and moves by its velocity; each of its solid colliders is then pushed
+        // out of the other solid colliders it overlaps, along the axis of least overlap, and the velocity into them on that axis stops.
+        static void Move(List<Collider> cols, Rigidbody[] bodies, float step)
+        {
+            foreach (var rb in Object.FindObjectsOfType<Rigidbody>())
+            {
+                if (rb.isKinematic || !rb.gameObject.activeInHierarchy) continue;
+                if (rb.useGravity) rb.velocity += gravity * step;
+                rb.position += rb.velocity * step;
+                for (int i = 0; i < cols.Count; i++)
+                {
+                    if (!ReferenceEquals(bodies[i], rb) || cols[i].isTrigger) continue;
+                    for (int j = 0; j < cols.Count; j++)
+                        if (!ReferenceEquals(bodies[j], rb) && !cols[j].isTrigger && !Ignored(new Pair(cols[i], cols[j]))) PushOut(rb, cols[i].bounds, cols[j].bounds);
+                }
+            }
+        }
+
+        static void PushOut(Rigidbody rb, Bounds a, Bounds b)
+        {
+            Vector3 d = a.center - b.center, e = a.extents + b.extents;
+            var o = new[] { e.x - System.Math.Abs(d.x), e.y - System.Math.Abs(d.y), e.z - System.Math.Abs(d.z) };
+            if (o[0] <= 1e-5f || o[1] <= 1e-5f || o[2] <= 1e-5f) return;
+            int k = o[0] <= o[1] && o[0] <= o[2] ? 0 : o[1] <= o[2] ? 1 : 2;
+            float side = d[k] >= 0 ? 1 : -1;
+            var push = Vector3.zero; push[k] = side * o[k];
+            rb.position += push;
+            var v = rb.velocity;
+            if (v[k] * side < 0) { v[k] = 0; rb.velocity = v; }
+        }
+
         static void Send(Pair p, bool trigger, string phase)
         {
+            if (phase != "Exit" && !(p.a.Live && p.b.Live)) return; // a collider turned off by an earlier message this step
             if (trigger) { Tell(p.a, "OnTrigger" + phase, p.b); Tell(p.b, "OnTrigger" + phase, p.a); return; }
             Tell(p.a, "OnCollision" + phase, MakeCollision(p.a, p.b));
             Tell(p.b, "OnCollision" + phase, MakeCollision(p.b, p.a));

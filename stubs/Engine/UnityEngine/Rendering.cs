@@ -19,7 +19,7 @@ namespace UnityEngine
             }
             set { mats = value; own = true; }
         }
-        public Material material { get => materials[0]; set { mats = new[] { value }; own = true; } }
+        public Material material { get => materials[0]; set { mats = new[] { value }; own = false; } }
         public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
     }
 

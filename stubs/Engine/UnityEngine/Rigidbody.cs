@@ -1,4 +1,4 @@
-// Stand-in of the game engine (UnityEngine): Rigidbody without dynamics: it keeps what is set on it.
+// Stand-in of the game engine (UnityEngine): Rigidbody: what is set on it, forces as velocity changes; Physics.Simulate moves it.
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }

@@ -28,6 +28,9 @@ namespace Player.Scenes
 			var instantiate = spawns.AddComponent<TutorialInstantiate>();
 			instantiate.PlayerAvatar = Avatar().transform;
 			Child(spawns, "Spawn");
+			var floor = At(Root("Floor", typeof(BoxCollider)), 30, -1, 0);
+			floor.GetComponent<BoxCollider>().size = new Vector3(100, 1, 10);
+			floor.layer = LayerMask.NameToLayer("Environment");
 			var goal = At(Root("Goal", typeof(BoxCollider), typeof(TutorialGoal)), 60, 0, 0);
 			goal.GetComponent<BoxCollider>().isTrigger = true;
 			Root("TutorialManager", typeof(TutorialManager), typeof(TutorialWeaponScripts), typeof(TutorialRadarRange));
