@@ -100,6 +100,15 @@ namespace Player
 				Console.WriteLine("window " + Path(w.transform) + " (" + w.GetType().Name + ")");
 			foreach (var l in UnityEngine.Object.FindObjectsOfType<UILabel>())
 				Console.WriteLine("label " + Path(l.transform) + ": " + l.text);
+			// What the screen would show of the world: the robots (where, on screen too, and their colour) and floating texts.
+			foreach (var p in UnityEngine.Object.FindObjectsOfType<PlayerInfo>())
+			{
+				var mesh = p.GetComponent<CustomizationColor>()?.playerMesh;
+				Console.WriteLine("robot " + p.playerName + " at " + p.transform.position + ", health " + p.CurrentHealth + (Camera.main ? ", screen " + Camera.main.WorldToScreenPoint(p.transform.position) : "")
+					+ (mesh && mesh.renderer.sharedMaterial ? ", colour " + mesh.renderer.sharedMaterial.color : ""));
+			}
+			foreach (var t in UnityEngine.Object.FindObjectsOfType<TextMesh>().Where(t => t.text != ""))
+				Console.WriteLine("text " + Path(t.transform) + ": " + t.text);
 		}
 
 		static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;

@@ -38,11 +38,19 @@ public class CombatTests : MatchTest
 	static void Press(KeyCode key) { Input.SetKey(key, true); EngineHost.Frame(); Input.SetKey(key, false); EngineHost.Frame(); }
 	static void UsePowerUp() { Input.SetButton("ActivatePowerUp", true); EngineHost.Frame(); Input.SetButton("ActivatePowerUp", false); EngineHost.Frame(); }
 
-	// The player steps into a map pickup and back, and is ready to fire again (a swap takes half a second).
+	// From the ground under a map pickup the player jumps and flies up into it (Jump pressed again fires the jetpack), is
+	// back, and is ready to fire again (a swap takes half a second).
 	static void Touch(Vector3 pickup, Vector3 back)
 	{
-		Me.rigidbody.position = pickup;
-		EngineHost.RunFrames(3);
+		Me.rigidbody.position = new Vector3(pickup.x, back.y, back.z);
+		Input.SetButton("Jump", true);
+		EngineHost.RunFrames(5);
+		Input.SetButton("Jump", false);
+		EngineHost.Frame();
+		Input.SetButton("Jump", true);
+		Assert.True(RunUntil(() => Me.transform.position.y > pickup.y));
+		Input.SetButton("Jump", false);
+		Me.rigidbody.velocity = Vector3.zero;
 		Me.rigidbody.position = back;
 		EngineHost.RunSeconds(1);
 	}
@@ -66,8 +74,9 @@ public class CombatTests : MatchTest
 		var bob = Start();
 		var at = Me.transform.position;
 		Assert.Equal("∞", Ammo);
-		bob.rigidbody.position = at + Vector3.right * 2.6f;
-		Fire(at + Vector3.right * 10, 0.1f);
+		bob.rigidbody.position = at + Vector3.right * 10;
+		Fire(bob.transform.position, 0.1f);
+		EngineHost.RunSeconds(0.3f);
 		Assert.Equal(10, Mine.CurrentDamageDealt);
 		Assert.Equal("∞", Ammo);
 

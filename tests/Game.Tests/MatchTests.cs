@@ -297,7 +297,7 @@ public class MatchTests : MatchTest
 	{
 		Quickplay();
 		var kick = Object.FindObjectOfType<AutoKickController>();
-		kick.autoKickPingLimit = -1;
+		PhotonNetwork.ping = kick.autoKickPingLimit + 100;
 		var messages = new List<string>();
 		ChatController.instance.onNewMessageReceived += m => messages.Add(m.sender + ": " + m.message);
 		EngineHost.RunFrames(2);

@@ -51,6 +51,7 @@ namespace Player.Scenes
 			var grenade = Bullet<ExplosiveBullet>("Grenade");
 			grenade.timeToExplode = 2;
 			grenade.isBounceable = true;
+			grenade.rigidbody.useGravity = true; // thrown in an arc; the other bullets fly straight
 			var launcher = Arm(Weapon<BulletWeapon>(go, "#GrenadeLauncher", GenericWeapon.WeaponType.launcher), 60, 6, Explosive(grenade), 30);
 			var raygun = Arm(Weapon<ContinuousWeapon>(go, "#Raygun", GenericWeapon.WeaponType.continuous), 5, 20, null);
 			raygun.fireRate = 10;
@@ -87,6 +88,7 @@ namespace Player.Scenes
 		static T Bullet<T>(string name, bool collider = true) where T : GenericBullet
 		{
 			var go = Root(name, typeof(PhotonView), typeof(Rigidbody), typeof(LineRenderer));
+			go.GetComponent<Rigidbody>().useGravity = false;
 			if (collider) go.AddComponent<SphereCollider>().radius = 0.25f;
 			var bullet = go.AddComponent<T>();
 			bullet.rangeDistance = 100;

@@ -71,6 +71,7 @@ namespace Player.Scenes
 			var level = Root("LevelBase");
 			Box(level, "Ground", new Vector3(0, -5, 0), new Vector3(200, 10, 20)).layer = LayerMask.NameToLayer("Environment");
 			Box(level, "Wall", new Vector3(-100, 20, 0), new Vector3(4, 40, 20)).layer = LayerMask.NameToLayer("Environment");
+			Box(level, "WallRight", new Vector3(100, 20, 0), new Vector3(4, 40, 20)).layer = LayerMask.NameToLayer("Environment");
 			Box(level, "JumpPlatform", new Vector3(-40, 0.5f, 0), new Vector3(4, 1, 4), true).AddComponent<JumpPlatform>().jumpSpeed = 60;
 			var boost = Box(level, "BoostPlatform", new Vector3(40, 0.5f, 0), new Vector3(4, 1, 4), true).AddComponent<BoostPlatform>();
 			boost.transform.rotation = Quaternion.Euler(0, 0, -45);
