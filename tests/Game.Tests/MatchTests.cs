@@ -107,9 +107,11 @@ public class MatchTests : MatchTest
 		Input.SetAxis("Horizontal", 0);
 
 		body.velocity = Vector3.zero;
-		body.position = GameObject.Find("LevelBase/BoostPlatform").transform.position + Vector3.up;
+		body.position = GameObject.Find("LevelBase/BoostPlatform").transform.position + new Vector3(-6, 1, 0);
+		Input.SetAxis("Horizontal", 1);
+		Assert.True(RunUntil(() => !Me.GetComponent<RigidbodyMovement>().canWalk));
+		Input.SetAxis("Horizontal", 0);
 		EngineHost.RunFrames(2);
-		Assert.False(Me.GetComponent<RigidbodyMovement>().canWalk);
 		Assert.True(body.velocity.x > 0 && body.velocity.y > 0);
 
 		// Walked into and stood in for a while, the teleport takes the robot to the other one.
@@ -122,7 +124,9 @@ public class MatchTests : MatchTest
 		Assert.True(Vector3.Distance(GameObject.Find("LevelBase/TeleportB").transform.position + Vector3.down * 2, Me.transform.position) < 1);
 		Assert.False(GameObject.Find("LevelBase/TeleportA").GetComponent<Teleport>().IsActive);
 
-		body.position = new Vector3(65, 1.5f, 0);
+		Input.SetAxis("Horizontal", -1);
+		Assert.True(RunUntil(() => Me.transform.position.x < 65));
+		Input.SetAxis("Horizontal", 0);
 		EngineHost.RunFrames(3);
 		Assert.True(Me.GetComponent<PlayerInfo>().isInTunnel);
 	}
