@@ -22,7 +22,7 @@ namespace Player
 			for (; line != null && line.Trim() != "quit"; line = Console.In.ReadLine())
 			{
 				try { Command(line.Trim()); }
-				catch (Exception e) when (e is ArgumentException || e is FormatException) { Console.WriteLine(line + ": " + e.Message); }
+				catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { Console.WriteLine(line + ": " + e.Message); }
 			}
 			Show();
 		}
@@ -31,6 +31,7 @@ namespace Player
 		{
 			var word = line.Split(' ')[0];
 			var rest = line.Substring(word.Length).Trim();
+			var args = rest.Split(' ');
 			switch (word)
 			{
 				case "": break;
@@ -49,11 +50,15 @@ namespace Player
 					Console.WriteLine("no input at " + rest);
 					break;
 				case "key":
-					var key = Enum.Parse<KeyCode>(rest, true);
+					var key = Enum.Parse<KeyCode>(args[0], true);
+					if (args.Length > 1) { Input.SetKey(key, args[1] == "down"); break; }
 					Input.SetKey(key, true);
 					Frames(1);
 					Input.SetKey(key, false);
 					break;
+				case "axis": Input.SetAxis(args[0], F(args[1])); break;
+				case "mouse": Input.mousePosition = new Vector3(F(args[0]), F(args[1]), 0); break;
+				case "ping": PhotonNetwork.ping = int.Parse(rest); break;
 				case "button": Input.SetButton(rest.Split(' ')[0], rest.EndsWith(" down")); break;
 				case "join": // join <nickname> [<user id>]: a user id is the Photon name, as PhotonController gives each client
 					var id = rest.Split(' ').Last();
@@ -64,6 +69,8 @@ namespace Player
 				default: Console.WriteLine("unknown command: " + line); break;
 			}
 		}
+
+		static float F(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 
 		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 		static double due;
@@ -98,6 +105,15 @@ namespace Player
 				Console.WriteLine("window " + Path(w.transform) + " (" + w.GetType().Name + ")");
 			foreach (var l in UnityEngine.Object.FindObjectsOfType<UILabel>())
 				Console.WriteLine("label " + Path(l.transform) + ": " + l.text);
+			// What the screen would show of the world: the robots (where, on screen too, and their colour) and floating texts.
+			foreach (var p in UnityEngine.Object.FindObjectsOfType<PlayerInfo>())
+			{
+				var mesh = p.GetComponent<CustomizationColor>()?.playerMesh;
+				Console.WriteLine("robot " + p.playerName + " at " + p.transform.position + ", health " + p.CurrentHealth + (Camera.main ? ", screen " + Camera.main.WorldToScreenPoint(p.transform.position) : "")
+					+ (mesh && mesh.renderer.sharedMaterial ? ", colour " + mesh.renderer.sharedMaterial.color : ""));
+			}
+			foreach (var t in UnityEngine.Object.FindObjectsOfType<TextMesh>().Where(t => t.text != ""))
+				Console.WriteLine("text " + Path(t.transform) + ": " + t.text);
 		}
 
 		static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;

@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 // Jobs 24, 25, 28, 29 and 36: weapons, damage and kills, power-ups, health pickups and the HUD, in a match with remote
-// players as targets. Nothing moves a bullet here (no dynamics): a bullet is hit where it appears, 1.5 ahead of the muzzle's
-// owner, so a target stands there; raycast weapons (beam, sniper) reach their target by their own raycasts. What another
+// players as targets. A bullet appears 1.5 ahead of the muzzle's owner and flies; a target standing close ahead is hit at
+// once; raycast weapons (beam, sniper) reach their target by their own raycasts. What another
 // player's client sends to this one (his hits on this player, his item use, his health) is sent as that client would.
 public class CombatTests : GameTest
 {
@@ -38,11 +38,19 @@ public class CombatTests : GameTest
 	static void Press(KeyCode key) { Input.SetKey(key, true); EngineHost.Frame(); Input.SetKey(key, false); EngineHost.Frame(); }
 	static void UsePowerUp() { Input.SetButton("ActivatePowerUp", true); EngineHost.Frame(); Input.SetButton("ActivatePowerUp", false); EngineHost.Frame(); }
 
-	// The player steps into a map pickup and back, and is ready to fire again (a swap takes half a second).
+	// From the ground under a map pickup the player jumps and flies up into it (Jump pressed again fires the jetpack), is
+	// back, and is ready to fire again (a swap takes half a second).
 	static void Touch(Vector3 pickup, Vector3 back)
 	{
-		Me.rigidbody.position = pickup;
-		EngineHost.RunFrames(3);
+		Me.rigidbody.position = new Vector3(pickup.x, back.y, back.z);
+		Input.SetButton("Jump", true);
+		EngineHost.RunFrames(5);
+		Input.SetButton("Jump", false);
+		EngineHost.Frame();
+		Input.SetButton("Jump", true);
+		Assert.True(RunUntil(() => Me.transform.position.y > pickup.y));
+		Input.SetButton("Jump", false);
+		Me.rigidbody.velocity = Vector3.zero;
 		Me.rigidbody.position = back;
 		EngineHost.RunSeconds(1);
 	}
@@ -66,8 +74,9 @@ public class CombatTests : GameTest
 		var bob = Start();
 		var at = Me.transform.position;
 		Assert.Equal("∞", Ammo);
-		bob.rigidbody.position = at + Vector3.right * 2.6f;
-		Fire(at + Vector3.right * 10, 0.1f);
+		bob.rigidbody.position = at + Vector3.right * 10;
+		Fire(bob.transform.position, 0.1f);
+		EngineHost.RunSeconds(0.3f);
 		Assert.Equal(10, Mine.CurrentDamageDealt);
 		Assert.Equal("∞", Ammo);
 
@@ -263,8 +272,8 @@ public class CombatTests : GameTest
 			("Double Damage", null, () => basic.Damage == 20, () => basic.Damage == 10),
 			("Electrify", () => { bob.rigidbody.position = at + Vector3.right * 20; dealt = Mine.CurrentDamageDealt; },
 				() => RunUntil(() => Mine.CurrentDamageDealt == dealt + 50) && Numbers("DamageTexts").Contains("50"), null),
-			// The trap is left where the player stands (up in the air here, off the way of the next ones).
-			("Fake Gun", () => Me.rigidbody.position = at + Vector3.up * 8, () => GameObject.Find("FakeWeaponDropPickup(Clone)").GetComponentsInChildren<MeshRenderer>().Length == 1, null),
+			// The trap is left where the player stands (away from here, off the way of the next ones).
+			("Fake Gun", () => Me.rigidbody.position = at + Vector3.left * 30, () => GameObject.Find("FakeWeaponDropPickup(Clone)").GetComponentsInChildren<MeshRenderer>().Length == 1, null),
 			("Ice Prison", null, () => Me.rigidbody.isKinematic && !ice.enabled, () => !Me.rigidbody.isKinematic && ice.enabled),
 			("Invisibility", null, () => robot.materials[0].name == "InvisibleOutlined", () => robot.materials[0].name != "InvisibleOutlined"),
 			("Overclock", null, () => Math.Abs(Me.rigidbody.mass - 1 / 3f) < 1e-3, () => Me.rigidbody.mass == 1),
