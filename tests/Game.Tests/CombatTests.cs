@@ -5,7 +5,7 @@ using Player.Scenes;
 using UnityEngine;
 using Xunit;
 
-// Jobs 24, 25, 28, 29 and 36: weapons, damage and kills, power-ups, health pickups and the HUD, in a match with remote
+// Weapons, damage and kills, power-ups, health pickups and the HUD, in a match with remote
 // players as targets. A bullet appears 1.5 ahead of the muzzle's owner and flies; a target standing close ahead is hit at
 // once; raycast weapons (beam, sniper) reach their target by their own raycasts. What another
 // player's client sends to this one (his hits on this player, his item use, his health) is sent as that client would.

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 21-23, 26, 27, 33, 35, 37 and 38: the match, entered from the lobby by Quickplay.
+// The match (levels, spawns, movement, both game modes, scoreboard, map vote, menu, kicks), entered from the lobby by Quickplay.
 public class MatchTests : GameTest
 {
 	[Fact]
