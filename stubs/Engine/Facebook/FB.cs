@@ -30,7 +30,6 @@ public static class FB
 	/// <summary>The stand-in account that Login logs in, its friends and the deep link (the Player's settings).</summary>
 	public static string AccountId = "100001", AccountName = "Sam Standin", AccountEmail = "sam@example.test", DeepLink = "";
 	public static List<(string id, string name)> Friends = new List<(string, string)>();
-	public static bool IsInitialized { get; private set; }
 	/// <summary>Whether the canvas page opens with the account logged in, as it does once the account has logged in to the app.</summary>
 	public static bool OpensLoggedIn;
 	public static bool IsLoggedIn { get { return OpensLoggedIn || session != null; } }
@@ -55,7 +54,6 @@ public static class FB
 
 	public static void Init(Facebook.InitDelegate onInitComplete)
 	{
-		IsInitialized = true;
 		if (onInitComplete != null) onInitComplete();
 	}
 

@@ -182,13 +182,8 @@ public class TweenHeight : UITweener
 public class TweenPosition : UITweener
 {
 	public Vector3 from, to;
-	public bool worldSpace;
 
-	public Vector3 value
-	{
-		get => worldSpace ? transform.position : transform.localPosition;
-		set { if (worldSpace) transform.position = value; else transform.localPosition = value; }
-	}
+	public Vector3 value { get => transform.localPosition; set => transform.localPosition = value; }
 
 	protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
 

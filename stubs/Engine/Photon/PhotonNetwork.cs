@@ -136,7 +136,6 @@ public static class PhotonNetwork
         return true;
     }
 
-    public static bool JoinOrCreateRoom(string roomName) { return roomName != null && rooms.ContainsKey(roomName) ? JoinRoom(roomName) : CreateRoom(roomName); }
 
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties = null, int expectedMaxPlayers = 0, MatchmakingMode matchingType = MatchmakingMode.FillRoom, object typedLobby = null, string sqlLobbyFilter = null)
     {

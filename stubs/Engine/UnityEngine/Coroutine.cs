@@ -23,8 +23,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress => isDone ? 1f : 0f;
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
         public override bool keepWaiting => !isDone;
     }
 
@@ -127,7 +125,6 @@ namespace UnityEngine
         internal static void Add(MonoBehaviour owner, string method, float time, float repeat) =>
             all.Add(new Entry { owner = owner, method = method, at = Time.time + time, repeat = repeat });
         internal static void Cancel(MonoBehaviour owner, string method) => all.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-        internal static bool Has(MonoBehaviour owner, string method) => all.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
         internal static void Clear() => all.Clear();
 
         internal static void Run()

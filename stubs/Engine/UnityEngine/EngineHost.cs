@@ -17,9 +17,6 @@ namespace UnityEngine
             Scene.scenes[name] = build;
         }
 
-        // Builds objects as a scene does: their scripts' Awake/OnEnable run once build has returned (so fields set in it are seen).
-        public static void Build(Action build) => Lifecycle.Deferred(build);
-
         // Keeps the object out of the scene as a prefab (active, never updated or found, not destroyed by loads) to Instantiate from.
         public static GameObject Prefab(GameObject go)
         {

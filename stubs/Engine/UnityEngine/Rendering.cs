@@ -143,11 +143,10 @@ namespace UnityEngine
 
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
-    // Projections are a plain pinhole (or orthographic) camera looking along its forward axis over the whole screen.
+    // Projections are a plain pinhole camera looking along its forward axis over the whole screen.
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60, orthographicSize = 5, depth;
-        public bool orthographic;
+        public float fieldOfView = 60, depth;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public RenderTexture targetTexture { get; set; }
@@ -172,13 +171,8 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
             Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-            float x, y;
-            if (orthographic) { x = l.x / (orthographicSize * aspect); y = l.y / orthographicSize; }
-            else
-            {
-                float z = System.Math.Abs(l.z) < 1e-6f ? 1e-6f : l.z;
-                x = l.x * Focal / (aspect * z); y = l.y * Focal / z;
-            }
+            float z = System.Math.Abs(l.z) < 1e-6f ? 1e-6f : l.z;
+            float x = l.x * Focal / (aspect * z), y = l.y * Focal / z;
             return new Vector3((x + 1) * 0.5f * pixelWidth, (y + 1) * 0.5f * pixelHeight, l.z);
         }
 
@@ -186,20 +180,17 @@ namespace UnityEngine
         {
             float x = s.x / pixelWidth * 2 - 1, y = s.y / pixelHeight * 2 - 1;
             Quaternion q = transform.rotation;
-            if (orthographic)
-                return new Ray(transform.position + q * new Vector3(x * orthographicSize * aspect, y * orthographicSize, 0), q * new Vector3(0, 0, 1));
             return new Ray(transform.position, q * new Vector3(x * aspect / Focal, y / Focal, 1));
         }
 
         public void CopyFrom(Camera other)
         {
-            fieldOfView = other.fieldOfView; orthographic = other.orthographic; orthographicSize = other.orthographicSize;
+            fieldOfView = other.fieldOfView;
             depth = other.depth; backgroundColor = other.backgroundColor; clearFlags = other.clearFlags;
             targetTexture = other.targetTexture;
             transform.position = other.transform.position; transform.rotation = other.transform.rotation;
         }
         public void RenderWithShader(Shader shader, string replacementTag) { }
-        public void Render() { }
         public void RenderDontRestore() { }
     }
 
