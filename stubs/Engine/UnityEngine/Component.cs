@@ -7,7 +7,7 @@ namespace UnityEngine
     public partial class Component : Object
     {
         internal GameObject go;
-        public GameObject gameObject => go;
+        public GameObject gameObject => Alive(go);
         public Transform transform => go?.transform;
         public string tag { get => go.tag; set => go.tag = value; }
         internal override string GetName() => go != null ? go.name : base.GetName();

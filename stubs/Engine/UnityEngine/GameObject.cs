@@ -35,7 +35,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (_active == value) return;
+            if (Alive(_active) == value) return;
             var all = Lifecycle.Hierarchy(this).ToList();
             var was = all.Select(g => g.activeInHierarchy).ToList();
             _active = value;

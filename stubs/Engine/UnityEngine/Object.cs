@@ -48,7 +48,13 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object[] FindObjectsOfType(Type type) => Scene.FindArray(type, false);
         public static T[] FindObjectsOfType<T>() where T : Object => Scene.Find(typeof(T), false).Cast<T>().ToArray();
+
+        // What the engine throws when a script uses a destroyed object through the reference it kept.
+        internal T Alive<T>(T value) => destroyed ? throw new MissingReferenceException("The object of type '" + GetType().Name
+            + "' has been destroyed but you are still trying to access it.") : value;
     }
+
+    public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
     [Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
 }

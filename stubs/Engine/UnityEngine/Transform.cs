@@ -16,7 +16,7 @@ namespace UnityEngine
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (p == _parent) return;
+            if (p?.Alive(p) == _parent) return;
             for (var t = p; t != null; t = t._parent) if (t == this) { Debug.LogError("Can't parent a transform to its own child"); return; }
             Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
             var all = new List<GameObject>(Lifecycle.Hierarchy(go));

@@ -13,7 +13,7 @@ namespace Player.Scenes
 		{
 			notifications = Window<LobbyNotificationWindow>(popups, "Notifications");
 			notifications.notificationGrid = Add<UIGrid>(notifications.gameObject, "Grid");
-			notifications.noNotificationMessage = Label(notifications.notificationGrid.gameObject, "None").gameObject;
+			notifications.noNotificationMessage = Label(notifications.notificationGrid.gameObject, "None", "You have no notifications.").gameObject;
 			notifications.notificationWidgetPrefab = NotificationWidgetPrefab();
 			Warning(Tab("Notifications", notifications, PopupTabs).gameObject);
 		}
