@@ -53,13 +53,16 @@ public class LobbyTests : GameTest
 	[Fact]
 	public void CreateOpensAGameOnTheFirstMapAndLoadsIt()
 	{
-		StartInLobby(User("Ace", true));
+		var me = User("Ace", true);
+		StartInLobby(me);
 		Click("Lobby/Home/Create");
 		Assert.True(Connecting());
 		Assert.True(RunUntil(() => LoadsGame(null)));
 		Assert.Equal(10, PhotonNetwork.room.maxPlayers);
 		Assert.Equal("Hangar", PhotonNetwork.room.customProperties["Level"]);
 		Assert.Equal("Deathmatch", PhotonNetwork.room.customProperties["Game Mode"]);
+		// In the game the room lists who is inside, which the duplicate-login check reads.
+		Assert.True(RunUntil(() => PhotonNetwork.room.customProperties["PlayersInside"] is string[] inside && inside.SequenceEqual(new[] { me.id.ToString() })));
 	}
 
 	[Fact]

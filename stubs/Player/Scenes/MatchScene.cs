@@ -33,7 +33,7 @@ namespace Player.Scenes
 			foreach (Transform mode in modes.transform) mode.gameObject.SetActive(false);
 
 			var match = Root("Match", typeof(ServerManager), typeof(GraphicalOptions), typeof(PlayerInput), typeof(RecentlyMetController),
-				typeof(SpeedhackKick));
+				typeof(SpeedhackKick), typeof(PlayersInRoomController));
 			View(match, match.GetComponent<ServerManager>());
 			var autoKick = match.AddComponent<AutoKickController>();
 			autoKick.autoKickPingLimit = 400;
