@@ -271,6 +271,11 @@ public class MatchTests : MatchTest
 		Assert.Equal(GraphicalOptions.GraphicQuality.Low, GraphicalOptions.instance.CurrentQuality);
 		Assert.Equal(1, PlayerPrefs.GetInt("GraphicalQuality"));
 		Assert.False(GameCamera.instance.GetComponent<Bloom>().enabled);
+		GameObject.Find(Menu + "Options/Panel/Sounds").GetComponent<UISlider>().value = 0.5f;
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("SFXVolume"));
+		Click(Menu + "Options/Panel/FullScreen/Button");
+		EngineHost.RunFrames(1);
+		Assert.Equal((true, "Windowed"), (Screen.fullScreen, GameObject.Find(Menu + "Options/Panel/FullScreen").GetComponent<UISprite>().spriteName));
 		Click(Menu + "Options/Panel/Close");
 		Assert.True(RunUntil(() => GameObject.Find(Menu + "Options/Panel") == null));
 

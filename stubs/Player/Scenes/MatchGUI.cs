@@ -160,6 +160,7 @@ namespace Player.Scenes
 			Button(go, "Disconnect/Panel/No", "NO", disconnect.Hide);
 			Button(go, "Sidebar/Buttons/Options", "OPTIONS", options.Show);
 			Button(go, "Sidebar/Buttons/Disconnect", "DISCONNECT", disconnect.Show);
+			MenuOptions(go);
 			return menu;
 		}
 
