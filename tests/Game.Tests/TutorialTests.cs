@@ -72,15 +72,31 @@ public class TutorialTests : GameTest
 	public void TheGoalConcludesTheTutorialWithItsRewardAndTheLobbyFollows()
 	{
 		var player = PlayAsGuest("Ace_Pilot");
-		// A bullet's hit takes the bot down: its name tag goes and the kill feed names the player.
-		GameObject.Find("Bot").GetPhotonView().RPC("ApplyDamage", PhotonTargets.All, 100);
+		// The robot walks, jumps the ledge and stops past it; each step's trigger shows its message and turns its light on.
+		Input.SetAxis("Horizontal", 1);
+		Assert.True(RunUntil(() => player.transform.position.x > 7));
+		Input.SetButton("Jump", true);
+		EngineHost.RunFrames(1);
+		Input.SetButton("Jump", false);
+		Assert.True(RunUntil(() => player.transform.position.x > 20 && player.GetComponent<RigidbodyMovement>().isGrounded));
+		Input.SetAxis("Horizontal", 0);
+		Assert.Equal("Aim with the mouse and hold the left button to shoot the bot.", GameObject.Find("LevelGUI/HUD/Center/ShootMessage/Text").GetComponent<UILabel>().text);
+		Assert.True(GameObject.Find("JumpLight").light.enabled);
+		// The bot shoots at the robot; the robot's aimed, held fire takes it down: its name tag goes and the kill feed names the player.
+		var bot = GameObject.Find("Bot");
+		Assert.True(RunUntil(() => Object.FindObjectsOfType<GenericBullet>().Any(b => b.throwingPlayer == bot)));
+		Input.mousePosition = Camera.main.WorldToScreenPoint(bot.transform.position);
+		Input.SetKey(KeyCode.Mouse0, true);
 		Assert.True(RunUntil(() => GameObject.Find("Bot") == null && Object.FindObjectsOfType<TutorialBotNameEntry>().Length == 1));
+		Input.SetKey(KeyCode.Mouse0, false);
 		Assert.Equal("Ace_Pilot", Object.FindObjectOfType<KillzoneEntry>().playerOneName.text);
 
-		player.transform.position = GameObject.Find("Goal").transform.position;
-
+		// On to the goal: the reward and the tutorial-complete screen show.
+		Input.SetAxis("Horizontal", 1);
 		var reward = Object.FindObjectOfType<TutorialReward>();
 		Assert.True(RunUntil(() => reward.itemRewardScreen.text.text == "You won Antenna Hat!"));
+		Input.SetAxis("Horizontal", 0);
+		Assert.NotNull(GameObject.Find("LevelGUI/HUD/Complete/Widget/Title"));
 		Assert.True(TutorialManager.instance.concludedTutorial);
 		var user = Web.State.Users[0];
 		Assert.Equal("Completed", user.tutorial_status);

@@ -118,6 +118,23 @@ namespace Player
 	}
 
 	/// <summary>
+	/// Stands in for an authored looping animation clip with an event: sends `message` to its object every `every` seconds.
+	/// </summary>
+	public class AnimationEvents : MonoBehaviour
+	{
+		public string message;
+		public float every;
+		float next;
+
+		void Update()
+		{
+			if (Time.time < next) return;
+			next = Time.time + every;
+			SendMessage(message);
+		}
+	}
+
+	/// <summary>
 	/// Stands in for an authored animator controller driven by triggers (the engine's Animator has no state machine): starts
 	/// in the state "start", and each trigger in "triggers" moves it to the state at the same place in "states", in the next frame.
 	/// </summary>

@@ -8,7 +8,7 @@ using static Player.SceneKit;
 
 namespace Player.Scenes
 {
-	public static class TutorialScene
+	public static partial class TutorialScene
 	{
 		public static void Build()
 		{
@@ -35,8 +35,8 @@ namespace Player.Scenes
 			goal.GetComponent<BoxCollider>().isTrigger = true;
 			Root("TutorialManager", typeof(TutorialManager), typeof(TutorialWeaponScripts), typeof(TutorialRadarRange));
 			var creature = Root("Creature", typeof(Animator));
-			Bot("Bot", 4, 20, TutorialEnemyName.BotTeam.Enemy);
-			Bot("Ally", 5, 10, TutorialEnemyName.BotTeam.Ally);
+			Bot("Bot", 4, 30, TutorialEnemyName.BotTeam.Enemy);
+			Bot("Ally", 5, 5, TutorialEnemyName.BotTeam.Ally);
 
 			// The level's HUD, hidden while the account windows are up.
 			var level = Root("LevelGUI");
@@ -70,6 +70,9 @@ namespace Player.Scenes
 			name.healthBar = Child(name.gameObject, "Container/Health");
 			name.healthBar.SetActive(false);
 			names.nameEntryPrefab = name.gameObject;
+			var crosshair = Gui<CrosshairGUI>(hud, "Crosshair");
+			crosshair.currentCrosshair = Gui<Crosshair>(hud, "Crosshair/Crosshair");
+			crosshair.currentCrosshair.gameObject.AddComponent<Animator>();
 			var toasts = Gui<ToastGUI>(hud, "Toasts");
 			toasts.weaponPickupToast = Toast<Toast>("WeaponToast");
 			toasts.powerUpPickupToast = Toast<Toast>("PowerUpToast");
@@ -99,6 +102,7 @@ namespace Player.Scenes
 			screen.guiAnimator = gui.GetComponent<Animator>();
 			screen.tutorialRobotAnimator = creature.GetComponent<Animator>();
 			screen.levelBase = level;
+			Course(hud, screen);
 		}
 
 		/// <summary>
@@ -219,13 +223,16 @@ namespace Player.Scenes
 			var enemy = bot.GetComponent<TutorialEnemy>();
 			enemy.enemyHealth = 100;
 			enemy.body = Child(bot, "Body");
-			Child(bot, "PlayerBody", typeof(BoxCollider)).tag = "DamageReceiver";
+			var body = Child(bot, "PlayerBody", typeof(CapsuleCollider));
+			body.tag = "DamageReceiver";
+			body.GetComponent<CapsuleCollider>().isTrigger = true;
 			bot.AddComponent<TutorialEnemyName>().botTeam = team;
 			var ragdoll = bot.AddComponent<RagdollScript>();
 			ragdoll.playerBody = enemy.body;
 			ragdoll.ragdolls = Child(bot, "Ragdolls");
 			Child(ragdoll.ragdolls, "Ragdoll", typeof(Rigidbody));
 			ragdoll.ragdolls.SetActive(false);
+			Arm(bot, team == TutorialEnemyName.BotTeam.Enemy);
 		}
 
 		// The avatar the tutorial spawns ("TutorialPlayer"): what PlayerSpawn switches on for the local player and what
@@ -236,19 +243,15 @@ namespace Player.Scenes
 				typeof(PlayerInfo), typeof(RigidbodyMovement), typeof(Jump), typeof(Jetpack), typeof(Radar), typeof(XPController),
 				typeof(TeamController), typeof(PlayerSync), typeof(DeathController), typeof(CustomizationController), typeof(SaveAndRetrieveScore), typeof(PlayerSpawn));
 			player.tag = "NetworkedPlayer";
-			var body = Child(player, "PlayerBody", typeof(BoxCollider));
+			var body = Child(player, "PlayerBody", typeof(CapsuleCollider));
 			body.tag = "Player";
 			player.GetComponent<TeamController>().bulletTrigger = body;
 			var mesh = Child(player, "Mesh", typeof(Animator), typeof(IK), typeof(MeshRenderer));
 			mesh.tag = "PlayerMesh";
 			var weapons = Child(body, "Weapons", typeof(PhotonView), typeof(WeaponChooser));
 			var weapon = Child(weapons, "#BasicWeapon", typeof(PhotonView), typeof(ParticleSystem), typeof(BulletWeapon)).GetComponent<BulletWeapon>();
-			weapon.FireFx = weapon.GetComponent<ParticleSystem>();
-			Child(weapon.gameObject, "Weapon");
-			weapon.baseJoint = Child(weapon.gameObject, "BaseJoint");
-			weapon.barrelJoint = Child(weapon.gameObject, "BarrelJoint");
-			weapon.projectileSpot = Child(weapon.gameObject, "ProjectileSpot/Target");
-			weapon.projectileSpot = weapon.projectileSpot.transform.parent.gameObject;
+			weapon.isAlwaysAvailable = true;
+			ArmWeapon(weapon, 10);
 			var chooser = weapons.GetComponent<WeaponChooser>();
 			chooser.weapons = new[] { weapon.gameObject };
 			chooser.ikController = mesh.GetComponent<IK>();
