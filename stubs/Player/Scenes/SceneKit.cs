@@ -118,13 +118,16 @@ namespace Player
 	}
 
 	/// <summary>
-	/// Stands in for an authored looping animation clip with an event: sends `message` to its object every `every` seconds.
+	/// Stands in for an authored looping animation clip with an event: once played (enabled), sends `message` to its object
+	/// every `every` seconds.
 	/// </summary>
 	public class AnimationEvents : MonoBehaviour
 	{
 		public string message;
 		public float every;
 		float next;
+
+		public void Play() => enabled = true;
 
 		void Update()
 		{

@@ -27,6 +27,7 @@ namespace Player.Scenes
 			var shoot = Step("Shoot", 18, center, "Aim with the mouse and hold the left button to shoot the bot.");
 			var bot = GameObject.Find("Bot");
 			EventDelegate.Add(shoot.onEnter, bot.GetComponent<TutorialLight>().DelayedEnable);
+			EventDelegate.Add(shoot.onEnter, bot.GetComponent<AnimationEvents>().Play);
 			Step("Goal", 45, center, "Reach the goal!");
 
 			// The camera's pan over the course as the player takes over (TutorialCamera returns it to the player).
@@ -68,7 +69,7 @@ namespace Player.Scenes
 		}
 
 		// A bot's look (the default jetpack on its slot), its aim and IK, and for an enemy its weapon, fired by its shooting
-		// animation's event (every `shotEvery` seconds) at the angle it looks to, with the light over it.
+		// animation's event (played from the shooting step on) at the angle it looks to, with the light over it.
 		static void Arm(GameObject bot, bool enemy)
 		{
 			var look = bot.AddComponent<TutorialEnemyCustomization>();
@@ -92,6 +93,7 @@ namespace Player.Scenes
 			var events = bot.AddComponent<AnimationEvents>();
 			events.message = "Shoot";
 			events.every = 1;
+			events.enabled = false;
 			bot.AddComponent<Light>();
 			bot.AddComponent<TutorialLight>().delayTime = 0.5f;
 		}

@@ -25,6 +25,7 @@ namespace Player.Scenes
 			Root("DeathCameraPosition").tag = "DeathCameraPosition";
 			At(Root("TutorialEndCameraPosition"), 60, 5, -40).tag = "TutorialEndCameraPosition";
 			var spawns = View(Root("Spawns"), 3);
+			spawns.tag = "Spawn";
 			var instantiate = spawns.AddComponent<TutorialInstantiate>();
 			instantiate.PlayerAvatar = Avatar().transform;
 			Child(spawns, "Spawn");
@@ -246,6 +247,12 @@ namespace Player.Scenes
 			var body = Child(player, "PlayerBody", typeof(CapsuleCollider));
 			body.tag = "Player";
 			player.GetComponent<TeamController>().bulletTrigger = body;
+			// Its actions (shots' ends, damage, death and respawn), with the respawn view they call.
+			var actions = player.AddComponent<PlayerActions>();
+			actions.playerBody = body;
+			actions.deathShakeProperties = new CameraShakeProperties(1f, 2f);
+			actions.cameraSpawnFx = Add<ParticleSystem>(player, "Fx/CameraSpawn");
+			Child(player, "RespawnController", typeof(PhotonView));
 			var mesh = Child(player, "Mesh", typeof(Animator), typeof(IK), typeof(MeshRenderer));
 			mesh.tag = "PlayerMesh";
 			var weapons = Child(body, "Weapons", typeof(PhotonView), typeof(WeaponChooser));
