@@ -34,6 +34,7 @@ namespace Player.Scenes
 			var pan = Root("TutorialCamera", typeof(TutorialCamera));
 			pan.AddComponent<iTweenPath>().nodes = new List<Vector3> { new Vector3(0, 3, -20), new Vector3(30, 5, -30), new Vector3(60, 5, -40) };
 			screen.firstTutorialCamera = pan.GetComponent<TutorialCamera>();
+			screen.firstTutorialCamera.tweenDuration = screen.firstTutorialCamera.waitDuration = 0.5f;
 
 			var complete = Gui<TutorialCompleteGUI>(hud, "Complete");
 			complete.widget = Widget(complete.gameObject, "Widget");
