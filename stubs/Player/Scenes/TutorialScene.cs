@@ -247,7 +247,7 @@ namespace Player.Scenes
 			var body = Child(player, "PlayerBody", typeof(CapsuleCollider));
 			body.tag = "Player";
 			player.GetComponent<TeamController>().bulletTrigger = body;
-			// Its actions (shots' ends, damage, death and respawn), with the respawn view they call.
+			// Its actions (the ends of its shots go to them), with the respawn view they call.
 			var actions = player.AddComponent<PlayerActions>();
 			actions.playerBody = body;
 			actions.deathShakeProperties = new CameraShakeProperties(1f, 2f);
