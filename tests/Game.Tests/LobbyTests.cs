@@ -49,13 +49,16 @@ public class LobbyTests : GameTest
 	[Fact]
 	public void CreateOpensAGameOnTheFirstMapAndLoadsIt()
 	{
-		StartInLobby(User("Ace", true));
+		var me = User("Ace", true);
+		StartInLobby(me);
 		Click("Lobby/Home/Create");
 		Assert.True(Connecting());
 		Assert.True(RunUntil(() => LoadsGame(null)));
 		Assert.Equal(10, PhotonNetwork.room.maxPlayers);
 		Assert.Equal("Hangar", PhotonNetwork.room.customProperties["Level"]);
 		Assert.Equal("Deathmatch", PhotonNetwork.room.customProperties["Game Mode"]);
+		// In the game the room lists who is inside, which the duplicate-login check reads.
+		Assert.True(RunUntil(() => PhotonNetwork.room.customProperties["PlayersInside"] is string[] inside && inside.SequenceEqual(new[] { me.id.ToString() })));
 	}
 
 	[Fact]
@@ -166,7 +169,7 @@ public class LobbyTests : GameTest
 		Click(Notice("Fay wants to be your friend."), "Content/Dismiss");
 		Click(Notice("You earned 50 bits for Basic Weapon Kill."), "Close");
 		Click(Notice("You received Chrome Paint."), "Content/Action");
-		Assert.True(RunUntil(() => Text("Lobby/Popups/Notifications/Grid/None") != null && warning.normalSprite == "Notifications"
+		Assert.True(RunUntil(() => Text("Lobby/Popups/Notifications/Grid/None") == "You have no notifications." && warning.normalSprite == "Notifications"
 			&& GameObject.Find("Lobby/Menu/Notifications/Particles") == null && Opened<LobbyCollectionWindow>() && !Opened<LobbyNotificationWindow>()));
 		Assert.Empty(Web.State.Notifications);
 		Assert.Empty(Web.State.Requests);
