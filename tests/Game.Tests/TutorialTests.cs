@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 2 and 40: the guest account by nickname, and the tutorial played to its goal or skipped, from the start.
+// The guest account by nickname, and the tutorial played to its goal or skipped, from the start.
 public class TutorialTests : GameTest
 {
 	// A new device starts the game and reaches the nickname window of the tutorial scene.
