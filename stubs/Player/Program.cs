@@ -39,12 +39,11 @@ namespace Player
 				case "click": Find(rest)?.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); break;
 				case "type":
 					// The path may hold spaces: the longest start of the rest that names an object is the path.
-					var parts = rest.Split(' ');
-					for (int n = parts.Length; n > 0; n--)
+					for (int n = args.Length; n > 0; n--)
 					{
-						var go = GameObject.Find(string.Join(" ", parts.Take(n)));
+						var go = GameObject.Find(string.Join(" ", args.Take(n)));
 						if (go == null || go.GetComponent<UIInput>() == null) continue;
-						go.GetComponent<UIInput>().value = string.Join(" ", parts.Skip(n));
+						go.GetComponent<UIInput>().value = string.Join(" ", args.Skip(n));
 						return;
 					}
 					Console.WriteLine("no input at " + rest);
@@ -59,11 +58,11 @@ namespace Player
 				case "axis": Input.SetAxis(args[0], F(args[1])); break;
 				case "mouse": Input.mousePosition = new Vector3(F(args[0]), F(args[1]), 0); break;
 				case "ping": PhotonNetwork.ping = int.Parse(rest); break;
-				case "button": Input.SetButton(rest.Split(' ')[0], rest.EndsWith(" down")); break;
+				case "button": Input.SetButton(args[0], rest.EndsWith(" down")); break;
 				case "join": // join <nickname> [<user id>]: a user id is the Photon name, as PhotonController gives each client
-					var id = rest.Split(' ').Last();
-					var nick = rest != id && int.TryParse(id, out _) ? rest.Substring(0, rest.Length - id.Length).Trim() : rest;
-					PhotonNetwork.AddRemotePlayer(nick == rest ? rest : id, new ExitGames.Client.Photon.Hashtable { { "nickname", nick } });
+					bool withId = args.Length > 1 && int.TryParse(args[^1], out _);
+					var nick = withId ? string.Join(" ", args.SkipLast(1)) : rest;
+					PhotonNetwork.AddRemotePlayer(withId ? args[^1] : rest, new ExitGames.Client.Photon.Hashtable { { "nickname", nick } });
 					break;
 				case "show": Show(); break;
 				default: Console.WriteLine("unknown command: " + line); break;

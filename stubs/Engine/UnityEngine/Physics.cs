@@ -113,7 +113,7 @@ namespace UnityEngine
         {
             foreach (var rb in Object.FindObjectsOfType<Rigidbody>())
             {
-                if (rb.isKinematic || !rb.gameObject.activeInHierarchy) continue;
+                if (rb.isKinematic) continue;
                 if (rb.useGravity) rb.velocity += gravity * step;
                 rb.position += rb.velocity * step;
                 for (int i = 0; i < cols.Count; i++)

@@ -106,8 +106,7 @@ namespace Player.Scenes
 		{
 			BitLyController.apiUrl = PlayerSetup.WebServiceUrl + "shorten";
 			root.AddComponent<BitLyController>();
-			var link = Add<GameLinkWidget>(root, "Home/GameLink");
-			link.widgetPlatforms = new WidgetPlatforms();
+			var link = Gui<GameLinkWidget>(root, "Home/GameLink");
 			link.linkLabel = Label(link.gameObject, "Link");
 			Button(link.gameObject, "Copy", "COPY", link.CopyGameLink);
 			Button(link.gameObject, "Share", "SHARE", link.ShareGameOnFB).gameObject.AddComponent<PlatformDependantWidget>().facebook = true;

@@ -129,8 +129,7 @@ namespace Player.Scenes
 		static GUIWidget CrosshairWidget()
 		{
 			var gui = Prefab<CrosshairGUI>("CrosshairGUI");
-			gui.currentCrosshair = Add<Crosshair>(gui.gameObject, "Crosshair");
-			gui.currentCrosshair.widgetPlatforms = new WidgetPlatforms();
+			gui.currentCrosshair = Gui<Crosshair>(gui.gameObject, "Crosshair");
 			gui.currentCrosshair.gameObject.AddComponent<Animator>();
 			gui.currentCrosshair.idleRareChance = 5;
 			return gui;

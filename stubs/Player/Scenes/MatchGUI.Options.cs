@@ -30,12 +30,5 @@ namespace Player.Scenes
 			Button(link.gameLinkWidget.gameObject, "Share", "SHARE", link.gameLinkWidget.ShareGameOnFB).gameObject.AddComponent<PlatformDependantWidget>().facebook = true;
 			Button(menu, "Sidebar/Buttons/GameLink", "GAME LINK", link.Toggle);
 		}
-
-		static T Gui<T>(GameObject parent, string path) where T : GUIWidget
-		{
-			var widget = Add<T>(parent, path);
-			widget.widgetPlatforms = new WidgetPlatforms();
-			return widget;
-		}
 	}
 }

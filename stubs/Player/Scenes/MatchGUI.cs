@@ -167,8 +167,7 @@ namespace Player.Scenes
 		// A window that fades its "Panel" in and out.
 		static T Window<T>(GameObject parent, string name) where T : ToggleAlpha
 		{
-			var window = Add<T>(parent, name);
-			window.widgetPlatforms = new WidgetPlatforms();
+			var window = Gui<T>(parent, name);
 			window.alphaTween = Tween<TweenAlpha>(Child(parent, name + "/Panel"));
 			window.alphaTween.from = 0f;
 			return window;

@@ -42,6 +42,14 @@ namespace Player
 
 		public static UIWidget Widget(GameObject parent, string path) => Add<UIWidget>(parent, path);
 
+		/// <summary>A GUI widget at the path, shown on every platform.</summary>
+		public static T Gui<T>(GameObject parent, string path) where T : GUIWidget
+		{
+			var widget = Add<T>(parent, path);
+			widget.widgetPlatforms = new WidgetPlatforms();
+			return widget;
+		}
+
 		public static UILabel Label(GameObject parent, string path, string text = "")
 		{
 			var label = Add<UILabel>(parent, path);

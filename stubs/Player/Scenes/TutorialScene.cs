@@ -198,13 +198,6 @@ namespace Player.Scenes
 			return go;
 		}
 
-		static T Gui<T>(GameObject parent, string path) where T : GUIWidget
-		{
-			var w = Add<T>(parent, path);
-			w.widgetPlatforms = new WidgetPlatforms();
-			return w;
-		}
-
 		static GameObject Prefab(string name, params Type[] components) => EngineHost.Prefab(Root(name, components));
 
 		static T Toast<T>(string name) where T : Toast
