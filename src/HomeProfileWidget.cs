@@ -19,6 +19,13 @@ public class HomeProfileWidget : BaseBehaviour
 		OnUserUpdate ();
 	}
 
+	private void OnDestroy ()
+	{
+		if (Singleton<UserManager>.instance != null) {
+			Singleton<UserManager>.instance.onUserUpdate -= OnUserUpdate;
+		}
+	}
+
 
 	private void OnUserUpdate ()
 	{

@@ -16,6 +16,11 @@ public class SetStateWhenGuest : BaseBehaviour {
 	    OnUserUpdate();
 	}
 
+    void OnDestroy()
+    {
+        Singleton<UserManager>.instance.onUserUpdate -= OnUserUpdate;
+    }
+
     private void OnUserUpdate()
     {
         if (Singleton<UserManager>.instance.user != null && Singleton<UserManager>.instance.user.is_guest)

@@ -45,6 +45,8 @@ namespace Player
 		{
 			WebServiceUrl = webServiceUrl;
 			RemotePackageManager.packagesUrl = webServiceUrl + "packages/";
+			ItemTextureLoader.baseItemImageUrl = webServiceUrl + "images";
+			BitLyController.apiUrl = webServiceUrl + "shorten";
 			EngineHost.RegisterScene("Bootstrap", BootstrapScene.Build);
 			EngineHost.RegisterScene("UserCheckpoint", UserCheckpointScene.Build);
 			EngineHost.RegisterScene("LoadingScene", LoadingScene.Build);

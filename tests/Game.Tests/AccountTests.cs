@@ -161,7 +161,9 @@ public class AccountTests : GameTest
 		Assert.NotNull(GameObject.Find("Lobby/Home/VerifyEmail"));
 		Assert.Null(GameObject.Find("Lobby/Home/SaveAccount"));
 
-		// The user's next look-up (verified, more XP) updates the widget and hides the notice.
+		// The Lobby built again (as after a match): the user's next look-up (verified, more XP) updates its widget and hides the notice.
+		Application.LoadLevel("Lobby");
+		EngineHost.RunFrames(2);
 		ace.verified_email = true;
 		ace.xp = 3200;
 		UserManager.instance.UpdateUserInfo();

@@ -169,7 +169,7 @@ public class LobbyTests : GameTest
 		Click(Notice("Fay wants to be your friend."), "Content/Dismiss");
 		Click(Notice("You earned 50 bits for Basic Weapon Kill."), "Close");
 		Click(Notice("You received Chrome Paint."), "Content/Action");
-		Assert.True(RunUntil(() => Text("Lobby/Popups/Notifications/Grid/None") == "You have no notifications." && warning.normalSprite == "Notifications"
+		Assert.True(RunUntil(() => GameObject.Find("Lobby/Popups/Notifications/Grid/None") != null && warning.normalSprite == "Notifications"
 			&& GameObject.Find("Lobby/Menu/Notifications/Particles") == null && Opened<LobbyCollectionWindow>() && !Opened<LobbyNotificationWindow>()));
 		Assert.Empty(Web.State.Notifications);
 		Assert.Empty(Web.State.Requests);

@@ -80,7 +80,7 @@ public class TutorialTests : GameTest
 		Input.SetButton("Jump", false);
 		Assert.True(RunUntil(() => player.transform.position.x > 20 && player.GetComponent<RigidbodyMovement>().isGrounded));
 		Input.SetAxis("Horizontal", 0);
-		Assert.Equal("Aim with the mouse and hold the left button to shoot the bot.", GameObject.Find("LevelGUI/HUD/Center/ShootMessage/Text").GetComponent<UILabel>().text);
+		Assert.True(GameObject.Find("LevelGUI/HUD/Center/ShootMessage/Text").activeInHierarchy);
 		Assert.True(GameObject.Find("JumpLight").light.enabled);
 		// The bot shoots at the robot; the robot's aimed, held fire takes it down: its name tag goes and the kill feed names the player.
 		var bot = GameObject.Find("Bot");

@@ -67,7 +67,7 @@ public static class FB
 		{
 			if (session == null) { granted.Clear(); UnityEngine.Object.DontDestroyOnLoad(session = new GameObject("FBSession")); }
 			granted.UnionWith(scope.Split(',').Select(p => p.Trim()).Where(p => p != ""));
-			Answer("Login " + scope, callback, Json(new { is_logged_in = true, user_id = AccountId, granted_scopes = string.Join(",", granted) }));
+			Answer("Login " + scope, callback, new FBResult("{}"));
 		};
 	}
 

@@ -13,15 +13,10 @@ namespace UnityEngine
         public static void LoadLevel(string name) => Scene.Load(name, false, null);
         public static void LoadLevel(int index) => Scene.Load(Scene.NameOf(index), false, null);
         public static void LoadLevelAdditive(string name) => Scene.Load(name, true, null);
-        public static void LoadLevelAdditive(int index) => Scene.Load(Scene.NameOf(index), true, null);
         public static AsyncOperation LoadLevelAsync(string name) => Scene.Load(name, false, new AsyncOperation());
-        public static AsyncOperation LoadLevelAsync(int index) => Scene.Load(Scene.NameOf(index), false, new AsyncOperation());
         public static AsyncOperation LoadLevelAdditiveAsync(string name) => Scene.Load(name, true, new AsyncOperation());
-        public static AsyncOperation LoadLevelAdditiveAsync(int index) => Scene.Load(Scene.NameOf(index), true, new AsyncOperation());
         public static bool CanStreamedLevelBeLoaded(string name) => Scene.scenes.ContainsKey(name);
-        public static bool CanStreamedLevelBeLoaded(int index) => Scene.NameOf(index) != null;
         public static float GetStreamProgressForLevel(string name) => CanStreamedLevelBeLoaded(name) ? 1f : 0f;
-        public static float GetStreamProgressForLevel(int index) => CanStreamedLevelBeLoaded(index) ? 1f : 0f;
 
         public static void ExternalCall(string functionName, params object[] args) =>
             Debug.Log("Application.ExternalCall " + functionName + "(" + string.Join(", ", args) + ")");

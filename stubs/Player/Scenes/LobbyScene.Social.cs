@@ -104,7 +104,6 @@ namespace Player.Scenes
 		// The user's game link, shortened by the web service's link shortener; copied, or shared on Facebook.
 		static void GameLink()
 		{
-			BitLyController.apiUrl = PlayerSetup.WebServiceUrl + "shorten";
 			root.AddComponent<BitLyController>();
 			var link = Gui<GameLinkWidget>(root, "Home/GameLink");
 			link.linkLabel = Label(link.gameObject, "Link");

@@ -13,7 +13,6 @@ namespace Player.Scenes
 
 		static void Store()
 		{
-			ItemTextureLoader.baseItemImageUrl = PlayerSetup.WebServiceUrl + "images";
 			Root("ItemTextureLoader", typeof(ItemTextureLoader));
 			Robot();
 

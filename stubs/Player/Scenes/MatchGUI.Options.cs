@@ -13,7 +13,6 @@ namespace Player.Scenes
 			sounds.audioControllerPackage = "AudioController";
 			var sound = Gui<SoundGUI>(menu, "Options/Panel/Sounds");
 			var slider = sound.gameObject.AddComponent<UISlider>();
-			slider.value = sounds.SFXVolume;
 			EventDelegate.Add(slider.onChange, sound.OnVolumeChange);
 			var full = Gui<FullScreenGUI>(menu, "Options/Panel/FullScreen");
 			full.button = full.gameObject.AddComponent<UISprite>();
@@ -21,7 +20,6 @@ namespace Player.Scenes
 			full.windowedSprite = "Windowed";
 			Button(full.gameObject, "Button", "FULL SCREEN", full.HandleFullscreen);
 
-			BitLyController.apiUrl = PlayerSetup.WebServiceUrl + "shorten";
 			Root("BitLy", typeof(BitLyController));
 			var link = Window<GameLinkMenuGUI>(menu, "GameLink");
 			link.gameLinkWidget = Gui<GameLinkWidget>(menu, "GameLink/Panel/Widget");

@@ -12,7 +12,6 @@ namespace Player.Scenes
 	{
 		public static void Build()
 		{
-			ItemTextureLoader.baseItemImageUrl = PlayerSetup.WebServiceUrl + "images";
 			// The level: game mode (ServerManager reads it in its Awake), camera, positions, spawn point, goal, bots.
 			var logic = Root("Game Mode Logic");
 			logic.tag = "Game Mode Logic";
