@@ -36,6 +36,7 @@ public class UserManager : Singleton<UserManager> {
 		switch(Singleton<Platform>.instance.target)
 		{
 			case Platform.Target.Standalone:
+			case Platform.Target.Kongregate:
 			{
 				CheckReturningUserFromStandalone();
 			}

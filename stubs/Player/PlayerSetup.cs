@@ -1,6 +1,7 @@
 // Stand-in of the engine's player: the setup that Program and the tests share (settings pointing at the web service, the scenes),
 // and the settings of a run.
 using System;
+using System.IO;
 using System.Linq;
 using Player.Scenes;
 using UnityEngine;
@@ -12,19 +13,22 @@ namespace Player
 		/// <summary>The web service's base URL ("http://127.0.0.1:PORT/"), which the scenes give Backend.</summary>
 		public static string WebServiceUrl { get; private set; }
 
-		/// <summary>The build that the UserCheckpoint scene sets: Standalone unless a run's settings choose the Facebook canvas.</summary>
+		/// <summary>The build that the UserCheckpoint scene sets: Standalone unless a run's settings choose the Facebook canvas or Kongregate.</summary>
 		public static Platform.Target Target = Platform.Target.Standalone;
 
 		/// <summary>
-		/// The settings of a run, from environment variables (README): PLAYER_DEVICE (the device id), PLAYER_FACEBOOK ("id,name,email":
-		/// the Facebook canvas build and its stand-in account), PLAYER_FACEBOOK_LOGGED_IN (1: the page opens logged in, as once the
-		/// account has logged in to the app), PLAYER_FACEBOOK_FRIENDS ("id:name,id:name"), PLAYER_DEEP_LINK (e.g. "JoinFriend=12").
+		/// The settings of a run, from environment variables (README): PLAYER_DEVICE (the device id, whose PlayerPrefs are loaded from
+		/// its file), PLAYER_FACEBOOK ("id,name,email": the Facebook canvas build and its stand-in account), PLAYER_FACEBOOK_LOGGED_IN
+		/// (1: the page opens logged in, as once the account has logged in to the app), PLAYER_FACEBOOK_FRIENDS ("id:name,id:name"),
+		/// PLAYER_DEEP_LINK (e.g. "JoinFriend=12"), PLAYER_KONGREGATE (1: the Kongregate build).
 		/// Answers PLAYER_WEB_SERVICE, the URL of a web service already running (null: start a fresh one).
 		/// </summary>
 		public static string ReadSettings()
 		{
 			static string Get(string name) => Environment.GetEnvironmentVariable(name) is string v && v != "" ? v : null;
 			if (Get("PLAYER_DEVICE") is string device) SystemInfo.deviceUniqueIdentifier = device;
+			PlayerPrefs.File = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PlayerPrefs", SystemInfo.deviceUniqueIdentifier + ".json");
+			if (Get("PLAYER_KONGREGATE") == "1") Target = Platform.Target.Kongregate;
 			if (Get("PLAYER_FACEBOOK") is string account)
 			{
 				Target = Platform.Target.Facebook;

@@ -1,6 +1,7 @@
 // Stand-in of the engine's player: starts the web service and the game, runs the frame loop and the input commands read from stdin.
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 
@@ -25,6 +26,7 @@ namespace Player
 				catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { Console.WriteLine(line + ": " + e.Message); }
 			}
 			Show();
+			PlayerPrefs.Save();
 		}
 
 		static void Command(string line)
@@ -41,12 +43,21 @@ namespace Player
 					// The path may hold spaces: the longest start of the rest that names an object is the path.
 					for (int n = args.Length; n > 0; n--)
 					{
-						var go = GameObject.Find(string.Join(" ", args.Take(n)));
+						var go = Find(string.Join(" ", args.Take(n)), true);
 						if (go == null || go.GetComponent<UIInput>() == null) continue;
 						go.GetComponent<UIInput>().value = string.Join(" ", args.Skip(n));
 						return;
 					}
 					Console.WriteLine("no input at " + rest);
+					break;
+				case "hover": // hover <path> on|off: the mouse over the widget, or off it
+					var over = Find(string.Join(" ", args.SkipLast(1)));
+					over?.SendMessage("OnHover", args[^1] == "on", SendMessageOptions.DontRequireReceiver);
+					over?.SendMessage("OnTooltip", args[^1] == "on", SendMessageOptions.DontRequireReceiver);
+					break;
+				case "slider": // slider <path> <value>: dragged to the value (0 to 1), which runs its onChange
+					var bar = Find(string.Join(" ", args.SkipLast(1)))?.GetComponent<UIProgressBar>();
+					if (bar != null) bar.value = F(args[^1]); else Console.WriteLine("no slider at " + rest);
 					break;
 				case "key":
 					var key = Enum.Parse<KeyCode>(args[0], true);
@@ -89,10 +100,20 @@ namespace Player
 			}
 		}
 
-		static GameObject Find(string path)
+		// The active object at the path; a name ending in [n] is the n-th active object of that name under its parent (from 0),
+		// a name alone the first.
+		static GameObject Find(string path, bool quiet = false)
 		{
-			var go = GameObject.Find(path);
-			if (go == null) Console.WriteLine("no active object at " + path);
+			GameObject go = null;
+			foreach (var part in path.TrimStart('/').Split('/'))
+			{
+				var m = Regex.Match(part, @"^(.*)\[(\d+)\]$");
+				var under = go == null ? UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null) : go.transform.Cast<Transform>();
+				go = under.Select(t => t.gameObject).Where(g => g.name == (m.Success ? m.Groups[1].Value : part) && g.activeInHierarchy)
+					.ElementAtOrDefault(m.Success ? int.Parse(m.Groups[2].Value) : 0);
+				if (go == null) break;
+			}
+			if (go == null && !quiet) Console.WriteLine("no active object at " + path);
 			return go;
 		}
 
@@ -104,6 +125,8 @@ namespace Player
 				Console.WriteLine("window " + Path(w.transform) + " (" + w.GetType().Name + ")");
 			foreach (var l in UnityEngine.Object.FindObjectsOfType<UILabel>())
 				Console.WriteLine("label " + Path(l.transform) + ": " + l.text);
+			foreach (var b in UnityEngine.Object.FindObjectsOfType<UIProgressBar>())
+				Console.WriteLine((b is UISlider ? "slider " : "bar ") + Path(b.transform) + ": " + b.value.ToString("0.00"));
 			// What the screen would show of the world: the robots (where, on screen too, and their colour) and floating texts.
 			foreach (var p in UnityEngine.Object.FindObjectsOfType<PlayerInfo>())
 			{

@@ -37,15 +37,16 @@ public class AccountTests : GameTest
 	public void LoginRefusesABadEmailGivesTheServicesAnswerAndEntersTheLobby()
 	{
 		User("Ace", "ace@example.test");
-		StartUntilOpen<LandingWindow>();
-		Click(At + "Landing/Login");
-		Assert.True(RunUntil(() => Opened<LoginWindow>()));
+		// A device that logged in by email before: the Kongregate build opens on the login window with that email.
+		PlayerPrefs.SetString("UserEmail", "old@example.test");
+		StartUntilOpen<LoginWindow>(Platform.Target.Kongregate);
+		Assert.Equal("old@example.test", GameObject.Find(At + "Login/Email").GetComponent<UIInput>().value);
 
 		Type(At + "Login/Email", "ace@example");
 		Type(At + "Login/Password", "secret1");
 		Click(At + "Login/Login");
 		Assert.True(RunUntil(() => Text(At + "Login/ErrorBox/Message") == "Invalid email."));
-		Assert.False(PlayerPrefs.HasKey("UserEmail"));
+		Assert.Equal("old@example.test", PlayerPrefs.GetString("UserEmail"));
 
 		Type(At + "Login/Email", "ace@example.test");
 		Type(At + "Login/Password", "wrong1");

@@ -272,6 +272,7 @@ public class MatchTests : GameTest
 	public void TheInGameMenuSetsTheGraphicsAndDisconnectsToTheLobby()
 	{
 		Quickplay();
+		Join("Bob");
 		const string Menu = Gui + "InGameMenu(Clone)/";
 		Assert.Null(GameObject.Find(Menu + "Options/Panel"));
 		Click(Menu + "MenuButton");
@@ -299,6 +300,8 @@ public class MatchTests : GameTest
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Lobby"));
 		Assert.False(PhotonNetwork.inRoom);
 		Assert.Equal("PlayerDisconnect", LevelManager.instance.disconnectReason);
+		// Bob stays: his game, now the master's, lists who is left in the room.
+		Assert.Equal(new[] { "Bob" }, (string[])PhotonNetwork.GetRoomList().Single().customProperties["PlayersInside"]);
 	}
 
 	[Fact]

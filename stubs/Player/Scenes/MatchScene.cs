@@ -111,16 +111,28 @@ namespace Player.Scenes
 	/// Stands in for the other clients in the room: what their own game sends to this one when they are in the match. Each
 	/// one's avatar appears (its InstantiatePlayer's PhotonNetwork.Instantiate, owned by that player) at a spawn point, with
 	/// the user its PlayerInfo sends (SetUser), the team its game mode gave it, and the player properties its
-	/// PhotonController sets on connecting.
+	/// PhotonController sets on connecting. When this client leaves a room that they stay in, the new master's
+	/// PlayersInRoomController lists the players still in it ("PlayersInside").
 	/// </summary>
 	public class RemoteClients : MonoBehaviour
 	{
+		Room room;
+		PhotonPlayer[] staying;
+
 		void Start()
 		{
-			foreach (var p in PhotonNetwork.otherPlayers) Spawn(p);
+			Remember();
+			foreach (var p in staying) Spawn(p);
 		}
 
-		void OnPhotonPlayerConnected(PhotonPlayer p) => Spawn(p);
+		void OnPhotonPlayerConnected(PhotonPlayer p) { Remember(); Spawn(p); }
+		void OnPhotonPlayerDisconnected(PhotonPlayer p) => Remember();
+		void Remember() { room = PhotonNetwork.room; staying = PhotonNetwork.otherPlayers; }
+
+		void OnLeftRoom()
+		{
+			if (staying.Length > 0) room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "PlayersInside", staying.Select(p => p.name).ToArray() } });
+		}
 
 		void Spawn(PhotonPlayer p)
 		{
