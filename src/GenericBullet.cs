@@ -173,7 +173,7 @@ public class GenericBullet : BaseBehaviour
 			effectsManager.GetPhotonView().RPC("InstantiateBloodSplatter", PhotonTargets.All, transform.position, rigidbody.velocity.normalized);
 		}
 				
-		if(!playerInfo.IsInvencible)
+		if(!playerInfo.IsInvencible && throwingPlayerPV.GetComponent<PlayerInfo>())
 		{
 			throwingPlayerPV.GetComponent<PlayerInfo>().CurrentDamageDealt += damage;
 		}

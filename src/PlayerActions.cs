@@ -118,7 +118,7 @@ public class PlayerActions : BaseBehaviour {
 
             MetricsHeatMap(bulletOwner.transform.position, playerInfo.transform.position);
             
-			if (bulletOwner != gameObject.GetPhotonView()) {
+			if (bulletOwner != gameObject.GetPhotonView() && bulletOwner.GetComponent<PlayerInfo>()) {
 				
 		        Singleton<ServerManager>.instance.gameObject.GetPhotonView().RPC("ShowKill", PhotonTargets.All, bulletOwner.viewID, photonView.viewID, weapon);
 				

@@ -82,9 +82,9 @@ public class TutorialTests : GameTest
 		Input.SetAxis("Horizontal", 0);
 		Assert.Equal("Aim with the mouse and hold the left button to shoot the bot.", GameObject.Find("LevelGUI/HUD/Center/ShootMessage/Text").GetComponent<UILabel>().text);
 		Assert.True(GameObject.Find("JumpLight").light.enabled);
-		// The bot shoots at the robot; the robot's aimed, held fire takes it down: its name tag goes and the kill feed names the player.
+		// The bot's shot hurts the robot; the robot's aimed, held fire takes the bot down: its name tag goes and the kill feed names the player.
 		var bot = GameObject.Find("Bot");
-		Assert.True(RunUntil(() => Object.FindObjectsOfType<GenericBullet>().Any(b => b.throwingPlayer == bot)));
+		Assert.True(RunUntil(() => player.GetComponent<PlayerInfo>().CurrentHealth == 90));
 		Input.mousePosition = Camera.main.WorldToScreenPoint(bot.transform.position);
 		Input.SetKey(KeyCode.Mouse0, true);
 		Assert.True(RunUntil(() => GameObject.Find("Bot") == null && Object.FindObjectsOfType<TutorialBotNameEntry>().Length == 1));

@@ -17,15 +17,31 @@ namespace Player.Scenes
 			avatar.AddComponent<Radar>();
 			avatar.AddComponent<PlayerTracking>().playerRenderer = robot.GetComponent<MeshRenderer>();
 			avatar.AddComponent<FearController>().disarmFx = Add<ParticleSystem>(avatar, "Fx/Disarm");
-			// Bullets ask the body and the trigger whose they are; the trigger is a little larger than the body.
+			// Bullets ask the body and the trigger whose they are.
 			avatar.transform.Find("PlayerBody").gameObject.AddComponent<PhotonView>();
-			var trigger = avatar.GetComponent<TeamController>().bulletTrigger;
-			trigger.tag = "BulletTrigger";
-			trigger.AddComponent<PhotonView>();
-			trigger.GetComponent<CapsuleCollider>().radius = 1;
-			trigger.GetComponent<CapsuleCollider>().height = 3;
 			Arms(avatar.transform.Find("PlayerBody/Weapons").GetComponent<WeaponChooser>());
 			Items(avatar, robot);
+		}
+
+		/// <summary>What a robot's hits, death and respawn read, on an avatar with its TeamController, DeathController and Jetpack:
+		/// the tagged bullet trigger (a little larger than the body), the parts a death hides, the respawn view, the mesh's
+		/// animation parameters (restarted on revive), and the jetpack's rates (a full tank gives 2 s of thrust and refills in 4 s).</summary>
+		public static void Mortal(GameObject avatar, GameObject body, GameObject weapons, GameObject robot)
+		{
+			var trigger = avatar.GetComponent<TeamController>().bulletTrigger = Child(avatar, "BulletTrigger", typeof(PhotonView));
+			trigger.tag = "BulletTrigger";
+			var capsule = trigger.AddComponent<CapsuleCollider>();
+			capsule.isTrigger = true;
+			capsule.radius = 1;
+			capsule.height = 3;
+			var death = avatar.GetComponent<DeathController>();
+			death.playerBody = body;
+			death.weapons = weapons;
+			Add<RespawnController>(avatar, "RespawnController").gameObject.AddComponent<PhotonView>();
+			robot.AddComponent<PhotonView>().observed = robot.AddComponent<AnimationParameters>();
+			var jetpack = avatar.GetComponent<Jetpack>();
+			jetpack.fuelUsageRate = 50;
+			jetpack.fuelRecoveryRate = 25;
 		}
 
 		static void Arms(WeaponChooser chooser)

@@ -49,11 +49,7 @@ namespace Player.Scenes
 			avatar.AddComponent<PhotonView>().observed = avatar.AddComponent<PlayerSync>();
 			var team = avatar.AddComponent<TeamController>();
 			avatar.AddComponent<PhotonView>().observed = team;
-			team.bulletTrigger = Child(avatar, "BulletTrigger", typeof(CapsuleCollider));
-			team.bulletTrigger.GetComponent<CapsuleCollider>().isTrigger = true;
-			var death = avatar.AddComponent<DeathController>();
-			death.playerBody = body;
-			death.weapons = weapons;
+			avatar.AddComponent<DeathController>();
 			var customization = avatar.AddComponent<CustomizationController>();
 			customization.RobotMesh = robot;
 			customization.robotShRoot = robot.transform;
@@ -65,10 +61,9 @@ namespace Player.Scenes
 			avatar.AddComponent<ShutDown>();
 			avatar.AddComponent<JitteredMovementKick>();
 			avatar.AddComponent<Tunnel>();
-			Add<RespawnController>(avatar, "RespawnController").gameObject.AddComponent<PhotonView>();
 
 			robot.AddComponent<IK>();
-			robot.AddComponent<PhotonView>().observed = robot.AddComponent<AnimationParameters>();
+			Mortal(avatar, body, weapons, robot);
 			var chooser = weapons.AddComponent<WeaponChooser>();
 			chooser.ikController = robot.GetComponent<IK>();
 			chooser.weapons = new[] { Weapon<BulletWeapon>(weapons, "#BasicWeapon", GenericWeapon.WeaponType.basic).gameObject };

@@ -14,9 +14,9 @@ namespace Player.Scenes
 			profile.playerXPBar = Add<UIProgressBar>(profile.gameObject, "XP");
 			// Shown by account kind: the guests' reminder to save their account, the unverified email's notice (opening the inbox).
 			Add<SetStateWhenGuest>(root, "Home/SaveAccount").stateWhenGuest = true;
-			Button(root, "Home/VerifyEmail", "", notifications.OpenAtManagerLevel).gameObject.AddComponent<SetStateWhenGuest>().stateWhenNotVerified = true;
+			Button(root, "Home/VerifyEmail", "VERIFY EMAIL", notifications.OpenAtManagerLevel).gameObject.AddComponent<SetStateWhenGuest>().stateWhenNotVerified = true;
 			// On Facebook only: invite friends to the game.
-			Button(root, "Home/InviteFriends", "", () => Singleton<FacebookManager>.instance.FBInviteFriends()).gameObject.AddComponent<PlatformDependantWidget>().facebook = true;
+			Button(root, "Home/InviteFriends", "INVITE FRIENDS", () => Singleton<FacebookManager>.instance.FBInviteFriends()).gameObject.AddComponent<PlatformDependantWidget>().facebook = true;
 		}
 	}
 }

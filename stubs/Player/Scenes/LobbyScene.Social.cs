@@ -1,5 +1,5 @@
 // Stands in for the authored scene "Lobby": its play buttons and connecting popup, the friends and recently met lists with
-// their add and remove popups, the news, the game link, and the feedback and options popups; and the user flow's JoinFriend panels.
+// their add and remove popups, the news, the game link with the notices, the feedback and options popups; and the user flow's JoinFriend panels.
 using System.Linq;
 using UnityEngine;
 using static Player.SceneKit;
@@ -110,6 +110,9 @@ namespace Player.Scenes
 			link.linkLabel = Label(link.gameObject, "Link");
 			Button(link.gameObject, "Copy", "COPY", link.CopyGameLink);
 			Button(link.gameObject, "Share", "SHARE", link.ShareGameOnFB).gameObject.AddComponent<PlatformDependantWidget>().facebook = true;
+			// The notices (a share's outcome) and their widget, as the match has them.
+			Root("Notifications", typeof(InGameNotification));
+			MatchGUI.Notifications().transform.SetParent(root.transform, false);
 		}
 
 		// Graphics quality (toggles named Q<quality>), language (toggles named after it), volumes, full screen and the version.

@@ -106,7 +106,7 @@ namespace Player.Scenes
 			return bars;
 		}
 
-		static GUIWidget Notifications()
+		public static GUIWidget Notifications()
 		{
 			var notes = Prefab<InGameNotificationGUI>("InGameNotificationGUI");
 			var panel = Child(notes.gameObject, "Panel");

@@ -1,6 +1,6 @@
 // Stands in for the map scenes' combat parts: the effects manager with its pools (blood, damage numbers), the weapon, power-up
 // and health pickups above the ground, an acid pool, the dropped-weapon prefab, and the project's setting that bullets pass
-// through each other.
+// through each other and the platforms.
 using System.Linq;
 using UnityEngine;
 using static Player.SceneKit;
@@ -19,8 +19,8 @@ namespace Player.Scenes
 		{
 			var level = Root("Pickups");
 			var bullets = new[] { "Bullet", "BulletTeamA", "BulletTeamB" }.Select(LayerMask.NameToLayer).ToArray();
-			foreach (var a in bullets) foreach (var b in bullets) Physics.IgnoreLayerCollision(a, b);
-			Effects();
+			foreach (var a in bullets) foreach (var b in bullets.Append(LayerMask.NameToLayer("Platform"))) Physics.IgnoreLayerCollision(a, b);
+			View(Effects());
 			if (!Resources.Load("WeaponDropPickup"))
 			{
 				var drop = Root("WeaponDropPickup", typeof(BoxCollider), typeof(PhotonView), typeof(WeaponDropAutoDestruct));
@@ -65,16 +65,17 @@ namespace Player.Scenes
 			return pickup;
 		}
 
-		static void Effects()
+		/// <summary>The effects manager (its view is the scene's to give) with its pools.</summary>
+		public static GameObject Effects()
 		{
 			var go = Root("EffectsManager");
 			var effects = go.AddComponent<EffectsManager>();
-			View(go);
 			var splatter = Root("BloodSplatter", typeof(ParticleSystem)).AddComponent<PoolableParticle>();
 			splatter.GetComponent<ParticleSystem>().loop = false;
 			effects.bloodSplatterPool = Pool(go, "BloodSplatters", EngineHost.Prefab(splatter.gameObject));
 			effects.damageTextPool = Pool(go, "DamageTexts", DamageText("DamageText"));
 			effects.selfDamageTextPool = Pool(go, "SelfDamageTexts", DamageText("SelfDamageText"));
+			return go;
 		}
 
 		static ObjectPool Pool(GameObject parent, string name, GameObject effect)

@@ -72,11 +72,14 @@ namespace Player.Scenes
 			Box(level, "Ground", new Vector3(0, -5, 0), new Vector3(200, 10, 20)).layer = LayerMask.NameToLayer("Environment");
 			Box(level, "Wall", new Vector3(-100, 20, 0), new Vector3(4, 40, 20)).layer = LayerMask.NameToLayer("Environment");
 			Box(level, "WallRight", new Vector3(100, 20, 0), new Vector3(4, 40, 20)).layer = LayerMask.NameToLayer("Environment");
-			Box(level, "JumpPlatform", new Vector3(-40, 0.5f, 0), new Vector3(4, 1, 4), true).AddComponent<JumpPlatform>().jumpSpeed = 60;
+			var jump = Box(level, "JumpPlatform", new Vector3(-40, 0.5f, 0), new Vector3(4, 1, 4), true).AddComponent<JumpPlatform>();
+			jump.jumpSpeed = 60;
 			var boost = Box(level, "BoostPlatform", new Vector3(40, 0.5f, 0), new Vector3(4, 1, 4), true).AddComponent<BoostPlatform>();
 			boost.transform.rotation = Quaternion.Euler(0, 0, -45);
 			boost.acceleration = 200;
 			boost.maxJumpSpeed = 60;
+			// On a layer of their own, which the bullets' layers don't touch (Combat).
+			jump.gameObject.layer = boost.gameObject.layer = LayerMask.NameToLayer("Platform");
 			var a = Box(level, "TeleportA", new Vector3(-80, 2, 0), new Vector3(3, 4, 4), true).AddComponent<Teleport>();
 			var b = Box(level, "TeleportB", new Vector3(80, 30, 0), new Vector3(3, 4, 4), true).AddComponent<Teleport>();
 			foreach (var t in new[] { a, b })

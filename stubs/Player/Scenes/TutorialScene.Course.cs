@@ -48,11 +48,12 @@ namespace Player.Scenes
 			Button(complete.widget.gameObject, "Yay", "YAY!", complete.OnYayClick);
 		}
 
-		// A step's trigger at x, whose entry shows its message (a label under the HUD's center), turns its light on and counts it.
+		// A step's trigger at x (too tall to jump or fly over), whose entry shows its message (a label under the HUD's center),
+		// turns its light on and counts it.
 		static ContactTrigger Step(string name, float x, Transform center, string text)
 		{
 			var step = At(Root("Step" + name, typeof(BoxCollider)), x, 1, 0);
-			step.GetComponent<BoxCollider>().size = new Vector3(4, 6, 10);
+			step.GetComponent<BoxCollider>().size = new Vector3(4, 400, 10);
 			step.GetComponent<BoxCollider>().isTrigger = true;
 			var trigger = step.AddComponent<ContactTrigger>();
 			trigger.runOnceOnEntry = true;
@@ -70,7 +71,8 @@ namespace Player.Scenes
 		}
 
 		// A bot's look (the default jetpack on its slot), its aim and IK, and for an enemy its weapon, fired by its shooting
-		// animation's event (played from the shooting step on) at the angle it looks to, with the light over it.
+		// animation's event (played from the shooting step on) at the angle it looks to, with an aimed shot's small spread, and
+		// the light over it.
 		static void Arm(GameObject bot, bool enemy)
 		{
 			var look = bot.AddComponent<TutorialEnemyCustomization>();
@@ -84,6 +86,7 @@ namespace Player.Scenes
 			var weapon = Child(bot, "Weapon", typeof(ParticleSystem)).AddComponent<BulletWeapon>();
 			weapon.gameObject.AddComponent<PhotonView>().viewID = bot.GetPhotonView().viewID + 10;
 			ArmWeapon(weapon, 0);
+			weapon.spreadPercentage = 0.1f;
 			weapon.shakeProperties = new CameraShakeProperties(0, 1);
 			var shooter = bot.AddComponent<TutorialEnemyWeapon>();
 			shooter.choosenWeapon = weapon;

@@ -13,13 +13,14 @@ namespace Player.Scenes
 		public static void Build()
 		{
 			ItemTextureLoader.baseItemImageUrl = PlayerSetup.WebServiceUrl + "images";
-			// The level: game mode (ServerManager reads it in its Awake), camera, positions, spawn point, goal, bots.
+			// The level: game mode (ServerManager reads it in its Awake), effects, camera, positions, spawn point, goal, bots.
 			var logic = Root("Game Mode Logic");
 			logic.tag = "Game Mode Logic";
 			View(Child(logic, "Deathmatch", typeof(Deathmatch)), 1).SetActive(false);
 			View(Root("ServerManager", typeof(ServerManager)), 2);
 			Root("GraphicalOptions", typeof(GraphicalOptions));
 			Root("ItemTextureLoader", typeof(ItemTextureLoader));
+			View(MatchScene.Effects(), 6);
 			var camera = Root("Main Camera", typeof(Camera), typeof(Glow11.Glow11), typeof(Bloom), typeof(GameCamera));
 			camera.tag = "MainCamera";
 			Root("DeathCameraPosition").tag = "DeathCameraPosition";
@@ -51,10 +52,10 @@ namespace Player.Scenes
 			menu.clickToCloseObject = Child(hud, "Menu/ClickToClose");
 			var exit = Gui<DisconnectGUI>(hud, "Exit");
 			exit.alphaTween = Add<TweenAlpha>(hud, "Exit/Panel");
-			Button(hud, "Exit/Panel/Yes", "", exit.HandleDisconnect);
-			Button(hud, "Exit/Panel/No", "", exit.Hide);
+			Button(hud, "Exit/Panel/Yes", "YES", exit.HandleDisconnect);
+			Button(hud, "Exit/Panel/No", "NO", exit.Hide);
 			var skip = Gui<SkipTutorialGUI>(hud, "Skip");
-			Button(skip.gameObject, "Button", "", skip.OnSkipTutorialClick);
+			Button(skip.gameObject, "Button", "SKIP", skip.OnSkipTutorialClick);
 			var kills = Gui<Killzone>(hud, "Killzone");
 			kills.grid = Add<UIGrid>(hud, "Killzone/Grid");
 			var entry = Prefab("KillzoneEntry", typeof(KillzoneEntry)).GetComponent<KillzoneEntry>();
@@ -229,8 +230,9 @@ namespace Player.Scenes
 			Arm(bot, team == TutorialEnemyName.BotTeam.Enemy);
 		}
 
-		// The avatar the tutorial spawns ("TutorialPlayer"): what PlayerSpawn switches on for the local player and what
-		// the tutorial reads (aim, head, IK, weapons, jetpack, radar, XP, the "PlayerBody" that reaches the goal).
+		// The avatar the tutorial spawns ("TutorialPlayer"): what PlayerSpawn switches on for the local player, what
+		// the tutorial reads (aim, head, IK, weapons, jetpack, radar, XP, the "PlayerBody" that reaches the goal), and what
+		// its hits, death and respawn read, as the match avatar has them.
 		static GameObject Avatar()
 		{
 			var player = Root("TutorialPlayer", typeof(PhotonView), typeof(Rigidbody), typeof(Aim), typeof(HeadRotationController),
@@ -239,13 +241,11 @@ namespace Player.Scenes
 			player.tag = "NetworkedPlayer";
 			var body = Child(player, "PlayerBody", typeof(CapsuleCollider));
 			body.tag = "Player";
-			player.GetComponent<TeamController>().bulletTrigger = body;
-			// Its actions (the ends of its shots go to them), with the respawn view they call.
+			// Its actions (the ends of its shots go to them).
 			var actions = player.AddComponent<PlayerActions>();
 			actions.playerBody = body;
 			actions.deathShakeProperties = new CameraShakeProperties(1f, 2f);
 			actions.cameraSpawnFx = Add<ParticleSystem>(player, "Fx/CameraSpawn");
-			Child(player, "RespawnController", typeof(PhotonView));
 			var mesh = Child(player, "Mesh", typeof(Animator), typeof(IK), typeof(MeshRenderer));
 			mesh.tag = "PlayerMesh";
 			var weapons = Child(body, "Weapons", typeof(PhotonView), typeof(WeaponChooser));
@@ -257,7 +257,8 @@ namespace Player.Scenes
 			chooser.ikController = mesh.GetComponent<IK>();
 			Child(body, "Items", typeof(PhotonView), typeof(ITM_Items)).GetComponent<ITM_Items>().availableItems = new ITM_BaseItem[0];
 			Child(player, "Audio", typeof(AudioListener));
-			Child(player, "Pivots/CameraLocator");
+			Child(player, "Pivots/CameraLocator").transform.localPosition = new Vector3(0, 0, -70);
+			AvatarPrefab.Mortal(player, body, weapons, mesh);
 			player.GetComponent<HeadRotationController>().head = Child(mesh, "Head");
 			var customization = player.GetComponent<CustomizationController>();
 			customization.RobotMesh = mesh;
