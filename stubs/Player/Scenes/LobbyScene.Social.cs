@@ -105,10 +105,7 @@ namespace Player.Scenes
 		static void GameLink()
 		{
 			root.AddComponent<BitLyController>();
-			var link = Gui<GameLinkWidget>(root, "Home/GameLink");
-			link.linkLabel = Label(link.gameObject, "Link");
-			Button(link.gameObject, "Copy", "COPY", link.CopyGameLink);
-			Button(link.gameObject, "Share", "SHARE", link.ShareGameOnFB).gameObject.AddComponent<PlatformDependantWidget>().facebook = true;
+			MatchGUI.LinkWidget(root, "Home/GameLink");
 			// The notices (a share's outcome) and their widget, as the match has them.
 			Root("Notifications", typeof(InGameNotification));
 			MatchGUI.Notifications().transform.SetParent(root.transform, false);

@@ -22,11 +22,18 @@ namespace Player.Scenes
 
 			Root("BitLy", typeof(BitLyController));
 			var link = Window<GameLinkMenuGUI>(menu, "GameLink");
-			link.gameLinkWidget = Gui<GameLinkWidget>(menu, "GameLink/Panel/Widget");
-			link.gameLinkWidget.linkLabel = Label(link.gameLinkWidget.gameObject, "Link");
-			Button(link.gameLinkWidget.gameObject, "Copy", "COPY", link.gameLinkWidget.CopyGameLink);
-			Button(link.gameLinkWidget.gameObject, "Share", "SHARE", link.gameLinkWidget.ShareGameOnFB).gameObject.AddComponent<PlatformDependantWidget>().facebook = true;
+			link.gameLinkWidget = LinkWidget(menu, "GameLink/Panel/Widget");
 			Button(menu, "Sidebar/Buttons/GameLink", "GAME LINK", link.Toggle);
+		}
+
+		/// <summary>The user's game link widget at the path (the match menu's and the Lobby's): the link, copied, or shared on Facebook.</summary>
+		public static GameLinkWidget LinkWidget(GameObject parent, string path)
+		{
+			var link = Gui<GameLinkWidget>(parent, path);
+			link.linkLabel = Label(link.gameObject, "Link");
+			Button(link.gameObject, "Copy", "COPY", link.CopyGameLink);
+			Button(link.gameObject, "Share", "SHARE", link.ShareGameOnFB).gameObject.AddComponent<PlatformDependantWidget>().facebook = true;
+			return link;
 		}
 	}
 }
