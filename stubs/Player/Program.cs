@@ -117,7 +117,8 @@ namespace Player
 			return go;
 		}
 
-		// The active windows, and the text of every active label, with their paths.
+		// The active windows, and the text of every active label, the bars, toggles, part-filled sprites and textures, with their
+		// paths; the clipboard's text.
 		static void Show()
 		{
 			Console.WriteLine("--- show (" + Application.loadedLevelName + ", " + Time.time.ToString("0.00") + " s)");
@@ -127,6 +128,13 @@ namespace Player
 				Console.WriteLine("label " + Path(l.transform) + ": " + l.text);
 			foreach (var b in UnityEngine.Object.FindObjectsOfType<UIProgressBar>())
 				Console.WriteLine((b is UISlider ? "slider " : "bar ") + Path(b.transform) + ": " + b.value.ToString("0.00"));
+			foreach (var t in UnityEngine.Object.FindObjectsOfType<UIToggle>())
+				Console.WriteLine("toggle " + Path(t.transform) + ": " + (t.value ? "on" : "off"));
+			foreach (var s in UnityEngine.Object.FindObjectsOfType<UISprite>().Where(s => s.fillAmount < 1f))
+				Console.WriteLine("sprite " + Path(s.transform) + ": " + s.fillAmount.ToString("0.00"));
+			foreach (var t in UnityEngine.Object.FindObjectsOfType<UITexture>())
+				Console.WriteLine("texture " + Path(t.transform) + ": " + (t.mainTexture ? t.mainTexture.width + "x" + t.mainTexture.height : "none"));
+			if (GUIUtility.systemCopyBuffer != "") Console.WriteLine("clipboard: " + GUIUtility.systemCopyBuffer);
 			// What the screen would show of the world: the robots (where, on screen too, and their colour) and floating texts.
 			foreach (var p in UnityEngine.Object.FindObjectsOfType<PlayerInfo>())
 			{
