@@ -6,20 +6,17 @@ using Xunit;
 // Announcements, XP, daily missions, chat and share, in a match entered by Quickplay.
 public class AnnounceTests : GameTest
 {
-	// A kill as the victim's client reports it: its death to all, and (this client's own code does it when the victim is the
-	// local player) the kill to the master and the credit to the killer's owner; then the victim's revival after respawning
-	// and the end of its streak (which its sync brings).
+	// A kill with the killer's weapon of that type: this player's death to all as the killer's bullet sends it, or this
+	// player's hit on a joined robot, whose owner's game credits the kill; then the victim's revival after respawning.
 	static void Kill(string victim, GameObject killer, GenericWeapon.WeaponType weapon = GenericWeapon.WeaponType.basic)
 	{
 		var dead = victim == "Ace" ? Me.GetComponent<PlayerInfo>() : Avatar(victim);
 		int killerId = killer.GetPhotonView().viewID;
-		dead.photonView.RPC("SetDead", PhotonTargets.All, true, killerId, weapon.ToString(), 0);
-		if (!dead.photonView.isMine)
-		{
-			ServerManager.instance.RegisterKill(killerId, dead.photonView.viewID);
-			killer.GetPhotonView().RPC("OnKill", killer.GetPhotonView().owner, (int)weapon);
-			dead.currentKillStreak = 0;
-		}
+		var chooser = killer.GetComponentInChildren<WeaponChooser>();
+		chooser.SelectWeapon(System.Array.FindIndex(chooser.AllWeaponsScript, w => w.weaponType == weapon));
+		if (dead.photonView.isMine) dead.photonView.RPC("SetDead", PhotonTargets.All, true, killerId, weapon.ToString(), 0);
+		else dead.photonView.RPC("ApplyDamage", dead.photonView.owner, 1000, killerId, Vector3.zero, weapon.ToString());
+		EngineHost.RunFrames(1);
 		dead.transform.Find("RespawnController").gameObject.GetPhotonView().RPC("Revive", PhotonTargets.AllBuffered);
 	}
 
@@ -38,8 +35,8 @@ public class AnnounceTests : GameTest
 		// Bob's client, where Ace has become his rival, tells this one.
 		Avatar("Bob").photonView.RPC("SetDominating", PhotonNetwork.player, true);
 		Assert.True(RunUntil(() => announced.Count == 7));
-		Assert.Equal(new[] { "[ff0000]Bob[ffffff] is now your rival!", "Ace SHUT DOWN Bob", "Ace GOT A DOUBLE KILL", "Ace IS ON A KILLING SPREE",
-			"Ace GOT A TRIPLE KILL", "You killed your rival [ff0000]Bob[ffffff]!", "You are dominating [ff0000]Bob[ffffff]!" }, announced);
+		Assert.Equal(new[] { "[ff0000]Bob[ffffff] is now your rival!", "Ace SHUT DOWN Bob", "You killed your rival [ff0000]Bob[ffffff]!",
+			"Ace GOT A DOUBLE KILL", "Ace IS ON A KILLING SPREE", "Ace GOT A TRIPLE KILL", "You are dominating [ff0000]Bob[ffffff]!" }, announced);
 		Assert.Equal("You are dominating [ff0000]Bob[ffffff]!", Text(Gui + "AnnouncerGUI(Clone)/Label"));
 	}
 

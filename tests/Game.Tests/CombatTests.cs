@@ -73,6 +73,7 @@ public class CombatTests : GameTest
 	{
 		var bob = Start();
 		var at = Me.transform.position;
+		bob.CurrentHealth = 1000; // as his client reports it: enough for the shots before the sniper
 		Assert.Equal("∞", Ammo);
 		bob.rigidbody.position = at + Vector3.right * 10;
 		Fire(bob.transform.position, 0.1f);
@@ -109,6 +110,7 @@ public class CombatTests : GameTest
 
 		// The sniper charges while held and fires on release: a full charge (three seconds) is lethal.
 		Me.rigidbody.position = at;
+		bob.CurrentHealth = 100;
 		Touch(MatchScene.WeaponPickupAt(6), at);
 		Press(KeyCode.Alpha7);
 		EngineHost.RunSeconds(1);
@@ -128,6 +130,7 @@ public class CombatTests : GameTest
 		var bob = Start();
 		var at = Me.transform.position;
 		bob.rigidbody.position = at + Vector3.right * 2.6f;
+		bob.CurrentHealth = 1000; // as his client reports it: enough for every shot below
 		Touch(MatchScene.WeaponPickupAt(1), at);
 		var heat = Me.GetComponentInChildren<WeaponHeat>();
 		Fire(at + Vector3.right * 10, 2f);
@@ -174,7 +177,7 @@ public class CombatTests : GameTest
 		ServerManager.instance.onKillEvent += (killer, dead) => kills.Add(killer.playerName + " killed " + dead.playerName);
 		var at = Me.transform.position;
 
-		// This player's hit on Bob, whose health his client reports: a lethal one shows his death here at once.
+		// This player's lethal hit on Bob shows his death here at once, and his game credits the kill.
 		bob.rigidbody.position = at + Vector3.right * 2.6f;
 		bob.CurrentHealth = 10;
 		Fire(at + Vector3.right * 10, 0.1f);
@@ -189,8 +192,8 @@ public class CombatTests : GameTest
 		EngineHost.RunFrames(2);
 		Assert.True(Mine.IsDead);
 		Assert.Equal(1, Mine.CurrentDeaths);
-		Assert.Equal(new[] { "Bob killed Ace" }, kills);
-		const string Entry = Gui + "Killzone(Clone)/Grid/9999KillzoneEntry(Clone)/";
+		Assert.Equal(new[] { "Ace killed Bob", "Bob killed Ace" }, kills);
+		const string Entry = Gui + "Killzone(Clone)/Grid/9998KillzoneEntry(Clone)/";
 		Assert.Equal(("Bob", "Sniper_Icon", "Ace"), (Text(Entry + "Killer"), GameObject.Find(Entry + "Weapon").GetComponent<UISprite>().spriteName, Text(Entry + "Killed")));
 		var background = GameObject.Find(Entry + "Background").GetComponent<UISprite>().color;
 		Assert.Equal((1f, 0f, 0f), (background.r, background.g, background.b));

@@ -218,7 +218,7 @@ public class MatchTests : GameTest
 		Assert.Equal(new[] { Team.TeamA, Team.TeamB, Team.TeamA }, new[] { "Ace", "Bob", "Carl" }.Select(TeamOf));
 
 		ServerManager.instance.RegisterKill(Avatar("Bob").photonView.viewID, Avatar("Carl").photonView.viewID);
-		ServerManager.instance.RegisterKill(Avatar("Carl").photonView.viewID, Avatar("Bob").photonView.viewID);
+		Avatar("Bob").photonView.RPC("ApplyDamage", Avatar("Bob").photonView.owner, 1000, Me.GetPhotonView().viewID, Vector3.zero, "basic");
 		ServerManager.instance.RegisterKill(Avatar("Bob").photonView.viewID, Avatar("Ace").photonView.viewID);
 		EngineHost.RunFrames(2);
 		Assert.Equal(("1", "2"), (Text(Gui + "TDMTeamScore(Clone)/TeamA"), Text(Gui + "TDMTeamScore(Clone)/TeamB")));
@@ -300,8 +300,11 @@ public class MatchTests : GameTest
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Lobby"));
 		Assert.False(PhotonNetwork.inRoom);
 		Assert.Equal("PlayerDisconnect", LevelManager.instance.disconnectReason);
-		// Bob stays: his game, now the master's, lists who is left in the room.
-		Assert.Equal(new[] { "Bob" }, (string[])PhotonNetwork.GetRoomList().Single().customProperties["PlayersInside"]);
+		// Bob stays, and his game is now the master's: Play opens the game left behind, and its round runs to its end.
+		Click("Lobby/Home/Play");
+		Assert.True(RunUntil(() => InMap("HANGAR") && ServerManager.instance.CurrentGameState == ServerManager.GameState.playing, 20));
+		Assert.False(PhotonNetwork.isMasterClient);
+		EndRound();
 	}
 
 	[Fact]

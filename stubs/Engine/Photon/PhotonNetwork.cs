@@ -85,6 +85,8 @@ public static class PhotonNetwork
     public static PhotonPlayer[] otherPlayers { get { return room == null ? new PhotonPlayer[0] : room.players.Where(p => !p.isLocal).ToArray(); } }
     /// <summary>The ping this client answers: a setting (the Player's `ping` command), 0 unless set.</summary>
     public static int ping;
+    /// <summary>Set by the Player's RemoteClients: gets the RPCs that reach a stood-in player's game (the view, the method, that player, the arguments).</summary>
+    public static Action<PhotonView, string, PhotonPlayer, object[]> remoteClients;
     public static int GetPing() { return ping; }
     public static void FetchServerTimestamp() { }
 
@@ -292,6 +294,8 @@ public static class PhotonNetwork
     public static void RPC(PhotonView view, string methodName, PhotonTargets target, params object[] parameters)
     {
         if (!CanSend(view, methodName)) return;
+        var other = target == PhotonTargets.MasterClient ? masterClient : view.owner;
+        if (other != null && !other.isLocal && remoteClients != null) remoteClients(view, methodName, other, parameters);
         if (target == PhotonTargets.AllBuffered || target == PhotonTargets.OthersBuffered)
         {
             List<KeyValuePair<PhotonPlayer, object[]>> l;
@@ -304,7 +308,9 @@ public static class PhotonNetwork
 
     internal static void RPC(PhotonView view, string methodName, PhotonPlayer target, object[] parameters)
     {
-        if (CanSend(view, methodName) && target != null && target.isLocal) ExecuteRpc(view, methodName, parameters);
+        if (!CanSend(view, methodName) || target == null) return;
+        if (target.isLocal) ExecuteRpc(view, methodName, parameters);
+        else if (remoteClients != null) remoteClients(view, methodName, target, parameters);
     }
 
     static bool CanSend(PhotonView view, string methodName)
@@ -410,7 +416,7 @@ public static class PhotonNetwork
         rooms.Clear(); pending.Clear(); instantiated.Clear(); allocated.Clear(); buffered.Clear(); PhotonView.views.Clear();
         online = offline = inLobby = false;
         queueRunning = autoJoinLobby = true;
-        room = null; Friends = null;
+        room = null; Friends = null; remoteClients = null;
         player = new PhotonPlayer(-1, true, "");
         networkingPeer = new NetworkingPeer();
         sendRateOnSerialize = 10; lastViewSub = 0; nextSerialize = 0; ping = 0;

@@ -1,6 +1,9 @@
 // Stands in for the authored map scenes (one layout, registered under each map name of LevelManager's lists): the game
 // mode logic, the match managers, the spawn points, the camera, the level with its platforms and the in-game GUI.
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using static Player.SceneKit;
 
@@ -114,27 +117,114 @@ namespace Player.Scenes
 	/// Stands in for the other clients in the room: what their own game sends to this one when they are in the match. Each
 	/// one's avatar appears (its InstantiatePlayer's PhotonNetwork.Instantiate, owned by that player) at a spawn point, with
 	/// the user its PlayerInfo sends (SetUser), the team its game mode gave it, and the player properties its
-	/// PhotonController sets on connecting. When this client leaves a room that they stay in, the new master's
-	/// PlayersInRoomController lists the players still in it ("PlayersInside").
+	/// PhotonController sets on connecting. Its game answers this client's hits on its robot (PlayerActions' owner side:
+	/// ApplyDamage, SetDead, the respawn). When this client leaves a room that they stay in, the new master's
+	/// PlayersInRoomController lists the players still in it ("PlayersInside"); while one of them is the master, its game
+	/// runs the master's side of the round.
 	/// </summary>
 	public class RemoteClients : MonoBehaviour
 	{
 		Room room;
 		PhotonPlayer[] staying;
+		// The room this client last left with them in it, and when its round ends there (game time; NaN: not started).
+		static Room leftRoom;
+		static float roundEnds;
+		bool answered;
+		float voteAt;
 
 		void Start()
 		{
+			PhotonNetwork.remoteClients = OnRpc;
 			Remember();
 			foreach (var p in staying) Spawn(p);
 		}
 
+		void OnDestroy() { if (PhotonNetwork.remoteClients == OnRpc) PhotonNetwork.remoteClients = null; }
 		void OnPhotonPlayerConnected(PhotonPlayer p) { Remember(); Spawn(p); }
 		void OnPhotonPlayerDisconnected(PhotonPlayer p) => Remember();
 		void Remember() { room = PhotonNetwork.room; staying = PhotonNetwork.otherPlayers; }
 
 		void OnLeftRoom()
 		{
-			if (staying.Length > 0) room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "PlayersInside", staying.Select(p => p.name).ToArray() } });
+			if (staying.Length == 0) return;
+			room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "PlayersInside", staying.Select(p => p.name).ToArray() } });
+			var server = ServerManager.instance;
+			leftRoom = room;
+			roundEnds = Time.time + (server.CurrentGameState == ServerManager.GameState.playing ? server.gameMode.timer
+				: server.CurrentGameState == ServerManager.GameState.finish ? 0 : float.NaN);
+		}
+
+		// An RPC that reaches one of them: the master's scene RPCs run on this copy of the match as on theirs; a robot's owner
+		// takes the hits (ApplyDamage, as its own code does) and its death.
+		void OnRpc(PhotonView view, string method, PhotonPlayer p, object[] args)
+		{
+			var info = view.GetComponent<PlayerInfo>();
+			if (view.isSceneView && p == PhotonNetwork.masterClient) view.RPC(method, PhotonNetwork.player, args);
+			else if (info && method == "ApplyDamage") info.GetComponent<PlayerActions>().ApplyDamage((int)args[0], (int)args[1], (Vector3)args[2], (string)args[3]);
+			else if (info && method == "SetDead" && !info.isDead) info.StartCoroutine(Died(info, (int)args[1], args.Length > 2 ? (string)args[2] : ""));
+		}
+
+		// SetDead's owner branch, a frame later as its messages follow the death: the kill to all, to the master and to the
+		// killer's owner, the end of its streak (its sync); after its respawn time, the robot back at a spawn point.
+		IEnumerator Died(PlayerInfo info, int killerId, string weapon)
+		{
+			yield return null;
+			var view = info.photonView;
+			var killer = PhotonView.Find(killerId);
+			var server = ServerManager.instance;
+			if (killer != view && killer.GetComponent<PlayerInfo>())
+			{
+				server.photonView.RPC("ShowKill", PhotonTargets.All, killerId, view.viewID, weapon);
+				server.RegisterKill(killerId, view.viewID);
+				killer.RPC("OnKill", killer.owner, (int)killer.gameObject.GetComponentInChildrenSafe<WeaponChooser>(true).CurrentWeaponScript.weaponType);
+			}
+			else server.photonView.RPC("ShowSuicide", PhotonTargets.All, info.playerName);
+			info.currentKillStreak = 0;
+			yield return new WaitForSeconds(info.playerRespawnTime + info.GetComponent<PlayerActions>().spawnDelay);
+			if (server.CurrentGameState == ServerManager.GameState.finish) yield break;
+			view.RPC("MoveToPosition", PhotonTargets.All, Compressor.CompressPosition(SpawnPoint()));
+			info.CurrentHealth = info.MaxHealth;
+			var revive = view.transform.Find("RespawnController").gameObject.GetPhotonView();
+			PhotonNetwork.RemoveRPCs(revive);
+			revive.RPC("Revive", PhotonTargets.AllBuffered);
+		}
+
+		// The master's side of the round while one of them is the master (GenericGameMode, the game mode, VoteMap and
+		// ServerManager), on this copy of the match: the answer to this client's join (the time left, or the level change),
+		// the start once two are in, the end and winner when the timer runs out, the map vote and the next level.
+		void Update()
+		{
+			if (PhotonNetwork.isMasterClient || !PhotonNetwork.inRoom) return;
+			var server = ServerManager.instance;
+			var mode = server.gameMode;
+			var vote = VoteMap.instance;
+			float ping = PhotonNetwork.GetPing() * 2 / 1000f;
+			if (!answered)
+			{
+				answered = true;
+				float left = room == leftRoom ? roundEnds - Time.time : float.NaN;
+				leftRoom = null;
+				if (left > 0) mode.photonView.RPC("ServerStarted", PhotonNetwork.player, left - ping);
+				else if (left + server.timeToChangeLevel > 0) server.photonView.RPC("ChangingLevel", PhotonNetwork.player, left + server.timeToChangeLevel - ping);
+			}
+			else if (server.CurrentGameState == ServerManager.GameState.idle && server.Players.Length > 1)
+				mode.photonView.RPC("ServerStarted", PhotonTargets.AllBuffered, mode.timer);
+			else if (server.CurrentGameState == ServerManager.GameState.playing && mode.timer <= 0)
+			{
+				mode.photonView.RPC("EndGame", PhotonTargets.All);
+				mode.SendMessage("GetResultOfGame");
+			}
+			else if (server.CurrentGameState != ServerManager.GameState.finish) voteAt = Time.time + vote.voteDelayTime;
+			else if (vote.choosenMaps == null && Time.time >= voteAt)
+				vote.photonView.RPC("BeginVoteSync", PhotonTargets.AllBuffered, ((List<Level>)typeof(VoteMap).GetMethod("GetRandomMaps", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vote, null)).Select(l => l.Serialize()).ToArray());
+			else if (vote.choosenMaps != null && !vote.votingEnded && vote.votingCounter <= 0) vote.SendMessage("EndVote");
+			else if (vote.votingEnded && server.timeToChangeLevel < 0f) LevelManager.instance.NextLevel();
+		}
+
+		static Vector3 SpawnPoint()
+		{
+			var points = GameObject.FindWithTag("Spawn").GetComponentsInChildren<Transform>().Skip(1).ToArray();
+			return points[Random.Range(0, points.Length)].position;
 		}
 
 		void Spawn(PhotonPlayer p)
@@ -142,8 +232,7 @@ namespace Player.Scenes
 			if (ServerManager.instance.CurrentGameState == ServerManager.GameState.finish) return;
 			if (p.customProperties["color"] == null)
 				p.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "nickname", p.customProperties["nickname"] ?? p.name }, { "color", 0 } });
-			var points = GameObject.FindWithTag("Spawn").GetComponentsInChildren<Transform>().Skip(1).ToArray();
-			var avatar = PhotonNetwork.InstantiateFor(p, AvatarPrefab.Name, points[Random.Range(0, points.Length)].position, Quaternion.identity);
+			var avatar = PhotonNetwork.InstantiateFor(p, AvatarPrefab.Name, SpawnPoint(), Quaternion.identity);
 			int id;
 			var user = new UserModel { id = int.TryParse(p.name, out id) ? id : 0, name = (string)p.customProperties["nickname"] };
 			avatar.GetPhotonView().RPC("SetUser", PhotonTargets.AllBuffered, JsonFx.Json.JsonWriter.Serialize(user));
