@@ -198,11 +198,10 @@ namespace Player.Scenes
 			var server = ServerManager.instance;
 			var mode = server.gameMode;
 			var vote = VoteMap.instance;
-			float ping = PhotonNetwork.GetPing() * 2 / 1000f;
 			if (!answered)
 			{
 				answered = true;
-				float left = room == leftRoom ? roundEnds - Time.time : float.NaN;
+				float left = room == leftRoom ? roundEnds - Time.time : float.NaN, ping = PhotonNetwork.GetPing() * 2 / 1000f;
 				leftRoom = null;
 				if (left > 0) mode.photonView.RPC("ServerStarted", PhotonNetwork.player, left - ping);
 				else if (left + server.timeToChangeLevel > 0) server.photonView.RPC("ChangingLevel", PhotonNetwork.player, left + server.timeToChangeLevel - ping);
