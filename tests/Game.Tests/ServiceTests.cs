@@ -34,5 +34,4 @@ public class ServiceTests : GameTest
 		Assert.True(RunUntil(() => failed));
 		Assert.False(answered);
 	}
-
 }

@@ -91,7 +91,7 @@ namespace Player.Scenes
 		}
 
 		// Damage and ammo as the inspector sets them (GenericWeapon's Awake encrypts them); the weapon's icon is named after it.
-		static T Arm<T>(T weapon, int damage, int ammo, GenericBullet bullet, float shootForce = 0) where T : GenericWeapon
+		public static T Arm<T>(T weapon, int damage, int ammo, GenericBullet bullet, float shootForce = 0) where T : GenericWeapon
 		{
 			weapon.Set("damage", damage).Set("ammo", ammo).Set("currentAmmo", weapon.isAlwaysAvailable ? ammo : 0);
 			weapon.weaponSpriteName = weapon.weaponName;

@@ -83,9 +83,8 @@ namespace Player.Scenes
 			bot.AddComponent<TeamController>().bulletTrigger = bot.transform.Find("PlayerBody").gameObject;
 			var ik = bot.AddComponent<IK>();
 			if (!enemy) return;
-			var weapon = Child(bot, "Weapon", typeof(ParticleSystem)).AddComponent<BulletWeapon>();
-			weapon.gameObject.AddComponent<PhotonView>().viewID = bot.GetPhotonView().viewID + 10;
-			ArmWeapon(weapon, 0);
+			var weapon = BasicWeapon(bot, false);
+			weapon.GetComponent<PhotonView>().viewID = bot.GetPhotonView().viewID + 10;
 			weapon.spreadPercentage = 0.1f;
 			weapon.shakeProperties = new CameraShakeProperties(0, 1);
 			var shooter = bot.AddComponent<TutorialEnemyWeapon>();
@@ -102,24 +101,15 @@ namespace Player.Scenes
 			bot.AddComponent<TutorialLight>().delayTime = 0.5f;
 		}
 
-		/// <summary>A basic weapon's inspector fields, as the match avatar's: its parts, damage and ammo (the tutorial makes it
-		/// infinite), fire rate, shake, and the bullet it fires.</summary>
-		static void ArmWeapon(BulletWeapon weapon, int currentAmmo)
+		/// <summary>The match avatar's basic weapon (its parts, fire rate, shake, damage and ammo), active, firing the tutorial's
+		/// bullet one at a time; always available with its ammo (which the tutorial makes infinite), or empty.</summary>
+		static BulletWeapon BasicWeapon(GameObject parent, bool alwaysAvailable)
 		{
-			var go = weapon.gameObject;
-			weapon.weaponType = GenericWeapon.WeaponType.basic;
-			weapon.weaponName = weapon.weaponSpriteName = "BasicWeapon";
-			weapon.FireFx = go.GetComponent<ParticleSystem>();
-			weapon.baseJoint = Child(go, "Weapon/Base");
-			weapon.barrelJoint = Child(go, "Weapon/Base/Barrel");
-			weapon.projectileSpot = Child(go, "Weapon/Base/Barrel/Spot");
-			weapon.projectileSpot.transform.localPosition = new Vector3(1.5f, 0, 0);
-			weapon.Set("damage", 10).Set("ammo", 10).Set("currentAmmo", currentAmmo);
-			weapon.fireRate = 5;
-			weapon.shootForce = 60;
+			var weapon = AvatarPrefab.Weapon<BulletWeapon>(parent, "#BasicWeapon", GenericWeapon.WeaponType.basic);
+			weapon.gameObject.SetActive(true);
+			weapon.isAlwaysAvailable = alwaysAvailable;
 			weapon.bulletsPerShoot = 1;
-			weapon.shakeProperties = new CameraShakeProperties(0.1f, 1f);
-			weapon.bulletModel = Bullet();
+			return AvatarPrefab.Arm(weapon, 10, 10, Bullet().GetComponent<GenericBullet>(), 60);
 		}
 
 		static GameObject bullet;

@@ -248,9 +248,7 @@ namespace Player.Scenes
 			var mesh = Child(player, "Mesh", typeof(Animator), typeof(IK), typeof(MeshRenderer));
 			mesh.tag = "PlayerMesh";
 			var weapons = Child(body, "Weapons", typeof(PhotonView), typeof(WeaponChooser));
-			var weapon = Child(weapons, "#BasicWeapon", typeof(PhotonView), typeof(ParticleSystem), typeof(BulletWeapon)).GetComponent<BulletWeapon>();
-			weapon.isAlwaysAvailable = true;
-			ArmWeapon(weapon, 10);
+			var weapon = BasicWeapon(weapons, true);
 			var chooser = weapons.GetComponent<WeaponChooser>();
 			chooser.weapons = new[] { weapon.gameObject };
 			chooser.ikController = mesh.GetComponent<IK>();
