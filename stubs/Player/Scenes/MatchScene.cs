@@ -118,9 +118,9 @@ namespace Player.Scenes
 	/// one's avatar appears (its InstantiatePlayer's PhotonNetwork.Instantiate, owned by that player) at a spawn point, with
 	/// the user its PlayerInfo sends (SetUser), the team its game mode gave it, and the player properties its
 	/// PhotonController sets on connecting. Its game answers this client's hits on its robot (PlayerActions' owner side:
-	/// ApplyDamage, SetDead, the respawn). When this client leaves a room that they stay in, the new master's
-	/// PlayersInRoomController lists the players still in it ("PlayersInside"); while one of them is the master, its game
-	/// runs the master's side of the round.
+	/// ApplyDamage, SetDead, the respawn) and moves its robot as its RigidbodyMovement does with no input. When this client
+	/// leaves a room that they stay in, the new master's PlayersInRoomController lists the players still in it
+	/// ("PlayersInside"); while one of them is the master, its game runs the master's side of the round.
 	/// </summary>
 	public class RemoteClients : MonoBehaviour
 	{
@@ -161,7 +161,29 @@ namespace Player.Scenes
 			var info = view.GetComponent<PlayerInfo>();
 			if (view.isSceneView && p == PhotonNetwork.masterClient) view.RPC(method, PhotonNetwork.player, args);
 			else if (info && method == "ApplyDamage") info.GetComponent<PlayerActions>().ApplyDamage((int)args[0], (int)args[1], (Vector3)args[2], (string)args[3]);
-			else if (info && method == "SetDead" && !info.isDead) info.StartCoroutine(Died(info, (int)args[1], args.Length > 2 ? (string)args[2] : ""));
+			else if (info && method == "SetDead" && !info.isDead)
+			{
+				info.rigidbody.velocity = Vector3.zero;
+				info.StartCoroutine(Died(info, (int)args[1], args.Length > 2 ? (string)args[2] : ""));
+			}
+		}
+
+		// Their robots' movement with no input, as their RigidbodyMovement does while they live: in the air its extra
+		// gravity and fall cap, on the ground its friction once a push's knockback ends.
+		void FixedUpdate()
+		{
+			foreach (var move in FindObjectsOfType<RigidbodyMovement>())
+			{
+				var info = move.GetComponent<PlayerInfo>();
+				var body = move.rigidbody;
+				if (move.photonView.isMine || info.isDead) continue;
+				RaycastHit hit;
+				if (!Physics.Raycast(move.transform.position, -move.transform.up, out hit, 500f, BaseBehaviour.GetLayerMask("Environment") | BaseBehaviour.GetLayerMask("PlayerBlock"))
+					|| hit.distance > move.groundDistance + move.transform.Find("PlayerBody").collider.bounds.extents.y)
+					body.AddForce(-Vector3.up * move.gravity, ForceMode.Acceleration);
+				else if (!info.isKnockback) body.AddForce(Vector3.right * (-body.velocity.x * 0.8f), ForceMode.VelocityChange);
+				if (body.velocity.y < -move.maxVerticalSpeed) body.AddForce(-Physics.gravity, ForceMode.Acceleration);
+			}
 		}
 
 		// SetDead's owner branch, a frame later as its messages follow the death: the kill to all, to the master and to the
@@ -183,6 +205,7 @@ namespace Player.Scenes
 			yield return new WaitForSeconds(info.playerRespawnTime + info.GetComponent<PlayerActions>().spawnDelay);
 			if (server.CurrentGameState == ServerManager.GameState.finish) yield break;
 			view.RPC("MoveToPosition", PhotonTargets.All, Compressor.CompressPosition(SpawnPoint()));
+			info.rigidbody.velocity = Vector3.zero;
 			info.CurrentHealth = info.MaxHealth;
 			var revive = view.transform.Find("RespawnController").gameObject.GetPhotonView();
 			PhotonNetwork.RemoveRPCs(revive);
@@ -191,7 +214,8 @@ namespace Player.Scenes
 
 		// The master's side of the round while one of them is the master (GenericGameMode, the game mode, VoteMap and
 		// ServerManager), on this copy of the match: the answer to this client's join (the time left, or the level change),
-		// the start once two are in, the end and winner when the timer runs out, the map vote and the next level.
+		// the start once two are in (the room's saved scores cleared, as its ClearPlayersKD does), the end and winner when
+		// the timer runs out, the map vote and the next level.
 		void Update()
 		{
 			if (PhotonNetwork.isMasterClient || !PhotonNetwork.inRoom) return;
@@ -207,7 +231,12 @@ namespace Player.Scenes
 				else if (left + server.timeToChangeLevel > 0) server.photonView.RPC("ChangingLevel", PhotonNetwork.player, left + server.timeToChangeLevel - ping);
 			}
 			else if (server.CurrentGameState == ServerManager.GameState.idle && server.Players.Length > 1)
+			{
+				var scores = new ExitGames.Client.Photon.Hashtable();
+				foreach (string key in room.customProperties.Keys) if (key.StartsWith("[Score]")) scores[key] = 0;
+				room.SetCustomProperties(scores);
 				mode.photonView.RPC("ServerStarted", PhotonTargets.AllBuffered, mode.timer);
+			}
 			else if (server.CurrentGameState == ServerManager.GameState.playing && mode.timer <= 0)
 			{
 				mode.photonView.RPC("EndGame", PhotonTargets.All);
