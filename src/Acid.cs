@@ -5,14 +5,14 @@ public class Acid : BaseBehaviour {
 
 	public int damage = 50;
 	public float frequencyInSeconds = 1;
+	private Hashtable damageRoutines = new Hashtable();
 
 	private void OnTriggerEnter(Collider collider)
 	{
 		if (collider.name == "PlayerBody")
 		{
-			// Started by name so StopCoroutine("ApplyDamage") can stop it. Stopping it ends every
-			// ApplyDamage run on this object.
-			StartCoroutine("ApplyDamage", collider.transform.root.gameObject.GetPhotonView());
+			// Kept by collider, so that a player's exit stops only that player's ApplyDamage run.
+			damageRoutines[collider] = StartCoroutine(ApplyDamage(collider.transform.root.gameObject.GetPhotonView()));
 		}
 	}
 
@@ -20,7 +20,7 @@ public class Acid : BaseBehaviour {
 	{
 		if (collider.name == "PlayerBody")
 		{
-			StopCoroutine("ApplyDamage");
+			StopCoroutine((Coroutine)damageRoutines[collider]);
 		}
 	}
 

@@ -57,7 +57,7 @@ public class BasicShield : Shield {
 				shield = Mathf.Min(shield + Time.deltaTime * regenPerSecond, damageReduction);
 			} 
 			regenTimer += Time.deltaTime;
-			if (!IsActive && shield > 0) {
+			if (!IsActive && shield >= 1) {
 				IsActive = true;
 			}
 			stateChange();

@@ -137,6 +137,11 @@ public class ExplosiveBullet : GenericBullet
 							}
 						}
 					}
+					else if(col.tag == "DamageReceiver")
+					{
+						ShootFeedback();
+						col.transform.parent.gameObject.GetPhotonView().RPC("ApplyDamage", PhotonTargets.All, (int)finalDamage);
+					}
 				}
 			}
 		}

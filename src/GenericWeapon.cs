@@ -106,7 +106,7 @@ public class GenericWeapon : BaseBehaviour {
 	/// </summary>
 	public float FireRateCooldown
 	{
-		get { return 1 - timer * fireRate; }
+		get { return timer * fireRate; }
 	}
 	
 	public float FireRateTimer

@@ -26,7 +26,7 @@ public class ITM_ActiveItem : ITM_BaseItem {
 	}
 
 	public override string GetEndInfo() {
-		return (numberOfCharges > 1)? numberOfCharges.ToString() : string.Empty;
+		return (numberOfCharges > 1)? currentCharges.ToString() : string.Empty;
 	}
 
 	public virtual void Act() {

@@ -126,11 +126,12 @@ public class ITM_Electrify : ITM_ActiveItem
 		{
 			RaycastHit hit;
 			
-			// When the raycast finds no wall, point 1 is never set in this call.
+			// When the raycast finds no wall here, the arc reaches the target.
 			if (Physics.Raycast (transform.position, direction, out hit, dist, 1 << LayerMask.NameToLayer ("Environment"))) 
 			{
 				lr.SetPosition(1, hit.point);
 			} 
+			else lr.SetPosition(1, target.position);
 		}
 		
 		if (didDamage) {
@@ -165,6 +166,7 @@ public class ITM_Electrify : ITM_ActiveItem
 			if(alpha <= 0)
 			{
 				alpha = 0;
+				Destroy(lr.renderer.material);
 				Destroy(lr);
 				break;
 			}

@@ -124,7 +124,7 @@ public class ITM_FakeWeaponDrop : BaseBehaviour
 
 
             // Damage dealt to oneself is not counted.
-            if (!target.GetPhotonView().isMine)
+            if (target != throwingPlayer)
                 throwingPlayer.GetComponentSafe<PlayerInfo>().CurrentDamageDealt += damage;
 
             if (!playerInfo.photonView.isMine)

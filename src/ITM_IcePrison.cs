@@ -27,7 +27,7 @@ public class ITM_IcePrison : ITM_PassiveItem
 		{
 			// The 0.5 second guard stops the button press that activated the prison from also
 			// breaking it.
-			if(Input.GetButtonDown("ActivatePowerUp") && timeActivated > .5f)
+			if(photonView.isMine && Input.GetButtonDown("ActivatePowerUp") && timeActivated > .5f)
 			{
 				photonView.RPC("BreakIcePrison", PhotonTargets.All);
 			}
@@ -58,8 +58,9 @@ public class ITM_IcePrison : ITM_PassiveItem
 
         AudioController.Play("IcePrison_Activate", transform.position);
 
-        // The heal is sent to all clients each time the effect applies.
-        rootGameObject.GetPhotonView().RPC("IncreaseHealth", PhotonTargets.All, 100);
+        // The owner sends the heal to all clients, once.
+        if(photonView.isMine)
+            rootGameObject.GetPhotonView().RPC("IncreaseHealth", PhotonTargets.All, 100);
         AudioController.Play("HealthPickup", transform);
 	}
 	

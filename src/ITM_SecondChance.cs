@@ -65,6 +65,7 @@ public class ITM_SecondChance : ITM_ActiveItem {
 
 	void Death() {
 		StopCoroutine("TeleportCoroutine");
+		rootGameObject.GetComponentSafe<NetworkMovementPrediction>().SetSyncMovement(true);
 		spiralEffect.Stop();
 	}
 }

@@ -71,10 +71,10 @@ public class Jetpack : BaseBehaviour {
 	/// physics steps.
 	/// </summary>
 	void Update() {
-		jumpButtonDown = PlayerInput.GetButtonDown("Jump");
-		jumpButtonUp = PlayerInput.GetButtonUp("Jump");
-		jetpackMoveButtonDown = Input.GetKeyDown(KeyCode.A) || Input.GetKeyDown(KeyCode.D);
-		jetpackMouseButtonUp = PlayerInput.GetMouseButtonUp(1);
+		jumpButtonDown |= PlayerInput.GetButtonDown("Jump");
+		jumpButtonUp |= PlayerInput.GetButtonUp("Jump");
+		jetpackMoveButtonDown |= Input.GetKeyDown(KeyCode.A) || Input.GetKeyDown(KeyCode.D);
+		jetpackMouseButtonUp |= PlayerInput.GetMouseButtonUp(1);
 	}
 
 	void FixedUpdate () {	
@@ -120,6 +120,7 @@ public class Jetpack : BaseBehaviour {
 		jumpButtonDown = false;
 		jumpButtonUp = false;
 		jetpackMoveButtonDown = false;
+		jetpackMouseButtonUp = false;
 	}
 
 	void UseFuel () {

@@ -40,8 +40,8 @@ public class Jump : BaseBehaviour {
 	private bool jumpButtonUp = false;
 	
 	void Update () {
-		jumpButtonDown = PlayerInput.GetButtonDown("Jump");
-		jumpButtonUp = PlayerInput.GetButtonUp("Jump");
+		jumpButtonDown |= PlayerInput.GetButtonDown("Jump");
+		jumpButtonUp |= PlayerInput.GetButtonUp("Jump");
 	}
 	
 	void FixedUpdate () {

@@ -94,9 +94,8 @@ public class LaserBullet : GenericBullet
 				{
 					if(playerInfo.CurrentHealth <= damage)
 					{						
-						if(playerInfo.isInvencible) return;
-
-						otherPV.RPC("SetDead", PhotonTargets.All, 
+						if(!playerInfo.isInvencible)
+							otherPV.RPC("SetDead", PhotonTargets.All, 
 						            true, throwingPlayerPV.viewID, weaponSpriteName, damage);
 					}
 					else

@@ -16,9 +16,10 @@ public class ObjectPool : BaseBehaviour {
 	
 	// Use this for initialization
 	void Awake () {
-		// Without a prefab the pool disables itself, and Awake still goes on to fill it.
+		// Without a prefab the pool disables itself and stays empty.
 		if (!pooledEffect) {
 			gameObject.SetActive(false);
+			return;
 		}
 		
 		pool = new Stack(initialPoolSize);
@@ -66,14 +67,14 @@ public class ObjectPool : BaseBehaviour {
 
 	void IncreaseCapacity () {
 		// Adds as many objects as the current size, doubling capacity: for example a size of 4
-		// grows to 8 and then 16. A size of 0 never grows, so Pop throws.
-		for (int i = 0; i < currentPoolSize; i++) {
+		// grows to 8 and then 16. A size of 0 grows to 1.
+		for (int i = 0; i < Mathf.Max(currentPoolSize, 1); i++) {
 			PoolableInterface newPooled = Instantiate(pooledEffect) as PoolableInterface;
 			newPooled.Kill();
 			newPooled.transform.parent = transform;
 			pool.Push(newPooled);
 		}
 		
-		currentPoolSize = currentPoolSize*2;
+		currentPoolSize = Mathf.Max(currentPoolSize*2, 1);
 	}
 }

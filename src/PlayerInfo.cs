@@ -334,7 +334,7 @@ public class PlayerInfo : BaseBehaviour {
 
         DeathController death = GetComponentSafe<DeathController>();
         death.SetObjectVisibility(false);
-        isJetpackOn = false;
+        IsJetpackOn = false;
     }
 
     void OnRevive() {

@@ -34,7 +34,7 @@ public class PlayerInput : BaseBehaviour
 		isBlocked = false;
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		if (Input.GetMouseButtonDown(0))
 		{

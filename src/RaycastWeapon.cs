@@ -144,10 +144,6 @@ public class RaycastWeapon : GenericWeapon {
             else ChargeFX.startColor = chargeColor;
 			ChargeFX.startSize = size;
 		}
-		else
-		{
-			ChargeFX.emissionRate = 0;
-		}
 	}
 	
 	void UpdateChargeFeedbackRemote()

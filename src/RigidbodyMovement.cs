@@ -191,7 +191,7 @@ public class RigidbodyMovement : BaseBehaviour
             {
                 isGrounded = true; //The ray succeded and the player is grounded.
             }
-            else if (!isGrounded)
+            else
                 isGrounded = false;
         }
         else if (Physics.Raycast(groundRay3, out hit, 500f, mask))
@@ -200,7 +200,7 @@ public class RigidbodyMovement : BaseBehaviour
             {
                 isGrounded = true; //The ray succeded and the player is grounded.
             }
-            else if (!isGrounded)
+            else
                 isGrounded = false;
         }
 		else

@@ -10,7 +10,7 @@ public class SmoothPositionAndRotation : BaseBehaviour
     public bool SyncLocalPosition = false;
     public bool SyncRotationByAngle = false;
 
-    private Quaternion correctPlayerRot;
+    private Quaternion correctPlayerRot = Quaternion.identity;
     private Vector3 correctPlayerEuler = Vector3.zero;
     private Vector3 correctPlayerPos = Vector3.zero;
     private Vector3 correctPlayerLocalPos = Vector3.zero;
@@ -35,11 +35,11 @@ public class SmoothPositionAndRotation : BaseBehaviour
             }
             if (SyncPosition)
             {
-                transform.position = Vector3.Slerp(transform.position, correctPlayerPos, Time.deltaTime * speed);
+                transform.position = Vector3.Lerp(transform.position, correctPlayerPos, Time.deltaTime * speed);
             }
             if (SyncLocalPosition)
             {
-                transform.localPosition = Vector3.Slerp(transform.localPosition, correctPlayerLocalPos, Time.deltaTime * speed);
+                transform.localPosition = Vector3.Lerp(transform.localPosition, correctPlayerLocalPos, Time.deltaTime * speed);
             }
         }
     }

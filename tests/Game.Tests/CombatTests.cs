@@ -108,7 +108,8 @@ public class CombatTests : GameTest
 		Assert.Equal(dealt + 60, Mine.CurrentDamageDealt);
 		Assert.Equal(100, Mine.CurrentHealth);
 
-		// The sniper charges while held and fires on release: a full charge (three seconds) is lethal.
+		// The sniper charges while held and fires on release: a full charge (three seconds) is lethal, though not to an
+		// invincible player, whose beam still shows and fades.
 		Me.rigidbody.position = at;
 		bob.CurrentHealth = 100;
 		Touch(MatchScene.WeaponPickupAt(6), at);
@@ -119,9 +120,14 @@ public class CombatTests : GameTest
 		Fire(bob.transform.position, 0.1f);
 		Assert.InRange(Mine.CurrentDamageDealt - dealt, 70, 72);
 		EngineHost.RunSeconds(1);
+		bob.IsInvencible = true;
+		Fire(bob.transform.position, 3.2f);
+		Assert.False(bob.IsDead);
+		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<LaserBullet>() == null));
+		bob.IsInvencible = false;
 		Fire(bob.transform.position, 3.2f);
 		Assert.True(bob.IsDead);
-		Assert.Equal("3/10", Ammo);
+		Assert.Equal("2/10", Ammo);
 	}
 
 	[Fact]
@@ -205,9 +211,13 @@ public class CombatTests : GameTest
 	public void AcidBurnsToDeathAndSpawnProtectionThenHoldsOffHits()
 	{
 		var bob = Start();
+		var at = Me.transform.position;
 		Me.rigidbody.position = MatchScene.AcidAt;
+		bob.rigidbody.position = MatchScene.AcidAt + Vector3.right * 3;
 		EngineHost.RunFrames(2);
 		Assert.Equal(50, Mine.CurrentHealth);
+		// Bob steps out: the acid burns on whoever is still in it.
+		bob.rigidbody.position = at;
 		Assert.True(RunUntil(() => Mine.IsDead));
 		Assert.Equal("Suicide_Icon", GameObject.Find(Gui + "Killzone(Clone)/Grid/9999KillzoneEntry(Clone)/Weapon").GetComponent<UISprite>().spriteName);
 
@@ -301,6 +311,18 @@ public class CombatTests : GameTest
 			EngineHost.RunSeconds(((ITM_PassiveItem)items.ActiveItem).itemTimer + 0.5f);
 			Assert.True(off(), item + " off");
 		}
+
+		// Bob's ice prison (his client uses it on every client) isn't broken by this player's button, and his fake gun's trap,
+		// set off by this player, counts as his damage.
+		ItemsOf(bob).photonView.RPC("EnableItem", PhotonTargets.All, Array.FindIndex(items.availableItems, i => i.itemName == "Ice Prison"));
+		bob.GetComponentInChildren<ITM_FakeGun>().photonView.RPC("InstantiateFakeWeapon", PhotonTargets.All, PhotonNetwork.AllocateViewID(), at + Vector3.left * 15, 0);
+		EngineHost.RunSeconds(2.5f);
+		UsePowerUp();
+		Assert.True(bob.rigidbody.isKinematic);
+		dealt = bob.CurrentDamageDealt;
+		Me.rigidbody.position = at + Vector3.left * 15;
+		Assert.True(RunUntil(() => Mine.IsDead));
+		Assert.Equal(dealt + 100, bob.CurrentDamageDealt);
 	}
 
 	[Fact]

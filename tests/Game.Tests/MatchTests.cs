@@ -92,6 +92,21 @@ public class MatchTests : GameTest
 		Input.SetButton("Jump", false);
 		EngineHost.RunFrames(2);
 		Assert.False(Me.GetComponent<PlayerInfo>().IsJetpackOn);
+
+		// At twice the physics rate, a press in a frame that a frame with no physics step follows is kept for the next step:
+		// the robot jumps, and Jump held since the jump doesn't fire the jetpack.
+		Assert.True(RunUntil(() => move.isGrounded));
+		float ground = Me.transform.position.y;
+		EngineHost.FrameTime = 0.01f;
+		try
+		{
+			EngineHost.Frame();
+			Input.SetButton("Jump", true);
+			EngineHost.RunFrames(20);
+			Assert.True(Me.transform.position.y > ground + 1);
+			Assert.False(Me.GetComponent<PlayerInfo>().IsJetpackOn);
+		}
+		finally { EngineHost.FrameTime = 0.02f; }
 	}
 
 	[Fact]
