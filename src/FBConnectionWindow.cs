@@ -17,6 +17,15 @@ public class FBConnectionWindow : NGUIWindow {
 		Singleton<FacebookManager>.instance.onLoginFail += OnLoginFail;
 	}
 
+	private void OnDestroy()
+	{
+		if (Singleton<FacebookManager>.instance != null)
+		{
+			Singleton<FacebookManager>.instance.onLoginComplete -= OnLoginComplete;
+			Singleton<FacebookManager>.instance.onLoginFail -= OnLoginFail;
+		}
+	}
+
 	public override void Open ()
 	{
 		base.Open ();

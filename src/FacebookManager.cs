@@ -150,10 +150,13 @@ public class FacebookManager : Singleton<FacebookManager>
         }
 
         FB.API("me/permissions", Facebook.HttpMethod.GET, (result) => {
-            // On an error the callback is never invoked, so a waiting RequestPermission caller
-            // gets no answer.
-            if (!string.IsNullOrEmpty(result.Error))
+            // On an error the permissions stay as they were, and a waiting RequestPermission caller
+            // is answered from them.
+            if (!string.IsNullOrEmpty(result.Error)) {
+                if(callback != null)
+                    callback();
                 return;
+            }
             
             var facebookPermissionQueryData = JsonReader.Deserialize<FacebookPermissionQuery>(result.Text);
             
@@ -236,7 +239,7 @@ public class FacebookManager : Singleton<FacebookManager>
 
     public void InvitedFriends(FBResult result) {
         FacebookAppRequestResponse res = JsonReader.Deserialize<FacebookAppRequestResponse>(result.Text);
-        if (res.to == null) return;
+        if (res == null || res.to == null) return;
 
         // Each invited id is briefly set as the custom user so the invite event is attributed to
         // it, then the inviter's id is restored for the summary event.
@@ -284,7 +287,8 @@ public class FacebookManager : Singleton<FacebookManager>
         facebookEmail = response.email;
         facebookUsername = response.username;
 
-        preferredCurrency = response.currency.user_currency;
+        if (response.currency != null)
+            preferredCurrency = response.currency.user_currency;
 
         OnInfoReceived();
 
@@ -299,7 +303,7 @@ public class FacebookManager : Singleton<FacebookManager>
         var response = JsonReader.Deserialize<FacebookFriendQueryData>(result.Text);
         friends = new List<string>();
 
-        if (response.data != null)
+        if (response != null && response.data != null)
         {
             foreach(FacebookFriendData o in response.data)
             {

@@ -36,8 +36,10 @@ public class ForgotPasswordWindow : NGUIWindow {
 			return;
 		}
 
+		isProcessing = true;
 		ChangePasswordTokenModel.RequestChangePasswordToken.Call(emailInput.value)
-			.OnBoolResponse(OnTokenResponse);
+			.OnBoolResponse(OnTokenResponse)
+			.OnError(() => isProcessing = false);
 	}
 
 	/// <summary>

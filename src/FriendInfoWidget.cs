@@ -44,8 +44,8 @@ public class FriendInfoWidget : BaseBehaviour
 		// The room list can be null before the lobby has received it. In that case room stays
 		// unset.
 		if (info.IsInRoom && PhotonNetwork.GetRoomList () != null) {
-			// First throws if the friend's room is not in the current list.
-			room = PhotonNetwork.GetRoomList ().First (r => r.name == info.Room);
+			// The friend's room is null when it is not in the current list (a hidden or closed room).
+			room = PhotonNetwork.GetRoomList ().FirstOrDefault (r => r.name == info.Room);
 		}
 	}
 
@@ -62,6 +62,7 @@ public class FriendInfoWidget : BaseBehaviour
 		if (triedJoining) {
 			// Only warn if the user is clicking to join
 			LobbyAlertWindow.instance.OpenCouldntJoinRoomAlert ();
+			triedJoining = false;
 		}
 	}
 }

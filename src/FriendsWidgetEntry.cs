@@ -54,13 +54,13 @@ public class FriendsWidgetEntry : FriendInfoWidget {
 
 		OnLocalize ();
 
-		// room comes from the base class lookup and is only read when the friend is in a room.
-		roomSizeLabel.text = photonInfo.IsInRoom ? string.Format ("{0:00}/{1:00}", room.playerCount, room.maxPlayers) : string.Empty;
+		// room comes from the base class lookup and is only read when the friend is in a listed room.
+		roomSizeLabel.text = photonInfo.IsInRoom && room != null ? string.Format ("{0:00}/{1:00}", room.playerCount, room.maxPlayers) : string.Empty;
 	}
 
 	private void OnLocalize ()
 	{
-		if (info.IsInRoom) {
+		if (info.IsInRoom && room != null) {
 			// Shows the level and game mode from the room's custom properties. The game mode value
 			// is itself used as a localization key.
 			levelNameLabel.text = string.Format ("{0} {1}", 
@@ -79,7 +79,7 @@ public class FriendsWidgetEntry : FriendInfoWidget {
 	{
 		// Refreshes the player count each frame, because the room's occupancy changes while the
 		// entry is visible.
-		if (info.IsInRoom) {
+		if (info.IsInRoom && room != null) {
 			roomSizeLabel.text = string.Format ("{0:00}/{1:00}", room.playerCount, room.maxPlayers);
 		}
 	}

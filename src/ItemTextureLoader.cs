@@ -74,9 +74,10 @@ public class ItemTextureLoader : Singleton<ItemTextureLoader> {
 			currentRequest.texture = new Texture2D(www.texture.width, www.texture.height);;
 			www.LoadImageIntoTexture(currentRequest.texture);
 
-			// The request is cached before the callbacks run, so later requests for the same image
-			// hit the cache.
-			completeRequests.Add(currentRequest);
+			// A request that loaded without an error is cached before the callbacks run, so later
+			// requests for the same image hit the cache; a failed one is downloaded again.
+			if (string.IsNullOrEmpty(www.error))
+				completeRequests.Add(currentRequest);
 
 			currentRequest.callback(currentRequest.texture);
 		}

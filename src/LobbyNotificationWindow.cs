@@ -72,6 +72,8 @@ public class LobbyNotificationWindow : NGUIAnimatedWindow
 				child.gameObject.SetActive(false);
 		}
 
+		// Widgets destroyed since the last response are dropped, so a notification that comes back gets a new one.
+		widgets.RemoveAll(n=>n==null);
 		foreach (var notif in allNotifications) 
 		{
 			// Reuses an existing widget when one matches the notification ID.

@@ -37,20 +37,23 @@ public class RecentlyMetWidgetEntry : FriendInfoWidget
 
 		OnLocalize ();
 
-		// This reads room without checking it, so it expects the person to be in a listed room.
-		roomSizeLabel.text = string.Format ("{0:00}/{1:00}", room.playerCount, room.maxPlayers);
+		// room is null when the person's room is not listed; the size then stays empty.
+		if (room != null)
+			roomSizeLabel.text = string.Format ("{0:00}/{1:00}", room.playerCount, room.maxPlayers);
 	}
 
 	private void OnLocalize ()
 	{
-		levelNameLabel.text = string.Format ("{0} {1}", 
+		if (room != null)
+			levelNameLabel.text = string.Format ("{0} {1}", 
                                              string.Format (Localization.Get ("LOBBY_HOME_RECENTLY_MET_PLAYING_ON"), (room.customProperties ["Level"] as string)), 
                                              Localization.Get (room.customProperties ["Game Mode"] as string));
 	}
 
 	private void Update ()
 	{
-		roomSizeLabel.text = string.Format ("{0:00}/{1:00}", room.playerCount, room.maxPlayers);
+		if (room != null)
+			roomSizeLabel.text = string.Format ("{0:00}/{1:00}", room.playerCount, room.maxPlayers);
 	}
 
 

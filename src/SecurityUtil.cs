@@ -57,7 +57,7 @@ public class SecurityUtil
     public static WWW SecureWWW(string url, string action)
     {
         action = SecurityUtil.RsaEncrypt(action);
-        return new WWW(url + action);
+        return new WWW(url + WWW.EscapeURL(action));
     }
 
     public static WWW SecureWWW(string url, string action, Hashtable form)
@@ -82,6 +82,6 @@ public class SecurityUtil
         }
 
         action = SecurityUtil.RsaEncrypt(action);
-        return new WWW(url + action, wwwForm);
+        return new WWW(url + WWW.EscapeURL(action), wwwForm);
     }
 }

@@ -30,6 +30,7 @@ public class SetRenderQueue : MonoBehaviour
 
 		if (ren != null)
 		{
+			if (mMat != null) Destroy(mMat);
 			mMat = new Material(ren.sharedMaterial);
 			mMat.renderQueue = renderQueue;
 			ren.material = mMat;

@@ -80,7 +80,7 @@ public class ToggleFullScreen : BaseBehaviour
             height = (int)screenHeight;
 
             // If not the right ratio (like on mac retina) modify the values.
-            if (!Mathf.Approximately(screenWidth / screenHeight, 16 / 9))
+            if (!Mathf.Approximately(screenWidth / screenHeight, 16 / 9f))
             {
                 width = (int)screenWidth;
                 height = (int)(screenWidth * 9.0 / 16.0);

@@ -49,7 +49,7 @@ public class WindowManager : BaseBehaviour {
 	{
 		// Matches the exact runtime type, so a subclass is not found through its base type.
 		// Returns null when none matches.
-		return (T)windows.FirstOrDefault(w => w.GetType() == typeof(T));
+		return (T)windows.FirstOrDefault(w => w != null && w.GetType() == typeof(T));
 	}
 
 	public void OpenWindow<T>() where T : Window
@@ -60,7 +60,7 @@ public class WindowManager : BaseBehaviour {
 	public void OpenWindow(Type t)
 	{
 		// An unknown type yields null, which still closes the current window and opens nothing.
-		OpenWindow(windows.FirstOrDefault(w => w.GetType() == t));
+		OpenWindow(windows.FirstOrDefault(w => w != null && w.GetType() == t));
 	}
 
 	public virtual void OpenWindow(Window w)

@@ -111,13 +111,21 @@ public class AccountTests : GameTest
 		Assert.True(RunUntil(() => Opened<LoginWindow>()));
 	}
 
-	[Fact]
-	public void FacebookLoginLinksTheAccountAndInvitesFriends()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void FacebookLoginLinksTheAccountAndInvitesFriends(bool answersLack)
 	{
 		// The Facebook connection logs the sign-in stand-in's account in; no account is linked to it yet, so the landing window
 		// follows, and logging in there links the account to it.
 		var ace = User("Ace", "ace@example.test");
 		StartUntilOpen<FBConnectionWindow>(Platform.Target.Facebook);
+		// The profile may come without its currency, and the friends query may fail with no text: the login goes on.
+		if (answersLack)
+		{
+			FacebookManager.instance.onLoginSuccess += () => FB.NextResult = new FBResult("{\"name\":\"" + FB.AccountName + "\"}");
+			FacebookManager.instance.onReceivedPlayerFacebookInformations += () => FB.NextResult = new FBResult("", "friends query failed");
+		}
 		Assert.True(RunUntil(() => Opened<LandingWindow>()));
 		Assert.Equal(FB.AccountName, FacebookManager.instance.facebookName);
 		Click(At + "Landing/Login");

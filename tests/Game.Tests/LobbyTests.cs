@@ -91,17 +91,22 @@ public class LobbyTests : GameTest
 	[Fact]
 	public void FriendsShowTheirStatusAreAddedRemovedAndJoined()
 	{
-		WebServiceState.User me = User("Ace", true), bob = User("Bob"), cid = User("Cid");
+		WebServiceState.User me = User("Ace", true), bob = User("Bob"), cid = User("Cid"), eve = User("Eve");
 		User("Dan");
 		Befriend(me, bob);
 		Befriend(me, cid);
+		Befriend(me, eve);
 		OthersGame("BobsGame", 10, bob.id);
+		// Eve's game is hidden from the lobby's list (as a room being killed is).
+		OthersGame("EvesGame", 10, eve.id);
+		PhotonNetwork.ConnectUsingSettings("1.0"); PhotonNetwork.JoinRoom("EvesGame"); PhotonNetwork.room.visible = false; PhotonNetwork.LeaveRoom(); PhotonNetwork.Disconnect();
 		StartInLobby(me);
 		Click("Lobby/Menu/Friends");
 		FriendsWidgetEntry Friend(string name) => Shown<FriendsWidgetEntry>(e => e.nameLabel.text == name);
-		Assert.True(RunUntil(() => Friend("Bob") != null && Friend("Cid") != null));
+		Assert.True(RunUntil(() => Friend("Bob") != null && Friend("Cid") != null && Friend("Eve") != null));
 		Assert.Equal("Playing on Foundry Deathmatch", Friend("Bob").levelNameLabel.text);
 		Assert.Equal("01/10", Friend("Bob").roomSizeLabel.text);
+		Assert.Equal(("", true), (Friend("Eve").roomSizeLabel.text, Friend("Eve").joinButton.gameObject.activeSelf));
 		Assert.Equal(("Offline", "Level 1", false), (Friend("Cid").statusLabel.text, Friend("Cid").levelNameLabel.text, Friend("Cid").joinButton.gameObject.activeSelf));
 
 		// Added by name or email: each answer of the web service has its alert.
@@ -120,7 +125,7 @@ public class LobbyTests : GameTest
 		Assert.Equal("Remove Cid from your friends?", Text("Lobby/Popups/RemoveFriend/Question/Text"));
 		Click("Lobby/Popups/RemoveFriend/Question/Remove");
 		Assert.True(RunUntil(() => Friend("Cid") == null && !Opened<LobbyRemoveFriendWindow>()));
-		Assert.Equal(new[] { bob.id }, me.friends);
+		Assert.Equal(new[] { bob.id, eve.id }, me.friends);
 
 		Click(Friend("Bob"), "Join");
 		Assert.True(Connecting());
@@ -164,6 +169,19 @@ public class LobbyTests : GameTest
 		Assert.Equal("Mission complete!", Notice("You earned 50 bits for Basic Weapon Kill.").titleLabel.text);
 		Assert.False(Notice("You earned 50 bits for Basic Weapon Kill.").actionButton.gameObject.activeSelf);
 		Assert.Equal(("New item: Chrome Paint", "Open collection"), (Notice("You received Chrome Paint.").titleLabel.text, Notice("You received Chrome Paint.").actionButtonLabel.text));
+
+		// A notice missing from one answer and back in a later one is shown again, by a widget that then stays.
+		const string reward = "You earned 50 bits for Basic Weapon Kill.";
+		var gone = Web.State.Notifications.First(n => n.category == "MISSION_REWARD");
+		lock (Web.State) Web.State.Notifications.Remove(gone);
+		Assert.True(RunUntil(() => Notice(reward) == null, 30));
+		lock (Web.State) Web.State.Notifications.Add(gone);
+		Assert.True(RunUntil(() => Notice(reward) != null, 30));
+		var shown = Notice(reward);
+		int answers = 0;
+		LobbyNotificationWindow.instance.onNotificationsUpdate += () => answers++;
+		Assert.True(RunUntil(() => answers >= 2, 30));
+		Assert.Same(shown, Notice(reward));
 
 		Click(Notice("Eve wants to be your friend."), "Content/Action");
 		Click(Notice("Fay wants to be your friend."), "Content/Dismiss");
