@@ -38,7 +38,7 @@ public abstract class GenericMission : BaseBehaviour
 		active = false;
 		// Only one mission becomes active and registers itself as the manager's current mission
 		// object.
-		if (MissionManager.instance.DailyMissionProgress.mission != null && IsDailyMission) {
+		if (MissionManager.instance.DailyMissionProgress != null && MissionManager.instance.DailyMissionProgress.mission != null && IsDailyMission) {
 			active = true;
 			progressCount = MissionManager.instance.DailyMissionProgress.progress_quantity;
 			MissionManager.instance.dailyMissionObject = this;

@@ -134,12 +134,12 @@ public class InGameChat : GUIWidget {
 		}
 
 		private string ColoredPlayerName(string playerName) {
-		        // A name without "@" makes nameTeamPair[1] fail, and an unknown team name makes
-		        // Enum.Parse throw.
+		        // The team follows the last "@", so a name may hold "@"; a name without "@" has no
+		        // team part, and an unknown team name makes Enum.Parse throw.
 		        string[] nameTeamPair = playerName.Split(new char[] { '@' });
-		        playerName = nameTeamPair[0];
+		        playerName = string.Join("@", nameTeamPair, 0, nameTeamPair.Length - 1);
 
-		        Team team = (Team)Enum.Parse(typeof(Team), nameTeamPair[1]);
+		        Team team = (Team)Enum.Parse(typeof(Team), nameTeamPair[nameTeamPair.Length - 1]);
 
 		        string color = TaggedEncodedColor(colors.playerNameColor);
 

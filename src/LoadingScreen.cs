@@ -43,8 +43,9 @@ public class LoadingScreen : BaseBehaviour
 	
 	private void Update()
 	{
-		// The progress display is updated every frame, including before loading begins.
-		Singleton<LoadingScreenUI>.instance.SetupInformativeArea(string.Empty, LevelLoader.instance.levelLoadingCompletion);
+		// The progress display is updated every frame once loading has begun.
+		if (this.beganLoading)
+			Singleton<LoadingScreenUI>.instance.SetupInformativeArea(string.Empty, LevelLoader.instance.levelLoadingCompletion);
 	}
 	
 }

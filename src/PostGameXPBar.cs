@@ -48,20 +48,21 @@ public class PostGameXPBar : GUIWidget {
         foregroundNew.width = foregroundOld.width;
         int currentXp = oldXp;
 
-        // The comparison is <=, so the last step goes up to xpIncreaseVelocity past newXp. The
-        // step is per frame, so speed depends on frame rate.
+        // The comparison is <=, so the last step goes up to xpIncreaseVelocity past newXp; the bar
+        // and level show at most newXp. The step is per frame, so speed depends on frame rate.
         while (currentXp <= newXp)
         {
             currentXp += xpIncreaseVelocity;
-            foregroundNew.width = CalculateXPWidth(currentXp);
+            int shownXp = Mathf.Min(currentXp, newXp);
+            foregroundNew.width = CalculateXPWidth(shownXp);
             // A width at or below one step means the bar just wrapped into a new level, so the
             // old-XP bar is collapsed to 2 px.
-            if (CalculateXPWidth(currentXp) <= xpIncreaseVelocity)
+            if (CalculateXPWidth(shownXp) <= xpIncreaseVelocity)
             {
                 foregroundOld.width = 2;
             }
             // Integer division, so 2350 XP shows "Lvl 3".
-            lvlLabel.text = string.Format("Lvl {0}", Mathf.FloorToInt(currentXp / 1000) + 1);
+            lvlLabel.text = string.Format("Lvl {0}", Mathf.FloorToInt(shownXp / 1000) + 1);
             yield return null;
         }
 

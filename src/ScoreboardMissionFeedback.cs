@@ -10,14 +10,15 @@ public class ScoreboardMissionFeedback : GUIWidget
 	// Use this for initialization
 	private void Start () 
     {
-        // Each update event adds another mission entry row to the grid.
+        // The first update with a mission adds the mission entry row to the grid; the row follows
+        // later updates itself.
         MissionManager.instance.onDailyMissionUpdated += Setup;
 		Singleton<ServerManager>.instance.onGameEnded += HideWidget;
 	}
 
     private void Setup()
     {
-        if(MissionManager.instance.dailyMissionObject != null)
+        if(MissionManager.instance.dailyMissionObject != null && !shouldAppear)
         {
             ShowMissionProgress();   
             shouldAppear = true;

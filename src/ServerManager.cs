@@ -137,6 +137,9 @@ public class ServerManager : Singleton<ServerManager>
     [RPC]
     void ShowKill(int killerId, int deadId, string weapon)
     {
+        // The killer or the victim may have left the room before the message arrived.
+        if (PhotonView.Find(killerId) == null || PhotonView.Find(deadId) == null)
+            return;
         var killer = PhotonView.Find(killerId).gameObject.GetComponentSafe<PlayerInfo>();
         var dead = PhotonView.Find(deadId).gameObject.GetComponentSafe<PlayerInfo>();
 

@@ -52,6 +52,8 @@ public class SniperChargeHUD : GUIWidget {
                         lightAnimationTween.PlayForward();
                     }
 
+                    // A glow left playing by an earlier full charge is stopped, so it is reset below.
+                    glowTween.enabled = false;
                     if (!glowTween.enabled)
                     {
                         glowTween.Sample(0, true);

@@ -16,7 +16,7 @@ public class SpeedhackKick : BaseBehaviour
     {
         levelManager = LevelManager.instance;
         lastServerTime = DateTime.Now.Ticks / 10000000.0;
-        InvokeRepeating("CheckSpeedhack", 10.0f, 10.0f);
+        InvokeRepeating("CheckSpeedhack", checkTime, checkTime);
     }
 
     private void CheckSpeedhack()

@@ -49,20 +49,21 @@ public class XPBar
 		SetupXPBar(initialXP, finalXP);
 
 		float currentXp = oldXp;
+		float velocity = xpIncreaseVelocity;
 
 		if(fixedTimeAnimation == true)
 		{
-			// In fixed-time mode xpIncreaseVelocity is read as a duration and replaced by a rate:
-			// 500 XP over 10 gives 50 XP per second. The field is overwritten, so a second run
-			// starts from the new value.
-			xpIncreaseVelocity = (int)((newXp - oldXp) / xpIncreaseVelocity) ;
+			// In fixed-time mode xpIncreaseVelocity is read as a duration and gives a rate: 500 XP
+			// over 10 gives 50 XP per second, and no gain is taken as 1 XP so the loop ends. The
+			// field is kept, so a second run reads it the same.
+			velocity = Mathf.Max(newXp - oldXp, 1) / xpIncreaseVelocity;
 		}
 
 		// Moves one step per frame and fires onLevelUp on each crossed 1000 boundary.
 		while(currentXp <= newXp)
 		{
 			int tempLevel = GetLevel(currentXp);
-			currentXp += xpIncreaseVelocity * Time.deltaTime;
+			currentXp += velocity * Time.deltaTime;
 			SetupXPBar(initialXP, currentXp);
 			lvlLabel.text = string.Format("Lvl {0}", GetLevel(currentXp));
 

@@ -57,8 +57,8 @@ public class TutorialManager : BaseBehaviour
 	// If the player chooses to skip tutorial (by pressing 'Escape').
 	public void SkipTutorial()
 	{
-		// If the camera is not enabled, then the player is not in the tutorial anymore.
-		if(!GameCamera.instance.enabled)
+		// If the camera is not enabled, or the goal was reached, then the player is not in the tutorial anymore.
+		if(!GameCamera.instance.enabled || this.concludedTutorial)
 			return;
 
 		GameObject arenaCam = GameObject.FindGameObjectWithTag("DeathCameraPosition");

@@ -144,8 +144,8 @@ public class VoteMap : BaseBehaviour
         {
             var evName = string.Format("Metrics:Vote:Level:Unreliable:{0}:{1}", l.gameMode, l.levelName);
             GA.API.Design.NewEvent(evName, GetNumberOfVotes(l));
-            GA.API.Design.NewEvent("Metrics:Vote:Level:VotationCount");
         }
+        GA.API.Design.NewEvent("Metrics:Vote:Level:VotationCount");
     }
 
     void Update()

@@ -21,6 +21,7 @@ public class MatchTests : GameTest
 
 		Assert.Equal("Hangar", PhotonNetwork.room.customProperties["Level"]);
 		Assert.Equal(("Heading to HANGAR", "DEATHMATCH"), (heading, mode));
+		Assert.DoesNotContain(Logged("Exception"), l => l.text.Contains("LoadingScreen.Update"));
 		Assert.IsType<Deathmatch>(ServerManager.instance.gameMode);
 		Assert.Equal(ServerManager.GameState.waiting, ServerManager.instance.CurrentGameState);
 		Assert.True(PhotonNetwork.isMessageQueueRunning);
@@ -196,6 +197,7 @@ public class MatchTests : GameTest
 		Assert.True(RunUntil(() => Text(Vote + "1/Votes") == "(1)"));
 		Assert.Equal("(0)", Text(Vote + "0/Votes"));
 		Assert.True(RunUntil(() => VoteMap.instance.votingEnded));
+		Assert.Single(GA.Events, e => e.Name == "Metrics:Vote:Level:VotationCount");
 		Assert.Equal(maps[1], (LevelManager.instance.nextLevel.levelName, LevelManager.instance.nextLevel.gameMode));
 		Assert.True(RunUntil(() => GameObject.Find(Gui + "NextLevelCountdownGUI(Clone)/Window") != null));
 		Assert.Equal("Level " + maps[1].Item1 + " in", Text(Gui + "NextLevelCountdownGUI(Clone)/Window/Level"));
@@ -248,9 +250,12 @@ public class MatchTests : GameTest
 		var notes = new List<string>();
 		InGameNotification.instance.onFiredNotification += n => notes.Add(n.message);
 		Join("Bob", "Carl");
+		int bob = Avatar("Bob").photonView.viewID;
 		PhotonNetwork.RemovePlayer(PhotonNetwork.otherPlayers.First(p => p.name == "Bob"));
 		Assert.True(RunUntil(() => notes.Count == 1));
 		Assert.Equal("Your team is overcrowded! You may be allocated to TeamB.", notes[0]);
+		// Carl's game tells of his death to Bob, who has left meanwhile.
+		ServerManager.instance.photonView.RPC("ShowKill", PhotonTargets.All, bob, Avatar("Carl").photonView.viewID, "basic");
 
 		Click(Gui + "ChangeTeamButton(Clone)");
 		Assert.Equal("Join TEAM OVERCLOCK?", Text(Gui + "ChangeTeamWidget(Clone)/Label"));
@@ -333,6 +338,16 @@ public class MatchTests : GameTest
 		Assert.InRange(Time.time - entered, 29, 32);
 		Assert.Equal("SpeedHackKick", LevelManager.instance.disconnectReason);
 		Assert.True(RunUntil(() => Web.State.SuspiciousPlayers.Count == 1));
+	}
+
+	[Fact]
+	public void TheSpeedhackCheckRunsEveryCheckTime()
+	{
+		Quickplay();
+		new GameObject("Kick").AddComponent<SpeedhackKick>().checkTime = 20;
+		float entered = Time.time;
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Lobby", 60));
+		Assert.InRange(Time.time - entered, 59, 62);
 	}
 
 	[Fact]

@@ -72,6 +72,9 @@ public class TutorialTests : GameTest
 	public void TheGoalConcludesTheTutorialWithItsRewardAndTheLobbyFollows()
 	{
 		var player = PlayAsGuest("Ace_Pilot");
+		// A guest 1 XP short of the tutorial's maximum; the exit dialog is opened by Skip and left open.
+		(UserManager.instance.user.xp, player.GetComponent<XPController>().initialXp) = (999, 999);
+		Click("LevelGUI/HUD/Skip/Button");
 		// The robot walks, jumps the ledge and stops past it; each step's trigger shows its message and turns its light on.
 		Input.SetAxis("Horizontal", 1);
 		Assert.True(RunUntil(() => player.transform.position.x > 7));
@@ -101,6 +104,12 @@ public class TutorialTests : GameTest
 		var user = Web.State.Users[0];
 		Assert.Equal("Completed", user.tutorial_status);
 		Assert.Equal(new[] { "antenna_hat" }, user.items.Select(id => Web.State.Items.First(i => i.id == id).name));
+		// The 1 XP fills the bar to the next level in the animation's time; the exit after the goal skips nothing.
+		Assert.True(RunUntil(() => Text("LevelGUI/HUD/Complete/Widget/XP/Level") == "Lvl 2", 5));
+		int errors = Logged("Exception").Count;
+		Click("LevelGUI/HUD/Exit/Panel/Yes");
+		Assert.Equal(errors, Logged("Exception").Count);
+		Assert.DoesNotContain(GA.Events, e => e.Name == "Metrics:Retention:Tutorial:Skipped");
 
 		// Clicks go from the congratulations to the reward, then on: the guest is asked to save the account.
 		Assert.True(RunUntil(() => reward.clickToContinue.enabled));
