@@ -74,8 +74,8 @@ public abstract class GameTest : IDisposable
 
 	// From the start to the lobby (a known device), then its Quickplay button, until the local avatar has
 	// spawned in the map (seed sets up the user's state on the server first). The game clock runs faster than the wall
-	// clock here, which SpeedhackKick would punish: it is taken out of the match unless kept.
-	protected WebService.WebServiceState.User Quickplay(bool speedhackKick = false, int color = 0, System.Action<WebService.WebServiceState.User> seed = null)
+	// clock here, which SpeedhackKick would punish: it is taken out of the match.
+	protected WebService.WebServiceState.User Quickplay(int color = 0, System.Action<WebService.WebServiceState.User> seed = null)
 	{
 		var ace = Web.State.AddUser("Ace", SystemInfo.deviceUniqueIdentifier, "ace@example.test", "secret1");
 		ace.tutorial_status = "Completed";
@@ -86,7 +86,7 @@ public abstract class GameTest : IDisposable
 		Click("Lobby/Home/Play");
 		Assert.True(RunUntil(() => InMap("HANGAR"), 20));
 		EngineHost.RunFrames(1);
-		if (!speedhackKick) UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<SpeedhackKick>());
+		UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<SpeedhackKick>());
 		return ace;
 	}
 

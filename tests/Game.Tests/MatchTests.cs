@@ -347,22 +347,14 @@ public class MatchTests : GameTest
 	[Fact]
 	public void AGameClockFasterThanTheWallClockIsKickedAsASpeedhack()
 	{
-		Quickplay(speedhackKick: true);
-		float entered = Time.time;
-		Assert.True(RunUntil(() => Application.loadedLevelName == "Lobby", 30));
-		Assert.InRange(Time.time - entered, 29, 32);
-		Assert.Equal("SpeedHackKick", LevelManager.instance.disconnectReason);
-		Assert.True(RunUntil(() => Web.State.SuspiciousPlayers.Count == 1));
-	}
-
-	[Fact]
-	public void TheSpeedhackCheckRunsEveryCheckTime()
-	{
+		// The check runs every checkTime (here 20 s, not the default 10): the third in a row kicks.
 		Quickplay();
 		new GameObject("Kick").AddComponent<SpeedhackKick>().checkTime = 20;
 		float entered = Time.time;
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Lobby", 60));
 		Assert.InRange(Time.time - entered, 59, 62);
+		Assert.Equal("SpeedHackKick", LevelManager.instance.disconnectReason);
+		Assert.True(RunUntil(() => Web.State.SuspiciousPlayers.Count == 1));
 	}
 
 	[Fact]
