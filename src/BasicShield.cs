@@ -86,7 +86,7 @@ public class BasicShield : Shield {
 
 	public override float ChargeLeft() {
 		// Divides by zero when damageReduction is 0.
-		return (float)shield/(float)damageReduction;
+		return shield/(float)damageReduction;
 	}
 
 	private void stateChange() {

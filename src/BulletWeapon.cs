@@ -46,17 +46,17 @@ public class BulletWeapon : GenericWeapon {
 	[RPC]
 	void NetworkedBullet(int photonID, int pos, float dirAngle) {
 		
-		Vector3 actualPos = (Vector3)Compressor.DecompressPosition(pos);
-		Vector2 actualDir = (Vector2)Compressor.DecompressDirection(dirAngle);
+		Vector3 actualPos = Compressor.DecompressPosition(pos);
+		Vector2 actualDir = Compressor.DecompressDirection(dirAngle);
 		
 		Quaternion newRot = Quaternion.identity;
 
 		// For leftward shots the bullet is flipped 180 degrees around y instead of being rotated
 		// upside down.
 		if (actualDir.x > 0) {
-			newRot = Quaternion.FromToRotation(Vector3.right, (Vector3)actualDir);	
+			newRot = Quaternion.FromToRotation(Vector3.right, actualDir);	
 		} else {
-			newRot = Quaternion.FromToRotation(Vector3.right, (Vector3)actualDir);			
+			newRot = Quaternion.FromToRotation(Vector3.right, actualDir);			
 			float angle = newRot.eulerAngles.z;
 			newRot = Quaternion.Euler(new Vector3(0, 180, (180-angle)));
 		}

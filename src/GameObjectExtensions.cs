@@ -12,7 +12,7 @@ public static class GameObjectExtensions
     {
         if(includeInactive)
         {
-            T component = (T)(object)null;
+            T component = null;
             T[] components = self.GetComponentsInChildren<T>(includeInactive);
             if(components.Length > 0)
             {

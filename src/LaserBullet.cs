@@ -19,7 +19,7 @@ public class LaserBullet : GenericBullet
 	
 	public void StartEffect ()
 	{  
-		lr = this.GetComponentSafe<LineRenderer>() as LineRenderer;	
+		lr = this.GetComponentSafe<LineRenderer>();	
 		lr.SetVertexCount(2);
 		lr.SetPosition(0, pos1);
 		lr.SetPosition(1, pos2);   

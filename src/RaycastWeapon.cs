@@ -239,7 +239,7 @@ public class RaycastWeapon : GenericWeapon {
 		PlayWeaponSound();
 		
 		Vector2 decompPos = Compressor.DecompressPosition(pos);
-		Vector2 decompDir = (Vector2)Compressor.DecompressDirection(dirAngle);
+		Vector2 decompDir = Compressor.DecompressDirection(dirAngle);
 		
 		GameObject newBullet = Instantiate(bulletModel, decompPos, Quaternion.identity) as GameObject;
 		newBullet.GetPhotonView().viewID = photonID;
