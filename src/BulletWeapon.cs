@@ -33,8 +33,7 @@ public class BulletWeapon : GenericWeapon {
         
 		// Each bullet gets a newly allocated view ID shared with every client through the RPC.
 		int newId = PhotonNetwork.AllocateViewID();
-		Vector2 actualShotSpot = (Vector2)shotSpot;
-		photonView.RPC("NetworkedBullet", PhotonTargets.All, newId, Compressor.CompressPosition(actualShotSpot), Compressor.CompressDirection(dir));
+		photonView.RPC("NetworkedBullet", PhotonTargets.All, newId, Compressor.CompressPosition(shotSpot), Compressor.CompressDirection(dir));
 	}
 
 	protected override void Shoot() {

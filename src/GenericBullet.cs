@@ -52,9 +52,7 @@ public class GenericBullet : BaseBehaviour
 	
 	public void SetThrowingPlayer(int id)
 	{
-		PhotonView pv = PhotonView.Find(id);
-		GameObject go = pv.gameObject;
-		throwingPlayer =  go;
+		throwingPlayer = PhotonView.Find(id).gameObject;
 	}
 
 	void OnCollisionEnter(Collision col) {			

@@ -31,9 +31,8 @@ public class LaserBullet : GenericBullet
 	{  
 		if(playerId > 0 && ! photonView.isMine)
 		{
-			Vector3 tempPos2 = PhotonView.Find(playerId).gameObject.transform.position + Vector3.up;
+			pos2 = PhotonView.Find(playerId).gameObject.transform.position + Vector3.up;
 			pos1 = transform.position;				
-			pos2 = tempPos2;
 			aimDirection = pos2 - pos1;
 		}
 		

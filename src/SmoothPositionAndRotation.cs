@@ -25,9 +25,7 @@ public class SmoothPositionAndRotation : BaseBehaviour
             }
             if (SyncRotationEuler)
             {
-                var transRot = transform.localRotation;
-                transRot = Quaternion.Euler(correctPlayerEuler);
-                transform.localRotation = Quaternion.Slerp(transform.localRotation, transRot, Time.deltaTime * speed);
+                transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(correctPlayerEuler), Time.deltaTime * speed);
             }
             if (SyncRotationByAngle)
             {
