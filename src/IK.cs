@@ -36,7 +36,7 @@ public class IK : BaseBehaviour
 			{
 				// Only the IK pass of animator layer 2 sets goals; weights are zeroed on every
 				// layer while IK is off.
-				if(layerIndex == 2)
+				if(layerIndex == (int)ANIMATION_LAYERS.SHOOT)
 				{
 					avatar.SetIKPositionWeight(AvatarIKGoal.LeftHand,leftHandWeightPosition);
 					avatar.SetIKRotationWeight(AvatarIKGoal.LeftHand,leftHandWeightRotation); 

@@ -13,7 +13,7 @@ public class SaveBoneValuePreIk : BaseBehaviour
 	
 	void OnAnimatorIK(int layerIndex)
 	{
-		if(layerIndex == 2)
+		if(layerIndex == (int)ANIMATION_LAYERS.SHOOT)
 		{
 			// Runs inside layer 2's IK pass, saving the bone pose for WeaponChooser.
 			weaponChooserScript.SavePosition(bone.position);
