@@ -83,37 +83,37 @@ public class AnimationParameters : BaseBehaviour
 	void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
 	{
 		Vector3 vel = Vector3.zero;
-		bool ska = false;
-		int ork = 0;
+		bool ikState = false;
+		int orientation = 0;
 		// Write and read order must match exactly: velocity, orientation, grounded, jump, IK
 		// state. A new field goes in the same position in both branches.
 		if (stream.isWriting)
 		{
 			vel = currentVelocity;
-			ork = currentOrientation;
+			orientation = currentOrientation;
 			isGrounded = currentIsGrounded;
 			jump = currentJump;
-			ska = currentIkState;
+			ikState = currentIkState;
 			
 			stream.Serialize(ref vel);
-			stream.Serialize(ref ork);
+			stream.Serialize(ref orientation);
 			stream.Serialize(ref isGrounded);
 			stream.Serialize(ref jump);
-			stream.Serialize(ref ska);			
+			stream.Serialize(ref ikState);			
 		} 
 		else
 		{
 			stream.Serialize(ref vel);
-			stream.Serialize(ref ork);
+			stream.Serialize(ref orientation);
 			stream.Serialize(ref isGrounded);
 			stream.Serialize(ref jump);
-			stream.Serialize(ref ska);
+			stream.Serialize(ref ikState);
 			
 			currentVelocity = vel;
-			currentOrientation = ork;
+			currentOrientation = orientation;
 			currentIsGrounded = isGrounded;
 			currentJump = jump;
-			currentIkState = ska;
+			currentIkState = ikState;
 		}
 	}
 

@@ -14,29 +14,29 @@ public class HeadRotationController : BaseBehaviour {
 		aim = GetComponentSafe<Aim>();
 	}
 	
-	int test;
+	int yaw;
 	
 	void Update () {
 		if (gameObject.GetPhotonView().isMine && head) {
 			// Yaw steps timeToRotate degrees per frame toward 0 when aiming right or 180 when
 			// aiming left, e.g. a full turn takes 180 frames at 1.
 			if (aim.mousePosition.x > transform.position.x) {
-				if (test>0)
-				test-=timeToRotate;
+				if (yaw>0)
+				yaw-=timeToRotate;
 				
-				test = Mathf.Clamp(test, 0, 180);
+				yaw = Mathf.Clamp(yaw, 0, 180);
 				orientation = 1;
 				timer += Time.deltaTime * timeToRotate;
-				head.transform.rotation = Quaternion.Euler(new Vector3(0, test, 0));
+				head.transform.rotation = Quaternion.Euler(new Vector3(0, yaw, 0));
 				
 			} else {
-				if (test<180)
-				test+=timeToRotate;
+				if (yaw<180)
+				yaw+=timeToRotate;
 
-				test = Mathf.Clamp(test, 0, 180);
+				yaw = Mathf.Clamp(yaw, 0, 180);
 				orientation = -1;
 				timer += Time.deltaTime * timeToRotate;
-				head.transform.rotation = Quaternion.Euler(new Vector3(0, test, 0));
+				head.transform.rotation = Quaternion.Euler(new Vector3(0, yaw, 0));
 			}
 		}	
 	}

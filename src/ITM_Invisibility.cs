@@ -58,9 +58,9 @@ public class ITM_Invisibility : ITM_PassiveItem
 		{
 			// If im in any team and my Teammate is the owner
 			Team t = rootGameObject.GetComponentSafe<TeamController>().Team;
-			Team ve = ServerManager.instance.Player.GetComponentSafe<TeamController> ().Team;
+			Team localPlayerTeam = ServerManager.instance.Player.GetComponentSafe<TeamController> ().Team;
 			
-			if (t != Team.NoTeam && t != Team.NotAssigned && (t == ve))
+			if (t != Team.NoTeam && t != Team.NotAssigned && (t == localPlayerTeam))
 			{
 				SetMaterial (invMaterialOutlined);
 			} 

@@ -63,19 +63,19 @@ public class NetworkMovementPrediction : BaseBehaviour {
 
 		if (stream.isWriting)
 		{
-			int hackDevice = Compressor.CompressPosition(rigidbody.position);
-			int hackAccelerator = Compressor.CompressVelocity(rigidbody.velocity);
-			stream.Serialize(ref hackDevice);
-			stream.Serialize(ref hackAccelerator);
+			int compressedPosition = Compressor.CompressPosition(rigidbody.position);
+			int compressedVelocity = Compressor.CompressVelocity(rigidbody.velocity);
+			stream.Serialize(ref compressedPosition);
+			stream.Serialize(ref compressedVelocity);
 
 		}
 		else
 		{
-			int hackDevice = 0;
-			int hackAccelerator = 0;
+			int compressedPosition = 0;
+			int compressedVelocity = 0;
 
-			stream.Serialize(ref hackDevice);
-			stream.Serialize(ref hackAccelerator);
+			stream.Serialize(ref compressedPosition);
+			stream.Serialize(ref compressedVelocity);
 
 			// shift buffer
 			for (int i = bufferedStates.Length - 1; i >= 1; i--)
@@ -86,8 +86,8 @@ public class NetworkMovementPrediction : BaseBehaviour {
 			// first state is always overwritten
 			State state;
 			state.timestamp = netInfo.timestamp;
-			state.position = Compressor.DecompressPosition(hackDevice);
-			state.velocity = Compressor.DecompressVelocity(hackAccelerator);
+			state.position = Compressor.DecompressPosition(compressedPosition);
+			state.velocity = Compressor.DecompressVelocity(compressedVelocity);
 			bufferedStates[0] = state;
 
 			bufferedStatesCount = Mathf.Min(bufferedStatesCount + 1, bufferedStates.Length);

@@ -12,7 +12,7 @@ public class PlayerSync : BaseBehaviour {
 		int damage = 0;
         int streak = 0;
         int level = 0;
-		int r = 0;
+		int ping = 0;
         string playerName = string.Empty;
         string facebookId = string.Empty;
 		bool isGhost = false;
@@ -35,7 +35,7 @@ public class PlayerSync : BaseBehaviour {
                 facebookId = info.playerFacebookId;
                 isGhost = info.IsSpawning;
 				
-				r = info.ping;
+				ping = info.ping;
 				jetpackOn = info.isJetpackOn;
                 isShooting = info.isShooting;
                 isTyping = info.isTyping;
@@ -51,7 +51,7 @@ public class PlayerSync : BaseBehaviour {
                 stream.Serialize(ref currentDeaths);
                 stream.Serialize(ref isGhost);
 				
-				stream.Serialize(ref r);
+				stream.Serialize(ref ping);
 				stream.Serialize(ref jetpackOn); 
                 stream.Serialize(ref isShooting);
                 stream.Serialize(ref isTyping);
@@ -72,7 +72,7 @@ public class PlayerSync : BaseBehaviour {
                 stream.Serialize(ref currentDeaths);
                 stream.Serialize(ref isGhost);
 
-				stream.Serialize(ref r);
+				stream.Serialize(ref ping);
 				stream.Serialize(ref jetpackOn);
                 stream.Serialize(ref isShooting);
                 stream.Serialize(ref isTyping);
@@ -93,7 +93,7 @@ public class PlayerSync : BaseBehaviour {
                 info.playerFacebookId = facebookId;
                 info.IsSpawning = isGhost;
 				
-				info.ping = r;
+				info.ping = ping;
 				info.IsJetpackOn = jetpackOn;
                 info.isShooting = isShooting;
                 info.isTyping = isTyping;

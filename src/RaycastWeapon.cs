@@ -244,19 +244,19 @@ public class RaycastWeapon : GenericWeapon {
 		GameObject newBullet = Instantiate(bulletModel, decompPos, Quaternion.identity) as GameObject;
 		newBullet.GetPhotonView().viewID = photonID;
 		SetBulletTeamLayer (newBullet);
-		LaserBullet scriptB = newBullet.GetComponentSafe<LaserBullet>();
+		LaserBullet laserBullet = newBullet.GetComponentSafe<LaserBullet>();
 		
-		scriptB.SetDistance(raycastDistance);
-		scriptB.SetDirection(decompDir);
+		laserBullet.SetDistance(raycastDistance);
+		laserBullet.SetDirection(decompDir);
 		// Only the owner sets damage and runs the raycast. The other clients show only the visual.
 		if(photonView.isMine)
 		{
 			// Uses the owner's own charge counter, which is still at its pre-release value.
 			int damage = (int)(Damage * Mathf.Lerp(1, shootDamageScale, shootChargeCounter / shootChargeTimer));
-			scriptB.SetDamage(damage);
-			scriptB.SetWeaponName(weaponSpriteName);
-			scriptB.SetThrowingPlayer(rootGameObject.GetPhotonView().viewID);
-			scriptB.RaycastShoot();
+			laserBullet.SetDamage(damage);
+			laserBullet.SetWeaponName(weaponSpriteName);
+			laserBullet.SetThrowingPlayer(rootGameObject.GetPhotonView().viewID);
+			laserBullet.RaycastShoot();
 		}
 	}
 	void ResetLocks()
