@@ -77,14 +77,14 @@ public class HealthPickupManager : BaseBehaviour {
 	/// The bool carries IsActive unchanged; true means active.
 	/// </summary>
 	void OnPhotonSerializeView (PhotonStream stream, PhotonMessageInfo info) {
-		bool isDisabled = false;
+		bool active = false;
 		if (stream.isWriting) {
-			isDisabled = IsActive;
-			stream.Serialize(ref isDisabled);
+			active = IsActive;
+			stream.Serialize(ref active);
 		}
 		else {
-			stream.Serialize(ref isDisabled);
-			IsActive = isDisabled;
+			stream.Serialize(ref active);
+			IsActive = active;
 		}
 	}
 }

@@ -9,7 +9,7 @@ public class Tunnel : BaseBehaviour
 	private Color tempColor = new Color (0, 0, 0, 1);
 
 	// Layer masks
-	private int environmentLayerMask;
+	private int tunnelLayerMask;
 	
 	// Gameobjects
 	public GameObject tempTunnel;
@@ -49,7 +49,7 @@ public class Tunnel : BaseBehaviour
 
 	void Start () 
 	{
-		environmentLayerMask = GetLayerMask ("Tunnel");
+		tunnelLayerMask = GetLayerMask ("Tunnel");
 		tempTunnel = null;
 		playerInfo = GetComponentSafe<PlayerInfo> ();
 	}        
@@ -67,7 +67,7 @@ public class Tunnel : BaseBehaviour
 			Ray ray = new Ray(transform.position, -(Vector3.forward));
 			RaycastHit hit;
 			
-			if(Physics.Raycast(ray, out hit, 300f, environmentLayerMask))
+			if(Physics.Raycast(ray, out hit, 300f, tunnelLayerMask))
 			{
 				// Define qual é a Tunnel
 				playerInfo.isInTunnel = true;

@@ -97,14 +97,14 @@ public class WeaponPickupManager : BaseBehaviour {
 	}
 	
 	void OnPhotonSerializeView (PhotonStream stream, PhotonMessageInfo info) {
-		bool isDisabled = false;
+		bool active = false;
 		if (stream.isWriting) {
-			isDisabled = IsActive;
-			stream.Serialize(ref isDisabled);
+			active = IsActive;
+			stream.Serialize(ref active);
 		}
 		else {
-			stream.Serialize(ref isDisabled);
-			IsActive = isDisabled;
+			stream.Serialize(ref active);
+			IsActive = active;
 		}
 	}
 }
