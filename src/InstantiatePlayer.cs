@@ -60,7 +60,7 @@ public class InstantiatePlayer : BaseBehaviour {
 	[RPC]
 	protected void ServerChooseSpawnPointAwayFromPosition(PhotonPlayer requestingPlayer, int compressedPosition, float minDistance) {
 		
-		Vector3 requestingPosition = (Vector3)Compressor.DecompressPosition(compressedPosition);
+		Vector3 requestingPosition = Compressor.DecompressPosition(compressedPosition);
 		
 		Transform[] spawns = GetChildrenTransforms();
 		
@@ -87,7 +87,7 @@ public class InstantiatePlayer : BaseBehaviour {
 	[RPC]
 	protected void ClientGetSpawnPoint(int spawnPoint) {
 		hasSpawnPoint = true;
-		choosenSpawnPoint = (Vector3)Compressor.DecompressPosition(spawnPoint);
+		choosenSpawnPoint = Compressor.DecompressPosition(spawnPoint);
 	}
 	
 	/// <summary>
