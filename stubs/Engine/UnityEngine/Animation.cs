@@ -41,9 +41,7 @@ namespace UnityEngine
             s.end = Time.time + (s.speed != 0 ? s.length / System.Math.Abs(s.speed) : 0);
             return true;
         }
-        public void Stop() { foreach (var s in states.Values) s.end = -1; }
         public void Stop(string name) => State(name).end = -1;
-        public bool IsPlaying(string name) => states.TryGetValue(name, out var s) && Time.time < s.end;
         public bool isPlaying { get { foreach (var s in states.Values) if (Time.time < s.end) return true; return false; } }
     }
 
@@ -53,8 +51,6 @@ namespace UnityEngine
     {
         internal string name;
         public bool IsName(string n) => name != null && (name == n || n.EndsWith("." + name));
-        public float normalizedTime => 0;
-        public float length => 0;
     }
 
     public struct AnimationInfo
@@ -72,7 +68,6 @@ namespace UnityEngine
 
         T Get<T>(string n) => parameters.TryGetValue(n, out var v) && v is T t ? t : default;
         public void SetFloat(string n, float v) => parameters[n] = v;
-        public float GetFloat(string n) => Get<float>(n);
         public void SetBool(string n, bool v) => parameters[n] = v;
         public bool GetBool(string n) => Get<bool>(n);
         // A trigger stays set until reset (there is no state machine to consume it).

@@ -7,7 +7,6 @@ namespace UnityEngine
         public TextAsset(string text) { _text = text ?? ""; }
         public TextAsset() : this("") { }
         public string text => _text;
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(_text);
         public override string ToString() => _text;
     }
 }

@@ -16,9 +16,5 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1;
-        public static bool pause { get; set; }
-    }
+    public class AudioListener : Behaviour { }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 
         public void SendMessage(string m) => go.SendMessage(m);
         public void SendMessage(string m, object v) => go.SendMessage(m, v);
@@ -27,7 +26,6 @@ namespace UnityEngine
         public void SendMessageUpwards(string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => go.SendMessageUpwards(m, v, o);
         public void SendMessageUpwards(string m, SendMessageOptions o) => go.SendMessageUpwards(m, null, o);
         public void BroadcastMessage(string m) => go.BroadcastMessage(m);
-        public void BroadcastMessage(string m, object v) => go.BroadcastMessage(m, v);
         public void BroadcastMessage(string m, SendMessageOptions o) => go.BroadcastMessage(m, o);
         public void BroadcastMessage(string m, object v, SendMessageOptions o) => go.BroadcastMessage(m, v, o);
     }

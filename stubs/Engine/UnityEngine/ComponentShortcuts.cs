@@ -9,7 +9,6 @@ namespace UnityEngine
         public AudioSource audio => go?.GetComponent<AudioSource>();
         public Animation animation => go?.GetComponent<Animation>();
         public Camera camera => go?.GetComponent<Camera>();
-        public Light light => go?.GetComponent<Light>();
         public ParticleSystem particleSystem => go?.GetComponent<ParticleSystem>();
     }
 
@@ -20,7 +19,6 @@ namespace UnityEngine
         public Rigidbody rigidbody => GetComponent<Rigidbody>();
         public AudioSource audio => GetComponent<AudioSource>();
         public Animation animation => GetComponent<Animation>();
-        public Camera camera => GetComponent<Camera>();
         public Light light => GetComponent<Light>();
         public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
     }

@@ -8,7 +8,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     // Waits while keepWaiting is true (WWW and AsyncOperation build on it).
     public abstract class CustomYieldInstruction : IEnumerator
@@ -22,13 +21,12 @@ namespace UnityEngine
     public class AsyncOperation : CustomYieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
         public override bool keepWaiting => !isDone;
     }
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Time, EndOfFrame, Fixed, Other }
+        internal enum Wait { Frame, Time, EndOfFrame, Other }
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator root;
         internal readonly string methodName;
@@ -62,7 +60,6 @@ namespace UnityEngine
                     case null: wait = Wait.Frame; return;
                     case WaitForSeconds w: wait = Wait.Time; until = Time.time + w.seconds; return;
                     case WaitForEndOfFrame _: wait = Wait.EndOfFrame; return;
-                    case WaitForFixedUpdate _: wait = Wait.Fixed; return;
                     case Coroutine c: wait = Wait.Other; waitOn = c; if (c.done) continue; return;
                     case IEnumerator e: stack.Push(e); continue;
                     default: wait = Wait.Frame; return;
@@ -78,7 +75,6 @@ namespace UnityEngine
                 case Wait.Frame: return phase == Wait.Frame && Time.frameCount > yieldFrame;
                 case Wait.Time: return phase == Wait.Frame && Time.frameCount > yieldFrame && Time.time + 1e-4f >= until;
                 case Wait.EndOfFrame: return phase == Wait.EndOfFrame;
-                case Wait.Fixed: return phase == Wait.Fixed;
                 default: return phase == Wait.Frame && (waitOn == null || waitOn.done);
             }
         }

@@ -13,13 +13,9 @@ namespace UnityEngine
         };
         static void Write(LogType t, object message) => handler?.Invoke(t, message == null ? "Null" : message.ToString());
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogException(Exception e) => Write(LogType.Exception, e);
-        public static void LogException(Exception e, Object context) => Write(LogType.Exception, e);
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }

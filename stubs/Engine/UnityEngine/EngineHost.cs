@@ -44,7 +44,6 @@ namespace UnityEngine
                 {
                     Pass("FixedUpdate");
                     Physics.Simulate(Time.fixedDeltaTime);
-                    Coroutines.Run(Coroutine.Wait.Fixed);
                 }
                 Time.deltaTime = dt;
                 Starts();

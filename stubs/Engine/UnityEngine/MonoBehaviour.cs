@@ -18,12 +18,10 @@ namespace UnityEngine
             return e == null ? null : Coroutines.Start(this, e, methodName);
         }
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.methodName == methodName);
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.root == routine);
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => c == routine);
 
         public void Invoke(string methodName, float time) => Invokes.Add(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Invokes.Add(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Invokes.Cancel(this, null);
         public void CancelInvoke(string methodName) => Invokes.Cancel(this, methodName);
 
         public static void print(object message) => Debug.Log(message);

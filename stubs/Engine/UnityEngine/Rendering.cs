@@ -39,10 +39,7 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer { }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
+    public class Shader : Object { }
 
     public class Material : Object
     {
@@ -57,15 +54,11 @@ namespace UnityEngine
         }
         T Get<T>(string n, T d) => props.TryGetValue(n, out var v) && v is T t ? t : d;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => Get("_MainTex_ST_Offset", Vector2.zero); set => props["_MainTex_ST_Offset"] = value; }
         public int renderQueue { get; set; } = 2000;
         public void SetColor(string n, Color c) => props[n] = c;
         public Color GetColor(string n) => Get(n, Color.white);
         public void SetFloat(string n, float f) => props[n] = f;
-        public float GetFloat(string n) => Get(n, 0f);
-        public void SetTexture(string n, Texture t) => props[n] = t;
-        public Texture GetTexture(string n) => Get<Texture>(n, null);
         public void SetTextureScale(string n, Vector2 s) => props[n + "_ST_Scale"] = s;
         public void SetTextureOffset(string n, Vector2 o) => props[n + "_ST_Offset"] = o;
     }
@@ -199,7 +192,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text { get; set; } = "";
-        public Color color { get; set; } = Color.white;
     }
 
     public class Font : Object { }

@@ -11,7 +11,6 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         // The force changes the velocity at once, as one fixed step of it would; a kinematic body ignores forces.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)

@@ -23,7 +23,6 @@ namespace UnityEngine
 
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -58,7 +57,6 @@ namespace UnityEngine
         public override bool keepWaiting => !isDone;
         // Never in the frame that made it (the game attaches its handlers after sending).
         public bool isDone => task.IsCompleted && Time.frameCount > frame;
-        public float progress => isDone ? 1f : 0f;
 
         // Read before the answer is in, these wait for it.
         public byte[] bytes { get { task.Wait(); return _bytes; } }
