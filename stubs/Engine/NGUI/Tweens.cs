@@ -89,7 +89,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }
-	public void Toggle() { Play(mFactor <= 0f); }
 
 	public void ResetToBeginning()
 	{

@@ -6,7 +6,7 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
 	public Color color = Color.white;
-	public int width = 100, height = 100, depth;
+	public int width = 100, height = 100;
 	public float alpha { get => color.a; set => color.a = value; }
 	public void SetDirty() { }
 	public virtual void MakePixelPerfect() { }
@@ -26,7 +26,6 @@ public class UIAtlas : MonoBehaviour { }
 
 public class UISprite : UIWidget
 {
-	public UIAtlas atlas;
 	public string spriteName;
 	public float fillAmount = 1f;
 }
@@ -85,7 +84,6 @@ public class UITextList : MonoBehaviour
 	/// <summary>The label that shows the lines, one a line.</summary>
 	public UILabel textLabel;
 	public void Add(string text) { lines.Add(text); if (textLabel != null) textLabel.text = string.Join("\n", lines); }
-	public void Clear() { lines.Clear(); }
 }
 
 public class UIGrid : MonoBehaviour
