@@ -24,7 +24,6 @@ public class PhotonPlayer
     public readonly bool isLocal;
     public readonly Hashtable customProperties = new Hashtable();
     public PhotonPlayer(int id, bool isLocal, string name) { ID = id; this.isLocal = isLocal; this.name = name; }
-    public bool isMasterClient { get { return PhotonNetwork.masterClient == this || (isLocal && PhotonNetwork.offlineMode); } }
 
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
