@@ -157,7 +157,7 @@ public static class NGUITools
 	/// <summary>A copy of the prefab under the parent, at its origin, on the parent's layer.</summary>
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		var go = Object.Instantiate(prefab) as GameObject;
+		var go = Object.Instantiate(prefab);
 		if (go != null && parent != null)
 		{
 			var t = go.transform;
