@@ -45,7 +45,7 @@ namespace UnityEngine
             try { r = m.Invoke(mb, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return; }
             catch (Exception e) { Debug.LogException(e); return; }
-            if (r is IEnumerator e2 && mb.gameObject != null && mb.gameObject.activeInHierarchy) mb.StartCoroutine(e2);
+            if (r is IEnumerator routine && mb.gameObject != null && mb.gameObject.activeInHierarchy) mb.StartCoroutine(routine);
         }
         internal static void Message(MonoBehaviour mb, string name)
         {
