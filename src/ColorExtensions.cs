@@ -4,7 +4,7 @@ public static class ColorExtensions
 {
 	public static int toInt(this Color self)
 	{
-		Color32 color32 = (Color32)self;
+		Color32 color32 = self;
 		
 		int hex = 0;
 		hex |= (color32.r << 16);
@@ -20,6 +20,6 @@ public static class ColorExtensions
 		byte g = (byte)((color >> 8) & 0xFF);
 		byte b = (byte)((color >> 0) & 0xFF);
 		
-		return (Color)new Color32((byte)r, (byte)g, (byte)b, (byte)255);
+		return new Color32(r, g, b, 255);
 	}
 }

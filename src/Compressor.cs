@@ -38,8 +38,8 @@ public static class Compressor { //Http://answers.unity3d.com/questions/196540/s
     {
         int x = (vec >> 16) & 0xFFFF;
         int y = vec & 0xFFFF;
-        float floatX = (float)x / precision - maxAbsoluteValue;
-        float floatY = (float)y / precision - maxAbsoluteValue;
+        float floatX = x / precision - maxAbsoluteValue;
+        float floatY = y / precision - maxAbsoluteValue;
         return new Vector2(floatX, floatY);
     }
 

@@ -252,7 +252,7 @@ public class FacebookManager : Singleton<FacebookManager>
         }
         // COLOCA O ID DO USUARIO QUE CONVIDOU
         GA.SettingsGA.SetCustomUserID(facebookId);
-        GA.API.Design.NewEvent("Metrics:Referral:InvitedFriends", (float)res.to.Length);
+        GA.API.Design.NewEvent("Metrics:Referral:InvitedFriends", res.to.Length);
     }
 
     void OnInfoReceived() {
