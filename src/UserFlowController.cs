@@ -71,7 +71,7 @@ public class UserFlowController : Singleton<UserFlowController> {
         CurrentState = State.CheckingEntryQueries;
 
         if (textSeparated.Length > 1) {
-            string queries = textSeparated[1].ToString();
+            string queries = textSeparated[1];
             string[] querySeparated = queries.Split('&');
             foreach (string query in querySeparated) {
                 string[] queryContent = query.Split('=');
