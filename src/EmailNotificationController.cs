@@ -7,8 +7,7 @@ public class EmailNotificationController : NotificationController
 
 	public override string GetImageName ()
 	{
-		string imgBits10000 = "GetBitsImg";
-		return imgBits10000;
+		return "GetBitsImg";
 	}
 
 	public override void OnAction ()

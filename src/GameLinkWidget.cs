@@ -44,8 +44,7 @@ public class GameLinkWidget : GUIWidget {
 	
 	public void ShareGameOnFB() {
 			string link = linkLabel.text;
-        	FacebookDelegate callback = ShareCallback;
-		    FB.Feed(string.Empty, link, "I Challenge you all!", "Come play project tilt with me!", "Click on the link above to join me in the endless mayhem!", "http://www.studio.example/img/Tilt-share.jpg", string.Empty, string.Empty, string.Empty, "FriendInvite", null, callback);
+		    FB.Feed(string.Empty, link, "I Challenge you all!", "Come play project tilt with me!", "Click on the link above to join me in the endless mayhem!", "http://www.studio.example/img/Tilt-share.jpg", string.Empty, string.Empty, string.Empty, "FriendInvite", null, ShareCallback);
 			GA.API.Design.NewEvent("Metrics:Referral:GameLink:TryShare");
 	}
 
