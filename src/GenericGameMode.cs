@@ -201,8 +201,8 @@ public class GenericGameMode : BaseBehaviour
         if (UserManager.instance.isNewUser)
         {
             PlayerInfo player = ServerManager.instance.Player.GetComponentSafe<PlayerInfo>();
-            GA.API.Design.NewEvent("Metrics:Retention:FirstExperience:Score:Kills", (float)player.CurrentKills);
-            GA.API.Design.NewEvent("Metrics:Retention:FirstExperience:Score:Deaths", (float)player.CurrentDeaths);
+            GA.API.Design.NewEvent("Metrics:Retention:FirstExperience:Score:Kills", player.CurrentKills);
+            GA.API.Design.NewEvent("Metrics:Retention:FirstExperience:Score:Deaths", player.CurrentDeaths);
             Debug.Log("Metrics:Retention:FirstExperience:Score " + player.CurrentKills + " / " + player.CurrentDeaths);
         }
     }

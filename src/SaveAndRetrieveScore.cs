@@ -52,9 +52,9 @@ public class SaveAndRetrieveScore : BaseBehaviour
 			if(!PhotonNetwork.offlineMode)
 			{
 				ExitGames.Client.Photon.Hashtable properties = new ExitGames.Client.Photon.Hashtable();
-				properties["[Score]" + playerInfo.playerName + "Kill"] = (int)playerInfo.CurrentKills;
-				properties["[Score]" + playerInfo.playerName + "Death"] = (int)playerInfo.CurrentDeaths;
-				properties["[Score]" + playerInfo.playerName + "DamageDealt"] = (int)playerInfo.CurrentDamageDealt;
+				properties["[Score]" + playerInfo.playerName + "Kill"] = playerInfo.CurrentKills;
+				properties["[Score]" + playerInfo.playerName + "Death"] = playerInfo.CurrentDeaths;
+				properties["[Score]" + playerInfo.playerName + "DamageDealt"] = playerInfo.CurrentDamageDealt;
 				PhotonNetwork.room.SetCustomProperties(properties);
 			}
 		}

@@ -24,7 +24,7 @@ public class SpeedhackKick : BaseBehaviour
         double currentServerTime = DateTime.Now.Ticks / 10000000.0;
         double delta = currentServerTime - lastServerTime;
         lastServerTime = DateTime.Now.Ticks / 10000000.0;
-        if (delta < (float)(checkTime - 2.0f))
+        if (delta < (checkTime - 2.0f))
         {
             speedHackCount++;
             if (speedHackCount >= speedHackThreshold)
