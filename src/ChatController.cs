@@ -93,7 +93,6 @@ public class ChatController : BaseBehaviour {
 	}
 
 	string[] GetChatMessagesToSave() {
-		var chatMessages = this.chatMessages;
 		var messagesToSave = new List<string>();
 
 		foreach(var message in chatMessages) {

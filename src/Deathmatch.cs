@@ -38,9 +38,6 @@ public class Deathmatch : GenericGameMode
         PlayerInfo[] players = ServerManager.instance.Players.Select(p => p.GetComponentSafe<PlayerInfo>()).ToArray();
         Array.Sort(players, PlayerInfo.CompareKDR);
 
-        string name = players[0].playerName;
-        int kills = players[0].CurrentKills;
-        int death = players[0].CurrentDeaths;
         PhotonView view = players[0].gameObject.GetPhotonView();
 
         photonView.RPC("SetWinnerDM", PhotonTargets.AllBuffered, view.viewID);
