@@ -36,21 +36,21 @@ public class TypingFeedbackEntry : BaseBehaviour {
             return true;
         }
         
-        PlayerInfo localPre = ServerManager.instance.Player.GetComponent<PlayerInfo>();
+        PlayerInfo localPlayerInfo = ServerManager.instance.Player.GetComponent<PlayerInfo>();
 
-		TeamController localPreTeamRef    = localPre.GetComponentSafe<TeamController>();
-		TeamController pTeamref           = pi.GetComponentSafe<TeamController>();
+		TeamController localTeamController  = localPlayerInfo.GetComponentSafe<TeamController>();
+		TeamController playerTeamController = pi.GetComponentSafe<TeamController>();
 
         ITM_Invisibility invisibility = pi.GetComponentInChildrenSafe<ITM_Invisibility>(false);
 
-		bool otherHasDifferentTeam = (pTeamref.Team != localPreTeamRef.Team);
+		bool otherHasDifferentTeam = (playerTeamController.Team != localTeamController.Team);
 
-		if (localPreTeamRef.Team == Team.NoTeam) {
-            return pi.photonView.isMine || pi.isDead || invisibility.activated || (localPre != null && pi.isInTunnel && !localPre.isInTunnel); //combat color
+		if (localTeamController.Team == Team.NoTeam) {
+            return pi.photonView.isMine || pi.isDead || invisibility.activated || (localPlayerInfo != null && pi.isInTunnel && !localPlayerInfo.isInTunnel); //combat color
         }
         else {
 			return ((pi.isDead || (invisibility.activated && otherHasDifferentTeam)) ||// combat color
-					((localPre != null && pi.isInTunnel && !localPre.isInTunnel) && otherHasDifferentTeam)); // spectator color
+					((localPlayerInfo != null && pi.isInTunnel && !localPlayerInfo.isInTunnel) && otherHasDifferentTeam)); // spectator color
         }
     }
 }
