@@ -17,7 +17,7 @@ namespace Player.Scenes
 
 		static void Combat()
 		{
-			var level = Root("Pickups");
+			var pickups = Root("Pickups");
 			var bullets = new[] { "Bullet", "BulletTeamA", "BulletTeamB" }.Select(LayerMask.NameToLayer).ToArray();
 			foreach (var a in bullets) foreach (var b in bullets.Append(LayerMask.NameToLayer("Platform"))) Physics.IgnoreLayerCollision(a, b);
 			View(Effects());
@@ -29,12 +29,12 @@ namespace Player.Scenes
 			}
 			for (int i = 1; i < AvatarPrefab.Weapons.Length; i++)
 			{
-				var pickup = WeaponPickup(Box(level, "WeaponPickup" + i, WeaponPickupAt(i), Vector3.zero), i);
+				var pickup = WeaponPickup(Box(pickups, "WeaponPickup" + i, WeaponPickupAt(i), Vector3.zero), i);
 				View(pickup.gameObject, pickup);
 			}
 			foreach (var at in ItemPickups)
 			{
-				var go = Box(level, "ItemPickup" + at.x, at, new Vector3(3, 3, 3), true);
+				var go = Box(pickups, "ItemPickup" + at.x, at, new Vector3(3, 3, 3), true);
 				go.AddComponent<ParticleSystem>();
 				go.AddComponent<MeshRenderer>();
 				var pickup = go.AddComponent<ItemPickupManager>();
@@ -43,11 +43,11 @@ namespace Player.Scenes
 			}
 			foreach (var at in HealthPickups)
 			{
-				var pickup = Box(level, "HealthPickup" + at.x, at, new Vector3(3, 3, 3), true).AddComponent<HealthPickupManager>();
+				var pickup = Box(pickups, "HealthPickup" + at.x, at, new Vector3(3, 3, 3), true).AddComponent<HealthPickupManager>();
 				pickup.pickupBody = Child(pickup.gameObject, "Body", typeof(MeshRenderer));
 				View(pickup.gameObject, pickup);
 			}
-			Box(level, "Acid", AcidAt, new Vector3(8, 2, 4), true).AddComponent<Acid>();
+			Box(pickups, "Acid", AcidAt, new Vector3(8, 2, 4), true).AddComponent<Acid>();
 		}
 
 		// A weapon pickup: its trigger and a model of each weapon it may show (the one chosen shown), with the ammo it gives.
