@@ -270,7 +270,7 @@ public class CombatTests : GameTest
 		var items = ItemsOf(Mine);
 		var robot = Me.transform.Find("PlayerBody/Robot").GetComponent<Renderer>();
 		var basic = Chooser.AllWeaponsScript[0];
-		var ice = Me.GetComponent<HeadRotationController>();
+		var headRotation = Me.GetComponent<HeadRotationController>();
 		int dealt = 0;
 		Vector3 before = default;
 		int Spends()
@@ -287,7 +287,7 @@ public class CombatTests : GameTest
 				() => RunUntil(() => Mine.CurrentDamageDealt == dealt + 50) && Numbers("DamageTexts").Contains("50"), null),
 			// The trap is left where the player stands (away from here, off the way of the next ones).
 			("Fake Gun", () => Me.rigidbody.position = at + Vector3.left * 30, () => GameObject.Find("FakeWeaponDropPickup(Clone)").GetComponentsInChildren<MeshRenderer>().Length == 1, null),
-			("Ice Prison", null, () => Me.rigidbody.isKinematic && !ice.enabled, () => !Me.rigidbody.isKinematic && ice.enabled),
+			("Ice Prison", null, () => Me.rigidbody.isKinematic && !headRotation.enabled, () => !Me.rigidbody.isKinematic && headRotation.enabled),
 			("Invisibility", null, () => robot.materials[0].name == "InvisibleOutlined", () => robot.materials[0].name != "InvisibleOutlined"),
 			("Overclock", null, () => Math.Abs(Me.rigidbody.mass - 1 / 3f) < 1e-3, () => Me.rigidbody.mass == 1),
 			("Second Chance", () => before = Me.transform.position, () => RunUntil(() => Vector3.Distance(before, Me.transform.position) >= 40), null),
