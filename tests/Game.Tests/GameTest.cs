@@ -75,7 +75,7 @@ public abstract class GameTest : IDisposable
 	// From the start to the lobby (a known device), then its Quickplay button, until the local avatar has
 	// spawned in the map (seed sets up the user's state on the server first). The game clock runs faster than the wall
 	// clock here, which SpeedhackKick would punish: it is taken out of the match.
-	protected WebService.WebServiceState.User Quickplay(int color = 0, System.Action<WebService.WebServiceState.User> seed = null)
+	protected WebServiceState.User Quickplay(int color = 0, Action<WebServiceState.User> seed = null)
 	{
 		var ace = Web.State.AddUser("Ace", SystemInfo.deviceUniqueIdentifier, "ace@example.test", "secret1");
 		ace.tutorial_status = "Completed";

@@ -261,7 +261,7 @@ namespace Player.Scenes
 			customization.RobotMesh = mesh;
 			customization.robotShRoot = customization.hatSlot = customization.headSlot = customization.jetpackSlot = customization.skinnedSlot = mesh.transform;
 			EngineHost.Prefab(player);
-			UnityEngine.Resources.Register(player.name, player);
+			Resources.Register(player.name, player);
 			return player;
 		}
 	}
